@@ -1,0 +1,8 @@
+namespace DalraTra.Classes
+{
+    public class StrategyTester
+    {
+        public StrategyTester()
+        { }
+    }
+}

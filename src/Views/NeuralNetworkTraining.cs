@@ -1,0 +1,35 @@
+using DalraTra.Classes.Model;
+using System.ComponentModel;
+
+namespace DalraTra.Views
+{
+    /// <summary>
+    /// Blank form that has only a size and a title.
+    /// </summary>
+    public class NeuralNetworkTraining : Form
+    {
+        private IContainer? components = null;
+
+        public NeuralNetworkTraining()
+        {
+            InitializeComponent();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            components = new Container();
+            AutoScaleMode = AutoScaleMode.Font;
+            ClientSize = new Size(800, 450);
+            Text = "NeuralNetworkTraining";
+        }
+    }
+}
