@@ -1,6 +1,5 @@
 using DalraTra.Classes.Contants;
 using DalraTra.Classes.Model;
-using DalraTra.Classes.Objects;
 using DalraTra.Classes.Utils;
 using DalraTra.PopupWindows;
 

@@ -1,7 +1,5 @@
 using DalraTra.Classes.BacktestSystem.ValueObjects;
 using DalraTra.Classes.Contants;
-using DalraTra.Classes.Controllers;
-using DalraTra.Classes.Enums;
 using DalraTra.Classes.Model;
 using DalraTra.Classes.ValueObjects;
 using System.Collections.Generic;

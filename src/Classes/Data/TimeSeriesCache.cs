@@ -1,4 +1,3 @@
-using DalraTra.Classes.Enums;
 using DalraTra.Classes.Helpers;
 using DalraTra.Classes.Model;
 using DalraTra.Classes.ValueObjects;

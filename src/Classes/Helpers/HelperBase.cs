@@ -1,6 +1,5 @@
 using DalraTra.Classes.Data;
 using DalraTra.Classes.Helpers;
-using DalraTra.Classes.Neural;
 using DalraTra.Classes.Utils;
 using Microsoft.Win32;
 using System;

@@ -2,7 +2,6 @@ using DalraTra.Classes.Utils;
 using DalraTra.Classes.Contants;
 using DalraTra.Classes.ValueObjects;
 using DalraTra.Classes.Helpers.ValueObjects;
-using static System.Runtime.InteropServices.JavaScript.JSType;
 
 namespace DalraTra.Classes.Helpers
 {

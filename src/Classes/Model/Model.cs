@@ -1,9 +1,7 @@
 using DalraTra.Classes.Data;
 using DalraTra.Classes.Helpers;
-using DalraTra.Classes.Neural;
 using DalraTra.Classes.ValueObjects;
 using DalraTra.Views;
-using DalraTra.Classes.Trade;
 using System;
 using System.Diagnostics;
 using System.Reflection;

@@ -1,5 +1,4 @@
 using DalraTra.Classes.Utils;
-using DalraTra.Gui;
 
 namespace DalraTra.Classes.ValueObjects
 {

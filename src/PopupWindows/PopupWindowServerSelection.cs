@@ -1,0 +1,7 @@
+namespace DalraTra.PopupWindows
+{
+    public class PopupWindowServerSelection : Form
+    {
+        public string GetValue() { return ""; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace DalraTra.PopupWindows
+{
+    public class PopupWindowUpdate : Form
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace DalraTra.Views
+{
+    public class Loading : Form
+    {
+    }
+}

@@ -1,0 +1,56 @@
+// Stand-in for LiveChartsCore.SkiaSharpView.WinForms.CartesianChart, whose WinForms package is not
+// served. It keeps the members the project sets and draws them through the served SkiaSharpView
+// package: SKCartesianChart renders the series and axes to an image that this control paints.
+using LiveChartsCore;
+using LiveChartsCore.Kernel.Sketches;
+using LiveChartsCore.Measure;
+using LiveChartsCore.SkiaSharpView.SKCharts;
+using SkiaSharp;
+
+namespace LiveChartsCore.SkiaSharpView.WinForms
+{
+    public class CartesianChart : Control
+    {
+        private IEnumerable<ISeries> _series = Array.Empty<ISeries>();
+        private IEnumerable<ICartesianAxis> _xAxes = new[] { new Axis() };
+        private IEnumerable<ICartesianAxis> _yAxes = new[] { new Axis() };
+
+        public CartesianChart()
+        {
+            DoubleBuffered = true;
+            BackColor = Color.White;
+        }
+
+        public IEnumerable<ISeries> Series { get => _series; set { _series = value; Invalidate(); } }
+        public IEnumerable<ICartesianAxis> XAxes { get => _xAxes; set { _xAxes = value; Invalidate(); } }
+        public IEnumerable<ICartesianAxis> YAxes { get => _yAxes; set { _yAxes = value; Invalidate(); } }
+        public ZoomAndPanMode ZoomMode { get; set; }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            Invalidate();
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (Width < 2 || Height < 2 || !_series.Any()) return;
+
+            var chart = new SKCartesianChart
+            {
+                Width = Width,
+                Height = Height,
+                Series = _series,
+                XAxes = _xAxes,
+                YAxes = _yAxes,
+                Background = SKColors.White
+            };
+            using SKImage image = chart.GetImage();
+            using SKData png = image.Encode(SKEncodedImageFormat.Png, 100);
+            using var stream = new MemoryStream(png.ToArray());
+            using var bitmap = new Bitmap(stream);
+            e.Graphics.DrawImage(bitmap, 0, 0, Width, Height);
+        }
+    }
+}
