@@ -474,8 +474,8 @@ namespace DalraTra.Views
                             DownFill = new SolidColorPaint(SKColors.Red),
                             DownStroke = new SolidColorPaint(SKColors.Orange){ StrokeThickness = 1 },
                             Values = arrayHA,
-                            TooltipLabelFormatter =
-                                (chartPoint) => $"{new DateTime((long)chartPoint.SecondaryValue):dd/MM/yyyy HH:mm} O:{chartPoint.TertiaryValue.ToString(yFormat)} C:{chartPoint.QuaternaryValue.ToString(yFormat)} H:{chartPoint.PrimaryValue.ToString(yFormat)} L:{chartPoint.QuinaryValue.ToString(yFormat)}"
+                            YToolTipLabelFormatter =
+                                (chartPoint) => $"{new DateTime((long)chartPoint.Coordinate.SecondaryValue):dd/MM/yyyy HH:mm} O:{chartPoint.Coordinate.TertiaryValue.ToString(yFormat)} C:{chartPoint.Coordinate.QuaternaryValue.ToString(yFormat)} H:{chartPoint.Coordinate.PrimaryValue.ToString(yFormat)} L:{chartPoint.Coordinate.QuinaryValue.ToString(yFormat)}"
                         },
                         #endregion
                     };

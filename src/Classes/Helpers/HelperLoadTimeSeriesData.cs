@@ -30,7 +30,7 @@ namespace DalraTra.Classes.Helpers
         private int[] _threadProgress = new int[128];
         private List<LoadTimeSeriesItem> _dataItems = new();
 
-        private ObjHistorySymbol _symbol = new();
+        private ObjHistorySymbol _symbol = null!;
         private int _maxTf = 0;
         private DateTime _startDate = DateTime.MinValue;
         private DateTime _endDate = DateTime.MaxValue;

@@ -622,7 +622,7 @@ namespace DalraTra.Classes.PythonModel
 
                 try
                 {
-                    ZipFile.ExtractToDirectory(target, targetDir, true);
+                    ZipFile.ExtractToDirectory(target, targetDir);
                 }
                 catch (Exception ex)
                 {

@@ -244,9 +244,7 @@ namespace DalraTra.Classes.PythonModel
 
                 ProcessStartInfo proc1 = new ProcessStartInfo();
                 proc1.FileName = "python";
-                proc1.ArgumentList.Add("-m");
-                proc1.ArgumentList.Add("venv");
-                proc1.ArgumentList.Add(env);
+                proc1.Arguments = "-m venv \"" + env + "\"";
                 proc1.UseShellExecute = false;
                 proc1.RedirectStandardOutput = false;
                 proc1.RedirectStandardError = false;
@@ -263,12 +261,7 @@ namespace DalraTra.Classes.PythonModel
                         string pythonExe = _path + "python_embeded\\Scripts\\python.exe";
                         ProcessStartInfo proc2 = new ProcessStartInfo();
                         proc2.FileName = pythonExe;
-                        proc2.ArgumentList.Add("-m");
-                        proc2.ArgumentList.Add("pip");
-                        proc2.ArgumentList.Add("install");
-                        proc2.ArgumentList.Add("-r");
-                        proc2.ArgumentList.Add(fpath);
-                        proc2.ArgumentList.Add("-v");
+                        proc2.Arguments = "-m pip install -r \"" + fpath + "\" -v";
                         proc2.UseShellExecute = false;
                         proc2.RedirectStandardOutput = false;
                         proc2.RedirectStandardError = false;

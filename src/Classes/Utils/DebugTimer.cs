@@ -28,7 +28,8 @@ namespace DalraTra.Classes.Utils
         public void StopSegment(string segmentName)
         {
             _stopwatch.Stop();
-            _segmentTimes[segmentName] = _segmentTimes.GetValueOrDefault(segmentName) + _stopwatch.Elapsed;
+            _segmentTimes.TryGetValue(segmentName, out TimeSpan elapsed);
+            _segmentTimes[segmentName] = elapsed + _stopwatch.Elapsed;
             _stopwatch.Restart();
         }
 
