@@ -345,7 +345,7 @@ namespace DalraTra.Classes.ValueObjects
         /// Builds a dynamic object whose member names match the keys Load reads, so the saved JSON
         /// round-trips.
         /// </summary>
-        public object GetSaveObject()
+        public dynamic GetSaveObject()
         {
             dynamic data = new ExpandoObject();
             data.dValue = dValue;
