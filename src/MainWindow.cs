@@ -354,11 +354,11 @@ namespace DalraTra
             string url = "https://www.vendor.example/dalratra-software/dalratra-help/";
 
 
-            // On .NET 7, UseShellExecute defaults to false. It must be true for a URL to open in
-            // the default browser.
+            // Explorer opens the URL in the default browser; Mono cannot shell-execute a URL itself.
             System.Diagnostics.ProcessStartInfo isi = new System.Diagnostics.ProcessStartInfo
             {
-                FileName = url,
+                FileName = "explorer.exe",
+                Arguments = url,
                 UseShellExecute = true
             };
             System.Diagnostics.Process.Start(isi);
@@ -396,7 +396,7 @@ namespace DalraTra
             {
                 System.Diagnostics.Process dataFilesFolder;
                 dataFilesFolder = new System.Diagnostics.Process();
-                dataFilesFolder.StartInfo = new System.Diagnostics.ProcessStartInfo("explorer.exe", dataDir);
+                dataFilesFolder.StartInfo = new System.Diagnostics.ProcessStartInfo("explorer.exe", "\"" + dataDir + "\"");
                 dataFilesFolder.Start();
             }
         }
@@ -410,7 +410,7 @@ namespace DalraTra
             {
                 System.Diagnostics.Process openTFolder;
                 openTFolder = new System.Diagnostics.Process();
-                openTFolder.StartInfo = new System.Diagnostics.ProcessStartInfo("explorer.exe", threadsDir);
+                openTFolder.StartInfo = new System.Diagnostics.ProcessStartInfo("explorer.exe", "\"" + threadsDir + "\"");
                 openTFolder.Start();
             }
         }
@@ -424,7 +424,7 @@ namespace DalraTra
             {
                 System.Diagnostics.Process openRFolder;
                 openRFolder = new System.Diagnostics.Process();
-                openRFolder.StartInfo = new System.Diagnostics.ProcessStartInfo("explorer.exe", reportsDir);
+                openRFolder.StartInfo = new System.Diagnostics.ProcessStartInfo("explorer.exe", "\"" + reportsDir + "\"");
                 openRFolder.Start();
             }
         }

@@ -71,6 +71,10 @@ if [ ! -e "/usr/share/.mono/new-certs/Trust/$(openssl x509 -in ca.crt -noout -su
     cert-sync --quiet /etc/ssl/certs/ca-certificates.crt >/dev/null
 fi
 
+# Windows Installer stand-in where Mono reads the program's C:\Windows\System32\msiexec.exe
+mkdir -p /Windows/System32
+ln -sf "$HERE/bin/msiexec.exe" /Windows/System32/msiexec.exe
+
 # 5. (Re)start the server and wait until it answers
 if [ -s server.pid ] && kill -0 "$(cat server.pid)" 2>/dev/null \
         && grep -q "server.py" "/proc/$(cat server.pid)/cmdline" 2>/dev/null; then

@@ -68,7 +68,7 @@ namespace DalraTra.Classes
             if (File.Exists(_path + "\\" + _file) == true)
             {
                 string jsonString = File.ReadAllText(_path + "\\" + _file);
-                jsonString = CryptUtils.DecryptText(jsonString, "");
+                jsonString = CryptUtils.DecryptText(jsonString, "LICENSE_PASSCODE");
 
                 _license = JsonSerializer.Deserialize<ObjLicense>(jsonString);
                 if (_license.path != _path)

@@ -9,7 +9,7 @@ namespace DalraTra.Classes
     {
         Model.Model _model = Model.Model.GetInstance();
         Thread? _thread;
-        string _path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\DalraTra\\Update\\";
+        internal string _path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\DalraTra\\Update\\";
         bool _initialised = false;
         bool _updateRequired = false;
         public bool initialised
