@@ -19,6 +19,7 @@ namespace DalraTra.Views
         private OpenFileDialog openFileDialog;
         private Classes.Model.Model _model = Classes.Model.Model.GetInstance();
         private List<ObjMT4Result> _results = new List<ObjMT4Result>();
+        private Queue<string> _files = new Queue<string>();
 
         public MT4Reports()
         {
@@ -34,14 +35,26 @@ namespace DalraTra.Views
         {
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
+                bool idle = _files.Count == 0;
                 foreach (string file in openFileDialog.FileNames)
                 {
-                    HelperLoadMT4Report helper = new HelperLoadMT4Report();
-                    helper.OnProgress += LoadProgress;
-                    helper.OnComplete += () => LoadComplete(helper);
-                    helper.Execute(file);
+                    _files.Enqueue(file);
+                }
+                if (idle)
+                {
+                    LoadNext();
                 }
             }
+        }
+
+        // One report at a time: two downloads of the same symbol's days would unpack into the
+        // same folders at once.
+        private void LoadNext()
+        {
+            HelperLoadMT4Report helper = new HelperLoadMT4Report();
+            helper.OnProgress += LoadProgress;
+            helper.OnComplete += () => LoadComplete(helper);
+            helper.Execute(_files.Peek());
         }
 
         private void LoadProgress(double progress, string text)
@@ -56,6 +69,12 @@ namespace DalraTra.Views
             // The setting names a numeric property of the result, e.g. "QUALITY"; the best first.
             PropertyInfo sort = typeof(ObjMT4Result).GetProperty(_model.settings.mt4ReportSort, BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance);
             grdResults.DataSource = _results.OrderByDescending(r => Convert.ToDouble(sort.GetValue(r))).ToList();
+            _files.Dequeue();
+            if (_files.Count > 0)
+            {
+                LoadNext();
+                return;
+            }
             progressBar.Value = 100;
             lblStatus.Text = "LOADED";
         }
