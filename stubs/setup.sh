@@ -2,7 +2,8 @@
 # Prepares this machine to build and run DalraTra against the stand-in web services (run as root;
 # idempotent): installs the missing Debian packages, maps the vendor host names to 127.0.0.1,
 # makes a local CA and a server certificate for those names, has the system and Mono trust the CA,
-# and (re)starts stubs/services/server.py in the background.
+# builds the MT4 terminal stand-in (stubs/mt4/terminal.exe) and (re)starts stubs/services/server.py
+# in the background.
 # State (certificates, pid, log) lives in /var/lib/dalratra-stub. Stop the server with:
 #   kill "$(cat /var/lib/dalratra-stub/server.pid)"
 set -euo pipefail
@@ -26,6 +27,9 @@ if [ ${#missing[@]} -gt 0 ]; then
     apt-get update -qq >/dev/null
     apt-get install -y -qq --no-install-recommends "${missing[@]}" >/dev/null
 fi
+
+# 1b. The MT4 terminal stand-in, built when missing or older than its source
+[ "$HERE/mt4/terminal.exe" -nt "$HERE/mt4/terminal.cs" ] || mcs -nologo -out:"$HERE/mt4/terminal.exe" "$HERE/mt4/terminal.cs"
 
 # 2. Host names -> 127.0.0.1: one marked line, written in place (/etc/hosts may be a bind mount)
 tmp=$(mktemp)

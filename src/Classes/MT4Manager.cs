@@ -55,6 +55,11 @@ namespace DalraTra.Classes
                 string failureExt = _helperInitialise.GetError();
                 MessageBox.Show(failureExt, "Error");
             }
+            else
+            {
+                _initialisedCPUs = _model.settings.mt4TesterCPUCores;
+                _initialisedMT4 = _model.settings.mt4Path;
+            }
 
             _helperInitialise.OnComplete -= HelperInitialiseCompleteHandler;
             _helperInitialise = null;

@@ -354,12 +354,13 @@ namespace DalraTra.Classes.Helpers
                         ErrorLog.LogError("Thread" + i.ToString() + " - Failed to get data path", "", "");
                     }
 
-                    // Integer division makes 1/_cpuThreads equal 0 whenever there is more than one
-                    // thread, so the value reported is 0. A _cpuThreads of 0 throws here only
-                    // inside the loop, which does not run.
-                    Progress((1/_cpuThreads) * i, "");
+                    Progress(100.0 / _cpuThreads * i, "");
                 }
             } //end if mt4Path
+            else
+            {
+                _error = "MT4 data folder not found, please make sure MT4 is selected and has been run.";
+            }
 
             // Success needs every copy logged in. A zero count, or an early break, affects this
             // outcome.

@@ -1,0 +1,133 @@
+using System.Diagnostics;
+using DalraTra.Classes;
+using DalraTra.Classes.Helpers;
+using DalraTra.Classes.Utils;
+using DalraTra.Classes.ValueObjects;
+using DalraTra.PopupWindows;
+
+namespace DalraTra.Tests
+{
+    /// <summary>
+    /// MT4 initialisation and an expert's settings against the terminal stand-in
+    /// (stubs/mt4/terminal.exe, built by stubs/setup.sh), run once by hand first as a user runs MT4.
+    /// </summary>
+    [Collection("Model")]
+    public class MT4Tests
+    {
+        private static readonly MT4Manager Manager = new MT4Manager();
+        private readonly ModelFixture _fixture;
+
+        public MT4Tests(ModelFixture fixture)
+        {
+            _fixture = fixture;
+        }
+
+        private static string Install()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs", "mt4", "terminal.exe")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            }
+            return Path.Combine(dir, "stubs", "mt4");
+        }
+
+        private void Initialise()
+        {
+            var settings = _fixture.Model.settings;
+            settings.mt4Path = Install();
+            settings.mt4TesterCPUCores = 2;
+            settings.mt4Login1Account = "1001";
+            settings.mt4Login1Password = "pw";
+            settings.mt4Login1Server = "StandIn-Demo";
+            Process.Start(Path.Combine(settings.mt4Path, "terminal.exe")).WaitForExit();
+            settings.mt4TesterRequiresInitialisation = true;
+            Manager.Initialise();
+            ModelFixture.WaitFor(() => !settings.mt4TesterRequiresInitialisation && !Manager.RequiresInitialisation(), 120);
+        }
+
+        [Fact]
+        public void InitialiseMakesLoggedInThreadCopiesLinkedToSharedFoldersAndCanRunAgain()
+        {
+            Initialise();
+            // A second run deletes each copy's data folder, links included, and must leave the
+            // shared folders the links led to.
+            Initialise();
+
+            string data = ModelFixture.DataFolder;
+            Assert.True(File.Exists(Path.Combine(data, "shared", "MQL4", "Experts", "SampleEA.ex4")));
+            for (int i = 1; i <= 2; i++)
+            {
+                string thread = Path.Combine(data, "threads", "thread" + i);
+                string threadData = GeneralUtils.GetDataPathForMT4(thread);
+                Assert.True(File.Exists(Path.Combine(thread, "terminal.exe")));
+                Assert.Equal("StandIn-Demo", GeneralUtils.GetAccountServerMT4(thread));
+                Assert.True(JunctionPoint.Exists(Path.Combine(threadData, "MQL4")));
+                Assert.True(JunctionPoint.Exists(Path.Combine(threadData, "tester", "history")));
+                Assert.True(JunctionPoint.Exists(Path.Combine(threadData, "tester", "files")));
+            }
+        }
+
+        [Fact]
+        public void InitialiseReportsATerminalThatNeverRan()
+        {
+            var helper = new HelperMT4Initialise();
+            helper.Execute(1, Path.Combine(ModelFixture.Home, "never-run"), ModelFixture.DataFolder);
+            ModelFixture.WaitFor(() => helper.complete, 30);
+
+            Assert.False(helper.WasSuccessful());
+            Assert.NotEqual("", helper.GetError());
+        }
+
+        [Fact]
+        public void SettingsPopupListsTheExpertsInputsAndKeepsAnEditAfterReopening()
+        {
+            Initialise();
+            var window = _fixture.Model.window;
+            Func<PopupWindowMT4Settings> open = () => (PopupWindowMT4Settings)window.Invoke(new Func<PopupWindowMT4Settings>(() =>
+            {
+                var popup = new PopupWindowMT4Settings();
+                popup.Show();
+                popup.SetupForm("SampleEA.ex4", Manager);
+                return popup;
+            }));
+            Func<PopupWindowMT4Settings, DataGridView> grid = p => (DataGridView)p.Controls.Find("eaSettingsGrid", true)[0];
+
+            var first = open();
+            ModelFixture.WaitFor(() => (int)window.Invoke(new Func<int>(() => grid(first).Rows.Count)) > 0, 60);
+            window.Invoke(new Action(() =>
+            {
+                Assert.Equal(new[] { "Lots", "StopLoss", "TakeProfit", "FastMA", "SlowMA" },
+                    grid(first).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["key"].Value));
+                grid(first).Rows[3].Cells["value"].Value = "7";
+                ((Button)first.Controls.Find("btnSave", true)[0]).PerformClick();
+            }));
+
+            var second = open();
+            window.Invoke(new Action(() =>
+            {
+                Assert.Equal("7", grid(second).Rows[3].Cells["value"].Value);
+                Assert.Equal("0.10000000", grid(second).Rows[0].Cells["value"].Value);
+                second.Close();
+            }));
+        }
+
+        [Fact]
+        public void SetFileKeepsTypesRangesAndOptimiseAndTesterIniIsReadOnlyInsideInputs()
+        {
+            string set = Path.Combine(ModelFixture.Home, "round.set");
+            var lots = new ObjParameter { key = "Lots", type = "DECIMAL", value = "0.2", start = "0.1", step = "0.1", stop = "0.5", optimise = true };
+            var name = new ObjParameter { key = "Name", type = "STRING", value = "a b" };
+            GeneralUtils.SaveSetFile(set, new List<ObjParameter> { lots, name });
+            File.WriteAllText(set + ".ini", "<common>\r\ndeposit=10000\r\n</common>\r\n<inputs>\r\n" + File.ReadAllText(set) + "</inputs>\r\n<limits>\r\nbalance_enable=0\r\n</limits>\r\n");
+
+            foreach (string path in new[] { set, set + ".ini" })
+            {
+                var read = GeneralUtils.GetMT4Parameters(path);
+                Assert.Equal(new[] { "Lots", "Name" }, read.Select(p => p.key));
+                Assert.Equal(new[] { "DECIMAL", "0.2", "0.1", "0.1", "0.5", "True" }, new[] { read[0].type, read[0].value, read[0].start, read[0].step, read[0].stop, read[0].optimise.ToString() });
+                Assert.Equal(new[] { "STRING", "a b" }, new[] { read[1].type, read[1].value });
+            }
+        }
+    }
+}
