@@ -110,6 +110,8 @@ namespace DalraTra.Views
         {
             GeneralUtils.DoubleBufferedGrid(grdSymbols, true);
             GeneralUtils.DoubleBufferedGrid(gridData, true);
+            // Mono builds the grid's columns again when the form is first shown
+            Load += (s, e) => SetupSymbolGrid();
 
             // Settings dates are stored as "yyyy-MM-dd" and are read by position: the year is
             // chars 0–3, the month 5–6, the day 8–9. A shorter or non-numeric string throws here.
@@ -714,7 +716,7 @@ namespace DalraTra.Views
 
                         if (s != null)
                         {
-                            _model.history.DownloadSymbol(datePickerStart.Value, false, s);
+                            _model.history.DownloadSymbol(datePickerStart.Value.Date, false, s);
                         }
                     }
                 }

@@ -35,12 +35,14 @@ namespace LiveChartsCore.SkiaSharpView.WinForms
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (Width < 2 || Height < 2 || !_series.Any()) return;
+            // Mono does not lay out a hidden control, so the chart may outgrow the part its parent shows
+            int width = Math.Min(Width, Parent.ClientSize.Width - 2 * Left), height = Math.Min(Height, Parent.ClientSize.Height - 2 * Top);
+            if (width < 2 || height < 2 || !_series.Any()) return;
 
             var chart = new SKCartesianChart
             {
-                Width = Width,
-                Height = Height,
+                Width = width,
+                Height = height,
                 Series = _series,
                 XAxes = _xAxes,
                 YAxes = _yAxes,
@@ -50,7 +52,7 @@ namespace LiveChartsCore.SkiaSharpView.WinForms
             using SKData png = image.Encode(SKEncodedImageFormat.Png, 100);
             using var stream = new MemoryStream(png.ToArray());
             using var bitmap = new Bitmap(stream);
-            e.Graphics.DrawImage(bitmap, 0, 0, Width, Height);
+            e.Graphics.DrawImage(bitmap, 0, 0, width, height);
         }
     }
 }

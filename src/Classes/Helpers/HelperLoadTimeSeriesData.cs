@@ -332,6 +332,11 @@ namespace DalraTra.Classes.Helpers
                                                 temp[j].barTime = temp[j].barTime.AddMinutes(temp[j].tf);
 
                                             }
+                                            else
+                                            {
+                                                // No tick yet since the bar start (a late first tick): the bar moves to the tick
+                                                temp[j].barTime = temp[j].barTime.AddMinutes(Math.Floor((currentTime - temp[j].barTime).TotalMinutes / temp[j].tf) * temp[j].tf);
+                                            }
 
                                             //do some extrapolation
 

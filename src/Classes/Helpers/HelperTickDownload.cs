@@ -395,9 +395,11 @@ namespace DalraTra.Classes.Helpers
                     }
 
                     //DOWNLOADED +=
-                    _symbol.UpdateDownloaded(fileSize, (100.0 / (_endDate.Ticks - _startDate.Ticks)) * (_currentDate.Ticks - _startDate.Ticks));
+                    // The range counts its end day too, so a one-day download does not divide by zero.
+                    double percent = Math.Min(100, (100.0 / (_endDate.AddDays(1).Ticks - _startDate.Ticks)) * (_currentDate.Ticks - _startDate.Ticks));
+                    _symbol.UpdateDownloaded(fileSize, percent);
 
-                    Progress(Math.Round((100.0 / (_endDate.Ticks - _startDate.Ticks)) * (_currentDate.Ticks - _startDate.Ticks)), "");
+                    Progress(Math.Round(percent), "");
 
                     // Held while sleeping so progress updates from threads are spaced out.
                     Thread.Sleep(10);

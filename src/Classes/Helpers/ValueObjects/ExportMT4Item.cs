@@ -674,10 +674,10 @@ namespace DalraTra.Classes.Helpers.ValueObjects
             _bw.Write((int)0);
 
             //Write Unused
-            for (int i = 0; i < 61; i++)
+            for (int i = 0; i < 60; i++)
             {
-                // Zero padding after the fields; changing the count moves the end of the header
-                // and so where the first tick record lands.
+                // Zero padding to the 728-byte header; changing the count moves the end of the
+                // header and so where the first tick record lands.
                 _bw.Write((int)0);
             }
         }
