@@ -30,7 +30,7 @@ class Terminal
         string id = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.Unicode.GetBytes(install.ToUpperInvariant()))).Replace("-", "");
         string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "MetaQuotes", "Terminal", id);
         Directory.CreateDirectory(Path.Combine(data, "MQL4", "Experts"));
-        Directory.CreateDirectory(Path.Combine(data, "tester"));
+        Directory.CreateDirectory(Path.Combine(data, "tester", "history"));
         File.WriteAllText(Path.Combine(data, "origin.txt"), install, Encoding.Unicode);
         string sample = Path.Combine(data, "MQL4", "Experts", "SampleEA.ex4");
         if (!File.Exists(sample))
@@ -120,8 +120,8 @@ class Terminal
         int minutes = new Dictionary<string, int> { { "M1", 1 }, { "M5", 5 }, { "M15", 15 }, { "M30", 30 }, { "H1", 60 }, { "H4", 240 }, { "D1", 1440 }, { "W1", 10080 }, { "MN1", 43200 } }[period];
         DateTime from = DateTime.ParseExact(Get(launch, "TestFromDate"), "yyyy.MM.dd", Inv), to = DateTime.ParseExact(Get(launch, "TestToDate"), "yyyy.MM.dd", Inv).AddDays(1);
         string fxt = Path.Combine(data, "tester", "history", symbol + minutes + "_" + Get(launch, "TestModel") + ".fxt");
-        byte[] bytes = File.Exists(fxt) ? File.ReadAllBytes(fxt) : new byte[732];
-        // The header as HelperExportMT4 writes it: 732 bytes, spread at 252, digits at 256, point
+        byte[] bytes = File.Exists(fxt) ? File.ReadAllBytes(fxt) : new byte[728];
+        // The header as HelperExportMT4 writes it: 728 bytes, spread at 252, digits at 256, point
         // at 264, contract size at 296; then 56-byte records: bar time (8), open, high, low, close,
         // volume (8), tick time (4), flag (4).
         int spread = (int)Num(launch, "TestSpread", 0) > 0 ? (int)Num(launch, "TestSpread", 0) : BitConverter.ToInt32(bytes, 252);
@@ -152,7 +152,7 @@ class Terminal
                 + "</td><td>" + lots.ToString("0.00", Inv) + "</td><td>" + at.ToString(price, Inv) + "</td><td>" + t.sl.ToString(price, Inv) + "</td><td>"
                 + t.tp.ToString(price, Inv) + "</td>" + profit + "</tr>\r\n");
         };
-        for (int at = 732; at + 56 <= bytes.Length; at += 56)
+        for (int at = 728; at + 56 <= bytes.Length; at += 56)
         {
             DateTime tick = new DateTime(1970, 1, 1).AddSeconds(BitConverter.ToInt32(bytes, at + 48));
             if (tick < from || tick >= to)
