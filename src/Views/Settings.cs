@@ -215,7 +215,7 @@ namespace DalraTra.Views
                 {
                     if (GeneralUtils.IsDecimalNumber(txtCommission.Text) == true || GeneralUtils.IsNumber(txtCommission.Text) == true)
                     {
-                        double value = Convert.ToDouble(txtCommission.Text);
+                        decimal value = Convert.ToDecimal(txtCommission.Text);
 
                         // Entering 7.5 stores 750. The cast drops further decimals, so 7.999
                         // stores 799.
