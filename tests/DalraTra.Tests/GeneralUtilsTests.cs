@@ -84,7 +84,7 @@ namespace DalraTra.Tests
         public void SetFileRoundTripsTypesRangesAndOptimise()
         {
             string ini = TempFile("Expert.ini");
-            File.WriteAllText(ini, "<common>\r\ndeposit=10000\r\n</common>\r\n<inputs>\r\nLots=0.1\r\nLots,F=0\r\nLots,1=0.1\r\nLots,2=0.1\r\nLots,3=1.0\r\nPeriod=12\r\nPeriod,F=1\r\nPeriod,1=5\r\nPeriod,2=5\r\nPeriod,3=30\r\nComment=hello\r\n</inputs>\r\n");
+            File.WriteAllText(ini, "<common>\r\ndeposit=10000\r\n</common>\r\n<inputs>\r\nLots=0.1\r\nLots,F=0\r\nLots,1=0.1\r\nLots,2=0.1\r\nLots,3=1.0\r\nPeriod=12\r\nPeriod,F=1\r\nPeriod,1=5\r\nPeriod,2=5\r\nPeriod,3=30\r\nComment=hello\r\n</inputs>\r\n<limits>\r\nbalance_enable=0\r\n</limits>\r\n");
 
             var read = GeneralUtils.GetMT4Parameters(ini);
 

@@ -111,23 +111,5 @@ namespace DalraTra.Tests
                 second.Close();
             }));
         }
-
-        [Fact]
-        public void SetFileKeepsTypesRangesAndOptimiseAndTesterIniIsReadOnlyInsideInputs()
-        {
-            string set = Path.Combine(ModelFixture.Home, "round.set");
-            var lots = new ObjParameter { key = "Lots", type = "DECIMAL", value = "0.2", start = "0.1", step = "0.1", stop = "0.5", optimise = true };
-            var name = new ObjParameter { key = "Name", type = "STRING", value = "a b" };
-            GeneralUtils.SaveSetFile(set, new List<ObjParameter> { lots, name });
-            File.WriteAllText(set + ".ini", "<common>\r\ndeposit=10000\r\n</common>\r\n<inputs>\r\n" + File.ReadAllText(set) + "</inputs>\r\n<limits>\r\nbalance_enable=0\r\n</limits>\r\n");
-
-            foreach (string path in new[] { set, set + ".ini" })
-            {
-                var read = GeneralUtils.GetMT4Parameters(path);
-                Assert.Equal(new[] { "Lots", "Name" }, read.Select(p => p.key));
-                Assert.Equal(new[] { "DECIMAL", "0.2", "0.1", "0.1", "0.5", "True" }, new[] { read[0].type, read[0].value, read[0].start, read[0].step, read[0].stop, read[0].optimise.ToString() });
-                Assert.Equal(new[] { "STRING", "a b" }, new[] { read[1].type, read[1].value });
-            }
-        }
     }
 }
