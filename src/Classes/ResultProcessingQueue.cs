@@ -85,6 +85,11 @@ namespace DalraTra.Classes
             return _queue.Count <= (_threadCnt * 2);
         }
 
+        public void Stop()
+        {
+            _exit = true;
+        }
+
         public void AddResult(ObjMT4OptimisationTask task)
         {
             lock (_queueLock)

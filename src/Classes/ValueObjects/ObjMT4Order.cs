@@ -56,7 +56,7 @@ public class ObjMT4Order
     /// Builds an ExpandoObject whose member names match the keys that Load reads. Renaming a member
     /// here without renaming its key in Load makes saved orders load without that value.
     /// </summary>
-    public Object GetSaveObject()
+    public dynamic GetSaveObject()
     {
         dynamic obj = new System.Dynamic.ExpandoObject();
 

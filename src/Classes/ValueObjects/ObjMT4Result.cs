@@ -572,13 +572,13 @@ namespace DalraTra.Classes.ValueObjects
         }
         /// <summary>
         /// Load adds to the lists without clearing them. This relies on Shrink having emptied
-        /// orders and accountResults first. The parameters list is never cleared, so each Expand
-        /// appends the saved parameters again.
+        /// orders and accountResults first; the parameters are cleared here.
         /// </summary>
         public void Expand()
         {
             if(!_expanded)
             {
+                parameters.Clear();
                 Load(_model.tmpPath + @"\" + uid.ToString() + ".evr4");
                 _expanded = true;
             }   

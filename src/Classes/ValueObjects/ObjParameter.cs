@@ -234,6 +234,9 @@ namespace DalraTra.Classes.ValueObjects
                 value = value,
                 start = start,
                 stop = stop,
+                step = step,
+                type = type,
+                optimise = optimise,
             };
         }
 
@@ -345,7 +348,7 @@ namespace DalraTra.Classes.ValueObjects
         /// Builds a dynamic object whose member names match the keys Load reads, so the saved JSON
         /// round-trips.
         /// </summary>
-        public object GetSaveObject()
+        public dynamic GetSaveObject()
         {
             dynamic data = new ExpandoObject();
             data.dValue = dValue;
