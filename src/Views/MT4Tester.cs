@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using System.Reflection;
 using DalraTra.Classes;
 using DalraTra.Classes.Contants;
@@ -23,20 +22,8 @@ namespace DalraTra.Views
         private List<ObjMT4Result> _results = new List<ObjMT4Result>();
         private bool _initialised = false;
 
-        private IContainer? components = null;
         private Panel panel1;
         private SplitContainer splitContainer1;
-        private Label label1;
-        private Label label2;
-        private Label label3;
-        private Label label4;
-        private Label label5;
-        private Label label6;
-        private Label label7;
-        private Label label8;
-        private Label label9;
-        private Label label10;
-        private Label label11;
         private ComboBox cmbExpertAdvisor;
         private ComboBox cmbSymbol;
         private ComboBox cmbTimeFrame;
@@ -73,11 +60,11 @@ namespace DalraTra.Views
             GeneralUtils.DoubleBufferedGrid(grdOrders, true);
 
             cmbExpertAdvisor.DataSource = GeneralUtils.GetFilesInFolder(GeneralUtils.GetDataPathForMT4(_model.settings.mt4Path) + @"\MQL4\Experts", "*.ex4").Select(f => Path.GetFileName(f)).ToList();
-            cmbExpertAdvisor.SelectedItem = _model.settings.mt4TesterExpertAdvisor;
+            cmbExpertAdvisor.SelectedItem = _model.settings.mt4TesterExpertAdvisor ?? cmbExpertAdvisor.SelectedItem;
 
             cmbSymbol.DataSource = _model.history.symbols;
             cmbSymbol.DisplayMember = "name";
-            cmbSymbol.SelectedItem = _model.history.GetSymbolByName(_model.settings.mt4TesterSymbol);
+            cmbSymbol.SelectedItem = _model.history.GetSymbolByName(_model.settings.mt4TesterSymbol) ?? cmbSymbol.SelectedItem;
 
             cmbTimeFrame.DataSource = new List<string> { "M1", "M5", "M15", "M30", "H1", "H4", "D1" };
             cmbTimeFrame.SelectedItem = TimeFrameTypes.FromIdx(_model.settings.mt4TesterTimeFrame);
@@ -88,7 +75,7 @@ namespace DalraTra.Views
 
             cmbOptimisationType.DataSource = OptimisationTypes.types;
             cmbOptimisationType.DisplayMember = "label";
-            cmbOptimisationType.SelectedItem = OptimisationTypes.GetType(_model.settings.mt4TesterOptimisationType);
+            cmbOptimisationType.SelectedItem = OptimisationTypes.GetType(_model.settings.mt4TesterOptimisationType) ?? cmbOptimisationType.SelectedItem;
 
             cmbCPUCores.DataSource = Enumerable.Range(1, Environment.ProcessorCount).ToList();
             cmbCPUCores.SelectedItem = Math.Max(1, Math.Min(Environment.ProcessorCount, _model.settings.mt4TesterCPUCores));
@@ -102,7 +89,7 @@ namespace DalraTra.Views
 
             cmbModel.DataSource = MT4ModelTypes.modelTypes;
             cmbModel.DisplayMember = "label";
-            cmbModel.SelectedItem = MT4ModelTypes.GetType(_model.settings.mt4ModelType);
+            cmbModel.SelectedItem = MT4ModelTypes.GetType(_model.settings.mt4ModelType) ?? cmbModel.SelectedItem;
 
             chkHideMT4.Checked = _model.settings.mt4HideMT4;
             chkRandomOrder.Checked = _model.settings.mt4RandomOrder;
@@ -213,7 +200,8 @@ namespace DalraTra.Views
         }
 
         /// <summary>
-        /// Shows the results, best first by the chosen figure; only their "Str" columns.
+        /// Shows the results, best first by the chosen figure; only their "Str" columns and the
+        /// inputs (param).
         /// </summary>
         private void ShowResults()
         {
@@ -221,7 +209,7 @@ namespace DalraTra.Views
             grdResults.DataSource = _results.OrderByDescending(r => (double)sort.GetValue(r)).ToList();
             for (int i = 0; i < grdResults.Columns.Count; i++)
             {
-                grdResults.Columns[i].Visible = grdResults.Columns[i].DataPropertyName.EndsWith("Str");
+                grdResults.Columns[i].Visible = grdResults.Columns[i].DataPropertyName.EndsWith("Str") || grdResults.Columns[i].DataPropertyName == "param";
                 grdResults.Columns[i].HeaderText = grdResults.Columns[i].DataPropertyName.Replace("Str", "").ToUpper();
             }
         }
@@ -253,18 +241,8 @@ namespace DalraTra.Views
             }
         }
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         private void InitializeComponent()
         {
-            components = new Container();
             panel1 = new Panel();
             splitContainer1 = new SplitContainer();
             grdResults = new DataGridView();
@@ -274,32 +252,32 @@ namespace DalraTra.Views
             SuspendLayout();
 
             // Settings: three columns of label and control.
-            label1 = AddLabel("Expert", 10, 10);
+            AddLabel("Expert", 10, 10);
             cmbExpertAdvisor = AddComboBox(100, 10);
-            label2 = AddLabel("Symbol", 10, 37);
+            AddLabel("Symbol", 10, 37);
             cmbSymbol = AddComboBox(100, 37);
-            label3 = AddLabel("Time frame", 10, 64);
+            AddLabel("Time frame", 10, 64);
             cmbTimeFrame = AddComboBox(100, 64);
-            label4 = AddLabel("Start", 10, 91);
+            AddLabel("Start", 10, 91);
             dtStart = new DateTimePicker { Format = DateTimePickerFormat.Short, Location = new Point(100, 91), Size = new Size(200, 23) };
             dtStart.ValueChanged += Setting_Changed;
-            label5 = AddLabel("End", 10, 118);
+            AddLabel("End", 10, 118);
             dtEnd = new DateTimePicker { Format = DateTimePickerFormat.Short, Location = new Point(100, 118), Size = new Size(200, 23) };
             dtEnd.ValueChanged += Setting_Changed;
-            label6 = AddLabel("Optimisation", 320, 10);
+            AddLabel("Optimisation", 320, 10);
             cmbOptimisationType = AddComboBox(420, 10);
-            label7 = AddLabel("CPU cores", 320, 37);
+            AddLabel("CPU cores", 320, 37);
             cmbCPUCores = AddComboBox(420, 37);
-            label8 = AddLabel("Deposit", 320, 64);
+            AddLabel("Deposit", 320, 64);
             cmbAccountBalance = AddComboBox(420, 64);
-            label9 = AddLabel("Spread", 320, 91);
+            AddLabel("Spread", 320, 91);
             cmbSpread = AddComboBox(420, 91);
-            label10 = AddLabel("Model", 320, 118);
+            AddLabel("Model", 320, 118);
             cmbModel = AddComboBox(420, 118);
             chkHideMT4 = AddCheckBox("Hide MT4", 10);
             chkRandomOrder = AddCheckBox("Random order", 37);
             chkDiscardBadResults = AddCheckBox("Discard bad results", 64);
-            label11 = AddLabel("Sort results", 640, 91);
+            AddLabel("Sort results", 640, 91);
             cmbResultsSort = AddComboBox(740, 91);
             panel1.Controls.AddRange(new Control[] { dtStart, dtEnd });
 
@@ -322,7 +300,7 @@ namespace DalraTra.Views
             grdResults.AllowUserToAddRows = false;
             grdResults.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             grdResults.MultiSelect = false;
-            grdResults.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            grdResults.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             grdResults.SelectionChanged += grdResults_SelectionChanged;
             grdOrders.Dock = DockStyle.Fill;
             grdOrders.ReadOnly = true;
@@ -341,11 +319,9 @@ namespace DalraTra.Views
             ResumeLayout(false);
         }
 
-        private Label AddLabel(string text, int x, int y)
+        private void AddLabel(string text, int x, int y)
         {
-            Label label = new Label { Text = text, Location = new Point(x, y + 3), Size = new Size(90, 20) };
-            panel1.Controls.Add(label);
-            return label;
+            panel1.Controls.Add(new Label { Text = text, Location = new Point(x, y + 3), Size = new Size(90, 20) });
         }
 
         private ComboBox AddComboBox(int x, int y)

@@ -109,7 +109,7 @@ namespace DalraTra.Tests
             ObjMT4Result result = tasks[0].result;
             Assert.Equal(new object[] { "EURUSD", 2, 1, 1, 1, 0, 0, 1 }, new object[] { result.symbolStr, result.totalTrades, result.wins, result.losses, result.longWins, result.longLosses, result.shortWins, result.shortLosses });
             Assert.Equal(new[] { 10000, 30, 50, -20, 10030 }, new[] { result.initialBalance, result.profit, result.grossProfit, result.grossLoss, result.balance }.Select(v => (int)Math.Round(v)));
-            Assert.Equal(-0.0, Math.Round(tasks[1].profit));
+            Assert.Equal(0, Math.Round(tasks[1].profit));
             Assert.Equal(new[] { tasks[0].result, tasks[1].result, tasks[2].result }, helper.results);
             Assert.False(tasks[3].good);
         }

@@ -48,8 +48,7 @@ namespace DalraTra.Classes.Helpers
             {
                 if (_model.window.InvokeRequired)
                 {
-                    object[] myArg = new object[] { progress, text };
-                    _model.window.Invoke((MethodInvoker)delegate { OnProgress(progress, text); }, myArg);
+                    _model.window.Invoke((MethodInvoker)delegate { OnProgress(progress, text); });
                 }
                 else
                 {

@@ -137,6 +137,10 @@ namespace DalraTra.Classes.Helpers
                 tasks = job.tasks;
             }
             _queue.Stop();
+            if (!_stop)
+            {
+                Progress(100, _stageText + _done + "/" + _job.tasks.Count);
+            }
             Complete();
         }
 
