@@ -234,6 +234,9 @@ namespace DalraTra.Classes.ValueObjects
                 value = value,
                 start = start,
                 stop = stop,
+                step = step,
+                type = type,
+                optimise = optimise,
             };
         }
 
