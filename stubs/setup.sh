@@ -2,8 +2,8 @@
 # Prepares this machine to build and run DalraTra against the stand-in web services (run as root;
 # idempotent): installs the missing Debian packages, maps the vendor host names to 127.0.0.1,
 # makes a local CA and a server certificate for those names, has the system and Mono trust the CA,
-# builds the MT4 terminal stand-in (stubs/mt4/terminal.exe) and (re)starts stubs/services/server.py
-# in the background.
+# builds the MT4 terminal and iphlpapi stand-ins, starts the MT4 trade-server stand-in
+# (stubs/mt4/servers.py) unless running and (re)starts stubs/services/server.py in the background.
 # State (certificates, pid, log) lives in /var/lib/dalratra-stub. Stop the server with:
 #   kill "$(cat /var/lib/dalratra-stub/server.pid)"
 set -euo pipefail
@@ -13,7 +13,7 @@ STATE=/var/lib/dalratra-stub
 HOSTS=(www.rates-service.example www.service.example www.updates.example
        www.models-update.example www.modelhost.example tickdata.example)
 PKGS=(mono-devel libmono-system-windows-forms4.0-cil libgdiplus fonts-dejavu-core xvfb xauth
-      openssl ca-certificates ca-certificates-mono python3 curl)
+      openssl ca-certificates ca-certificates-mono python3 curl gcc libc6-dev)
 
 [ "$(id -u)" = 0 ] || { echo "stubs/setup.sh: run as root" >&2; exit 1; }
 
@@ -28,8 +28,13 @@ if [ ${#missing[@]} -gt 0 ]; then
     apt-get install -y -qq --no-install-recommends "${missing[@]}" >/dev/null
 fi
 
-# 1b. The MT4 terminal stand-in, built when missing or older than its source
-[ "$HERE/mt4/terminal.exe" -nt "$HERE/mt4/terminal.cs" ] || mcs -nologo -out:"$HERE/mt4/terminal.exe" "$HERE/mt4/terminal.cs"
+# 1b. The MT4 terminal stand-in, built when missing or older than its source, and the copy of Mono's
+# runtime that terminal.exe runs it on; its trade servers; the iphlpapi.dll stand-in, in the library
+# path, where Mono finds it also from the shadow copy of DalraTra.exe that tests load
+[ "$HERE/mt4/terminal.dll" -nt "$HERE/mt4/terminal.cs" ] || mcs -nologo -out:"$HERE/mt4/terminal.dll" "$HERE/mt4/terminal.cs"
+[ -x "$HERE/mt4/bin/terminal.exe" ] || install -D "$(readlink -f "$(command -v mono)")" "$HERE/mt4/bin/terminal.exe"
+nohup setsid python3 "$HERE/mt4/servers.py" > /dev/null 2>&1 < /dev/null &
+gcc -shared -fPIC -O2 -o /usr/local/lib/libiphlpapi.so "$HERE/iphlpapi/iphlpapi.c" && ldconfig
 
 # 2. Host names -> 127.0.0.1: one marked line, written in place (/etc/hosts may be a bind mount)
 tmp=$(mktemp)

@@ -1,20 +1,23 @@
 // STAND-IN for the MetaTrader 4 terminal (terminal.exe), a Windows host program this machine lacks.
-// Built by stubs/setup.sh with mcs; Mono runs it when the project starts <install>\terminal.exe.
+// Built by stubs/setup.sh with mcs into terminal.dll, which terminal.exe beside it runs.
 // Each start: reads launch.ini from its own folder (a backslash in the argument is lost under
 // Mono), makes its data folder ApplicationData/MetaQuotes/Terminal/<id> (origin.txt names this
 // folder) with MQL4/Experts/SampleEA.ex4, tester/ and history/<Server>; with TestExpert, writes
 // tester/<expert>.ini with the expert's default inputs unless it exists; with TestReport, runs the
 // sample rule (moving-average cross, lots, stop loss, take profit in points) over the ticks of
 // tester/history/<symbol><minutes>_<model>.fxt between the test dates and writes an MT4
-// strategy-tester report. Then it exits.
+// strategy-tester report. Then it exits; without TestExpert it is connected, as MT4 is, to each
+// trade server of servers.ini beside it (stand-ins: servers.py) until killed.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 
 class Terminal
 {
@@ -42,8 +45,14 @@ class Terminal
             Directory.CreateDirectory(Path.Combine(data, "history", Get(launch, "Server")));
         }
 
+        if (Get(launch, "TestExpert") == "")
+        {
+            List<TcpClient> servers = File.ReadAllLines(Path.Combine(install, "servers.ini")).Select(s => new TcpClient(s.Split(':')[0], int.Parse(s.Split(':')[1]))).ToList();
+            Thread.Sleep(Timeout.Infinite);
+            GC.KeepAlive(servers);
+        }
         string expert = Path.Combine(data, "MQL4", "Experts", Get(launch, "TestExpert") + ".ex4");
-        if (Get(launch, "TestExpert") == "" || !File.Exists(expert))
+        if (!File.Exists(expert))
         {
             return;
         }

@@ -22,7 +22,7 @@ namespace DalraTra.Tests
             _fixture = fixture;
         }
 
-        private static string Install()
+        internal static string Install()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "stubs", "mt4", "terminal.exe")))
@@ -40,7 +40,10 @@ namespace DalraTra.Tests
             settings.mt4Login1Account = "1001";
             settings.mt4Login1Password = "pw";
             settings.mt4Login1Server = "StandIn-Demo";
-            Process.Start(Path.Combine(settings.mt4Path, "terminal.exe")).WaitForExit();
+            // Without a test the terminal stays running, as MT4 does, until killed.
+            Process terminal = Process.Start(Path.Combine(settings.mt4Path, "terminal.exe"));
+            ModelFixture.WaitFor(() => GeneralUtils.GetDataPathForMT4(settings.mt4Path) != "", 30);
+            terminal.Kill();
             settings.mt4TesterRequiresInitialisation = true;
             Manager.Initialise();
             ModelFixture.WaitFor(() => !settings.mt4TesterRequiresInitialisation && !Manager.RequiresInitialisation(), 120);
