@@ -27,11 +27,10 @@ namespace DalraTra.Tests
         public void OptimisationRunsEveryCombinationThroughTheStandInTerminal()
         {
             var settings = _fixture.Model.settings;
-            string install = Path.Combine(ModelFixture.Home, "MT4");
-            string terminal = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/mt4/terminal.exe"));
-            Directory.CreateDirectory(install);
-            File.Copy(terminal, Path.Combine(install, "terminal.exe"), true);
-            Process.Start(Path.Combine(install, "terminal.exe")).WaitForExit();
+            string install = MT4Tests.Install();
+            Process terminal = Process.Start(Path.Combine(install, "terminal.exe"));
+            ModelFixture.WaitFor(() => GeneralUtils.GetDataPathForMT4(install) != "", 30);
+            terminal.Kill();
             settings.mt4Path = install;
             settings.mt4Login1Account = "1";
             settings.mt4Login1Password = "p";
