@@ -12,7 +12,7 @@ STATE=/var/lib/dalratra-stub
 HOSTS=(www.rates-service.example www.service.example www.updates.example
        www.models-update.example www.modelhost.example tickdata.example)
 PKGS=(mono-devel libmono-system-windows-forms4.0-cil libgdiplus fonts-dejavu-core xvfb xauth
-      openssl ca-certificates ca-certificates-mono python3 curl)
+      openssl ca-certificates ca-certificates-mono python3 python3-venv python-is-python3 curl)
 
 [ "$(id -u)" = 0 ] || { echo "stubs/setup.sh: run as root" >&2; exit 1; }
 

@@ -193,10 +193,10 @@ namespace DalraTra.Classes.PythonModel
                 }
                 else
                 {
-                    _pythonProcess.StartInfo.FileName = _path + "python_embeded\\Scripts\\python.exe";
+                    _pythonProcess.StartInfo.FileName = _path + (Path.DirectorySeparatorChar == '\\' ? "python_embeded\\Scripts\\python.exe" : "python_embeded/bin/python");
                     // Otherwise the bundled interpreter runs the minified loader, passing the GPU
                     // index.
-                    _pythonProcess.StartInfo.Arguments = "model_loader.min.py " + _gpu.ToString() + "\"";
+                    _pythonProcess.StartInfo.Arguments = "model_loader.min.py " + _gpu.ToString();
                 }
 
                 _pythonProcess.StartInfo.WorkingDirectory = _path;
@@ -271,13 +271,12 @@ namespace DalraTra.Classes.PythonModel
                     // process our message
                     if (str != "")
                     {
-                        // A message ends with '|'; partial reads build up in str until it arrives.
-                        // Two messages in one read would be decoded as one string.
-                        if (str.EndsWith("|"))
+                        // A message ends with '|'; partial reads build up in str until it arrives,
+                        // and one message is handled per pass.
+                        int end = str.IndexOf('|');
+                        if (end >= 0)
                         {
-                            str = str.TrimEnd('|');
-
-                            PythonModelLinkDataCommand data = JsonConvert.DeserializeObject<PythonModelLinkDataCommand>(Encoding.UTF8.GetString(Convert.FromBase64String(str)));
+                            PythonModelLinkDataCommand data = JsonConvert.DeserializeObject<PythonModelLinkDataCommand>(Encoding.UTF8.GetString(Convert.FromBase64String(str.Substring(0, end))));
 
                             if (data != null)
                             {
@@ -289,7 +288,7 @@ namespace DalraTra.Classes.PythonModel
                                 DoPythonCommand(data);
                             }
 
-                            str = "";
+                            str = str.Substring(end + 1);
                         }
                     }
 

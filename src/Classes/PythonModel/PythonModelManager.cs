@@ -74,7 +74,7 @@ namespace DalraTra.Classes.PythonModel
 
             _debug = _model.aiDev;
 
-            _path = _model.settings.dataFolder + "\\model_loader\\";
+            _path = Path.Combine(_model.settings.dataFolder, "model_loader") + Path.DirectorySeparatorChar;
             if (!Directory.Exists(_path)) { Directory.CreateDirectory(_path); }
 
             if (_model.aiDev)
@@ -258,7 +258,7 @@ namespace DalraTra.Classes.PythonModel
                     {
                         _progress = 75;
 
-                        string pythonExe = _path + "python_embeded\\Scripts\\python.exe";
+                        string pythonExe = _path + (Path.DirectorySeparatorChar == '\\' ? "python_embeded\\Scripts\\python.exe" : "python_embeded/bin/python");
                         ProcessStartInfo proc2 = new ProcessStartInfo();
                         proc2.FileName = pythonExe;
                         proc2.Arguments = "-m pip install -r \"" + fpath + "\" -v";
