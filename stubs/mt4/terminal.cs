@@ -2,8 +2,9 @@
 // Built by stubs/setup.sh with mcs into terminal.dll, which terminal.exe beside it runs.
 // Each start: reads launch.ini from its own folder (a backslash in the argument is lost under
 // Mono), makes its data folder ApplicationData/MetaQuotes/Terminal/<id> (origin.txt names this
-// folder) with MQL4/Experts/SampleEA.ex4, tester/ and history/<Server>; with TestExpert, writes
-// tester/<expert>.ini with the expert's default inputs unless it exists; with TestReport, runs the
+// folder) with MQL4/Experts/SampleEA.ex4, tester/ and history/<server> (launch.ini's Server, else
+// the first of servers.ini: logged in, as MT4 is); with TestExpert, writes tester/<expert>.ini
+// with the expert's default inputs unless it exists; with TestReport, runs the
 // sample rule (moving-average cross, lots, stop loss, take profit in points) over the ticks of
 // tester/history/<symbol><minutes>_<model>.fxt between the test dates and writes an MT4
 // strategy-tester report. Then it exits; without TestExpert it is connected, as MT4 is, to each
@@ -40,10 +41,8 @@ class Terminal
         {
             File.WriteAllText(sample, SampleExpert);
         }
-        if (Get(launch, "Server") != "")
-        {
-            Directory.CreateDirectory(Path.Combine(data, "history", Get(launch, "Server")));
-        }
+        string server = Get(launch, "Server") != "" ? Get(launch, "Server") : File.ReadAllLines(Path.Combine(install, "servers.ini"))[0].Trim();
+        Directory.CreateDirectory(Path.Combine(data, "history", server));
 
         if (Get(launch, "TestExpert") == "")
         {

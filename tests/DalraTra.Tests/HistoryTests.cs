@@ -1,7 +1,9 @@
+using System.Diagnostics;
 using DalraTra.Classes;
 using DalraTra.Classes.Data;
 using DalraTra.Classes.Helpers;
 using DalraTra.Classes.Model;
+using DalraTra.Classes.Utils;
 using DalraTra.Classes.ValueObjects;
 using DalraTra.PopupWindows;
 
@@ -222,10 +224,12 @@ namespace DalraTra.Tests
         [Fact]
         public void ExportWritesFxtToTheTesterAndHstToTheServerFolderUnderTheMappedName()
         {
-            string install = Path.Combine(ModelFixture.Home, "mt4"), data = Path.Combine(ModelFixture.Home, "config", "MetaQuotes", "Terminal", "TESTDATA");
-            Directory.CreateDirectory(Path.Combine(data, "history", "TestServer"));
-            Directory.CreateDirectory(Path.Combine(data, "tester", "history"));
-            File.WriteAllText(Path.Combine(data, "origin.txt"), install);
+            // The terminal run once by hand, as README has it, is logged in to a server.
+            string install = MT4Tests.Install();
+            Process terminal = Process.Start(Path.Combine(install, "terminal.exe"));
+            ModelFixture.WaitFor(() => GeneralUtils.GetAccountServerMT4(install) != "", 30);
+            terminal.Kill();
+            string data = GeneralUtils.GetDataPathForMT4(install), server = GeneralUtils.GetAccountServerMT4(install);
             _model.settings.mt4Path = install;
             ObjHistorySymbol symbol = _model.history.GetSymbolByName("GBPUSD");
             symbol.nameMapping = "GBPUSDx";
@@ -246,7 +250,7 @@ namespace DalraTra.Tests
             long hour10 = (long)(day.AddHours(10) - new DateTime(1970, 1, 1)).TotalSeconds;
             byte[] fxt = File.ReadAllBytes(Path.Combine(data, "tester", "history", "GBPUSDx60_0.fxt"));
             Assert.Equal(405, BitConverter.ToInt32(fxt, 0));
-            Assert.Equal("TestServer", System.Text.Encoding.ASCII.GetString(fxt, 68, 128).TrimEnd('\0'));
+            Assert.Equal(server, System.Text.Encoding.ASCII.GetString(fxt, 68, 128).TrimEnd('\0'));
             Assert.Equal("GBPUSDx", System.Text.Encoding.ASCII.GetString(fxt, 196, 12).TrimEnd('\0'));
             Assert.Equal(new[] { 60, 0, 2 }, new[] { BitConverter.ToInt32(fxt, 208), BitConverter.ToInt32(fxt, 212), BitConverter.ToInt32(fxt, 216) });
             // the ticks follow the 728-byte header, 56 bytes each
@@ -254,7 +258,7 @@ namespace DalraTra.Tests
             Assert.Equal(hour10, BitConverter.ToInt64(fxt, 728));
             Assert.Equal(1.0, BitConverter.ToDouble(fxt, 728 + 32));
 
-            byte[] hst = File.ReadAllBytes(Path.Combine(data, "history", "TestServer", "GBPUSDx60.hst"));
+            byte[] hst = File.ReadAllBytes(Path.Combine(data, "history", server, "GBPUSDx60.hst"));
             Assert.Equal(new[] { 401, 60, 5 }, new[] { BitConverter.ToInt32(hst, 0), BitConverter.ToInt32(hst, 80), BitConverter.ToInt32(hst, 84) });
             Assert.Equal("GBPUSDx", System.Text.Encoding.ASCII.GetString(hst, 68, 12).TrimEnd('\0'));
             Assert.Equal(148 + 2 * 60, hst.Length);
