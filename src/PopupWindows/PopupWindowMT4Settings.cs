@@ -29,6 +29,8 @@ namespace DalraTra.PopupWindows
         public PopupWindowMT4Settings()
         {
             InitializeComponent();
+            // Mono builds the grid's columns again when the form is first shown
+            Load += (s, e) => SetupGrid();
         }
 
         /// <summary>
@@ -184,12 +186,14 @@ namespace DalraTra.PopupWindows
 
                 eaSettingsGrid.Columns[i].HeaderText = eaSettingsGrid.Columns[i].DataPropertyName.ToUpper();
                 
-                // Headers come from property names, upper-cased. "type" is hidden but still read
-                // from the bound object by the edit and format handlers.
+                // Headers come from property names, upper-cased. "type" is not shown but still read
+                // from the bound object by the edit and format handlers. Its column is removed, not
+                // hidden: Mono counts hidden columns when it scrolls a cell into view, and scrolled
+                // the first columns away.
                 switch(eaSettingsGrid.Columns[i].DataPropertyName)
                 {
                     case "type":
-                        eaSettingsGrid.Columns[i].Visible = false;
+                        eaSettingsGrid.Columns.RemoveAt(i--);
                         break;
                     case "key":
                         eaSettingsGrid.Columns[i].HeaderText = "INPUT";

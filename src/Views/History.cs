@@ -398,7 +398,8 @@ namespace DalraTra.Views
                 }
                 else
                 {
-                    gridData.Columns[i].Visible = false;
+                    // removed, not hidden: Mono's sideways scroll counts hidden columns too
+                    gridData.Columns.RemoveAt(i--);
                 }
             }
 
@@ -735,6 +736,12 @@ namespace DalraTra.Views
         {
             btnLoadData.Enabled = false;
 
+            // Mono keeps its sideways scroll when the grid is emptied, and then cannot paint it;
+            // moving to the first cell scrolls back
+            if (gridData.Rows.Count > 0)
+            {
+                gridData.CurrentCell = gridData[0, 0];
+            }
             gridData.DataSource = null;
 
             lChart.Visible = false;

@@ -81,7 +81,8 @@ namespace DalraTra.Views
 
         private void grdResults_SelectionChanged(object sender, EventArgs e)
         {
-            grdOrders.DataSource = (grdResults.CurrentRow?.DataBoundItem as ObjMT4Result)?.orders;
+            // Mono selects a row by its header without making it current.
+            grdOrders.DataSource = (grdResults.SelectedRows.Cast<DataGridViewRow>().FirstOrDefault()?.DataBoundItem as ObjMT4Result)?.orders;
         }
 
         private void InitializeComponent()

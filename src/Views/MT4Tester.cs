@@ -207,23 +207,38 @@ namespace DalraTra.Views
         {
             PropertyInfo sort = typeof(ObjMT4Result).GetProperty(_model.settings.mt4TesterSort, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)!;
             grdResults.DataSource = _results.OrderByDescending(r => (double)sort.GetValue(r)).ToList();
-            for (int i = 0; i < grdResults.Columns.Count; i++)
+            // The other columns are removed, not hidden: Mono's sideways scroll counts hidden
+            // columns' widths, so it could not reach the last ones.
+            for (int i = grdResults.Columns.Count - 1; i >= 0; i--)
             {
-                grdResults.Columns[i].Visible = grdResults.Columns[i].DataPropertyName.EndsWith("Str") || grdResults.Columns[i].DataPropertyName == "param";
+                if (!grdResults.Columns[i].DataPropertyName.EndsWith("Str") && grdResults.Columns[i].DataPropertyName != "param")
+                {
+                    grdResults.Columns.RemoveAt(i);
+                    continue;
+                }
                 grdResults.Columns[i].HeaderText = grdResults.Columns[i].DataPropertyName.Replace("Str", "").ToUpper();
             }
+            // The inputs next to the ID: Mono cannot scroll a last column wider than the space left
+            // fully into view.
+            grdResults.Columns["param"].DisplayIndex = 1;
+        }
+
+        /// <summary>The selected result: Mono selects a row by its header without making it current.</summary>
+        private ObjMT4Result? SelectedResult()
+        {
+            return grdResults.SelectedRows.Cast<DataGridViewRow>().FirstOrDefault()?.DataBoundItem as ObjMT4Result;
         }
 
         private void grdResults_SelectionChanged(object? sender, EventArgs e)
         {
-            ObjMT4Result? result = grdResults.CurrentRow?.DataBoundItem as ObjMT4Result;
+            ObjMT4Result? result = SelectedResult();
             result?.Expand();
             grdOrders.DataSource = result?.orders;
         }
 
         private void btnExportSet_Click(object sender, EventArgs e)
         {
-            ObjMT4Result? result = grdResults.CurrentRow?.DataBoundItem as ObjMT4Result;
+            ObjMT4Result? result = SelectedResult();
             if (result != null)
             {
                 SaveFileDialog sfd = new SaveFileDialog();

@@ -165,6 +165,18 @@ namespace DalraTra.Tests
             // the up candle (10:00) is filled blue, the down one (11:00) red
             Assert.Contains(Color.Blue.ToArgb(), colours);
             Assert.Contains(Color.Red.ToArgb(), colours);
+
+            // Scrolled sideways in a narrow grid, as Ctrl+End does, then loaded again: the emptied
+            // grid still paints.
+            Ui(() =>
+            {
+                grid.Width = 150;
+                grid.CurrentCell = grid.Rows[1].Cells[grid.Columns.Count - 1];
+                Click("btnLoadData");
+                using var shot = new Bitmap(grid.Width, grid.Height);
+                grid.DrawToBitmap(shot, new Rectangle(0, 0, grid.Width, grid.Height));
+            });
+            ModelFixture.WaitFor(() => Ui(() => chart.Visible && grid.Rows.Count == 2), 30);
         }
 
         [Fact]

@@ -23,10 +23,16 @@ namespace DalraTra.Tests
             return GeneralUtils.GetMT4Parameters(file).ToList();
         }
 
+        private static T Field<T>(object view, string name) => (T)view.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.GetValue(view);
+
+        // The licence popup stays modal in the fixture, so buttons are clicked as their Click event.
+        private static void Click(Button button) => typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.Invoke(button, new object[] { EventArgs.Empty });
+
         [Fact]
-        public void OptimisationRunsEveryCombinationThroughTheStandInTerminal()
+        public void OptimiserViewRunsEveryCombinationAndShowsTheSelectedResultsOrders()
         {
             var settings = _fixture.Model.settings;
+            var window = _fixture.Model.window;
             string install = MT4Tests.Install();
             Process terminal = Process.Start(Path.Combine(install, "terminal.exe"));
             ModelFixture.WaitFor(() => GeneralUtils.GetDataPathForMT4(install) != "", 30);
@@ -38,24 +44,43 @@ namespace DalraTra.Tests
             settings.mt4TesterCPUCores = 2;
             settings.mt4TesterOptimisationType = "ONE_STAGE_100";
             settings.mt4DiscardBadResults = false;
-            HelperMT4Initialise initialise = new HelperMT4Initialise();
-            initialise.Execute(2, install, settings.dataFolder);
-            ModelFixture.WaitFor(() => initialise.complete, 120);
-            Assert.True(initialise.WasSuccessful(), initialise.GetError());
-
+            settings.mt4TesterExpertAdvisor = "SampleEA.ex4";
+            settings.mt4TesterSymbol = "EURUSD";
+            settings.mt4TesterTimeFrame = 5;
+            settings.mt4TesterStartDate = "2024-03-04";
+            settings.mt4TesterEndDate = "2024-03-06";
             List<ObjParameter> inputs = Inputs("Lots=0.1 StopLoss=100 TakeProfit=200 FastMA=5 FastMA,F=1 FastMA,1=3 FastMA,2=3 FastMA,3=6 SlowMA=20 SlowMA,F=1 SlowMA,1=12 SlowMA,2=8 SlowMA,3=20");
             _fixture.Model.mt4EASettings.SaveSettings("SampleEA.ex4", inputs);
-            HelperMT4Optimisation helper = new HelperMT4Optimisation();
-            helper.Execute("SampleEA.ex4", _fixture.Model.history.GetSymbolByName("EURUSD"), 5, new DateTime(2024, 3, 4), new DateTime(2024, 3, 6));
-            ModelFixture.WaitFor(() => helper.complete, 300);
 
-            Assert.Equal(4, helper.results.Count);
-            Assert.Equal(4, helper.results.Select(r => r.profit).Distinct().Count());
-            ObjMT4Result result = helper.results.First(r => r.parameters[3].value == "6" && r.parameters[4].value == "20");
-            result.Expand();
-            Assert.Equal(result.totalTrades, result.orders.Count);
-            Assert.True(result.totalTrades > 0);
-            Assert.Equal(5, result.parameters.Count);
+            window.Invoke(new Action(() => window.ShowMT4Tester()));
+            var view = _fixture.Model.viewMT4Tester;
+            Func<string> progress = () => (string)window.Invoke(new Func<string>(() => Field<Label>(view, "lblProgress").Text));
+            window.Invoke(new Action(() => Click(Field<Button>(view, "btnInitialise"))));
+            ModelFixture.WaitFor(() => progress() == "INITIALISED", 120);
+            window.Invoke(new Action(() => Click(Field<Button>(view, "btnStart"))));
+            ModelFixture.WaitFor(() => progress().EndsWith("COMPLETE"), 300);
+
+            window.Invoke(new Action(() =>
+            {
+                DataGridView grid = Field<DataGridView>(view, "grdResults");
+                List<ObjMT4Result> results = grid.Rows.Cast<DataGridViewRow>().Select(r => (ObjMT4Result)r.DataBoundItem).ToList();
+                Assert.Equal(4, results.Count);
+                Assert.Equal(4, results.Select(r => r.profit).Distinct().Count());
+                // Every column is reachable: none hidden, the inputs next to the ID.
+                Assert.All(grid.Columns.Cast<DataGridViewColumn>(), c => Assert.True(c.Visible));
+                Assert.Equal(new[] { "ID", "PARAM" }, grid.Columns.Cast<DataGridViewColumn>().OrderBy(c => c.DisplayIndex).Take(2).Select(c => c.HeaderText));
+
+                // Selected by its row header, which leaves the current row where it was.
+                int index = results.FindIndex(r => r.parameters[3].value == "6" && r.parameters[4].value == "20");
+                grid.CurrentCell = grid.Rows[index == 0 ? 1 : 0].Cells[0];
+                grid.ClearSelection();
+                grid.Rows[index].Selected = true;
+                ObjMT4Result result = results[index];
+                Assert.Same(result.orders, Field<DataGridView>(view, "grdOrders").DataSource);
+                Assert.Equal(result.totalTrades, result.orders.Count);
+                Assert.True(result.totalTrades > 0);
+                Assert.Equal(5, result.parameters.Count);
+            }));
         }
 
         [Fact]

@@ -83,18 +83,26 @@ namespace DalraTra.Tests
         }
 
         [Fact]
-        public void SettingsPopupListsTheExpertsInputsAndKeepsAnEditAfterReopening()
+        public void SettingsPopupListsTheExpertsInputsAndKeepsThemThroughReopeningAndSaving()
         {
             Initialise();
             var window = _fixture.Model.window;
+            // Set up, then shown, as the optimiser view opens it.
             Func<PopupWindowMT4Settings> open = () => (PopupWindowMT4Settings)window.Invoke(new Func<PopupWindowMT4Settings>(() =>
             {
                 var popup = new PopupWindowMT4Settings();
-                popup.Show();
                 popup.SetupForm("SampleEA.ex4", Manager);
+                popup.Show();
                 return popup;
             }));
             Func<PopupWindowMT4Settings, DataGridView> grid = p => (DataGridView)p.Controls.Find("eaSettingsGrid", true)[0];
+            // A click in one cell, then in another.
+            Action<DataGridView> click = g =>
+            {
+                g.CurrentCell = g.Rows[2].Cells["value"];
+                g.CurrentCell = g.Rows[4].Cells["stop"];
+            };
+            Func<string> saved = () => string.Join(";", _fixture.Model.mt4EASettings.LoadSettings("SampleEA.ex4").Select(p => p.key + p.value + p.start + p.step + p.stop + p.optimise));
 
             var first = open();
             ModelFixture.WaitFor(() => (int)window.Invoke(new Func<int>(() => grid(first).Rows.Count)) > 0, 60);
@@ -103,16 +111,23 @@ namespace DalraTra.Tests
                 Assert.Equal(new[] { "Lots", "StopLoss", "TakeProfit", "FastMA", "SlowMA" },
                     grid(first).Rows.Cast<DataGridViewRow>().Select(r => r.Cells["key"].Value));
                 grid(first).Rows[3].Cells["value"].Value = "7";
+                click(grid(first));
                 ((Button)first.Controls.Find("btnSave", true)[0]).PerformClick();
             }));
+            string before = saved();
 
             var second = open();
             window.Invoke(new Action(() =>
             {
+                Assert.Equal(new[] { "OPTIMISE", "INPUT", "VALUE", "START", "STEP", "STOP" },
+                    grid(second).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText));
                 Assert.Equal("7", grid(second).Rows[3].Cells["value"].Value);
                 Assert.Equal("0.10000000", grid(second).Rows[0].Cells["value"].Value);
-                second.Close();
+                click(grid(second));
+                ((Button)second.Controls.Find("btnSave", true)[0]).PerformClick();
             }));
+            Assert.Equal(before, saved());
+            Assert.Contains("Lots0.10000000", before);
         }
     }
 }

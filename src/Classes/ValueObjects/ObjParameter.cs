@@ -24,8 +24,10 @@ namespace DalraTra.Classes.ValueObjects
 
         /// <summary>
         /// Setting this also overwrites value with the number's default ToString text, so the two
-        /// stay in step until value is set again.
+        /// stay in step until value is set again. Not a grid column: a committed grid cell would
+        /// overwrite value.
         /// </summary>
+        [System.ComponentModel.Browsable(false)]
         public double dValue
         {
             get => _dValue;
