@@ -737,12 +737,13 @@ namespace DalraTra.Views
             btnLoadData.Enabled = false;
 
             // Mono keeps its sideways scroll when the grid is emptied, and then cannot paint it;
-            // moving to the first cell scrolls back
+            // moving to the first cell scrolls back, and a grid without rows is left as it is
+            // until the new bars are bound
             if (gridData.Rows.Count > 0)
             {
                 gridData.CurrentCell = gridData[0, 0];
+                gridData.DataSource = null;
             }
-            gridData.DataSource = null;
 
             lChart.Visible = false;
 

@@ -141,6 +141,11 @@ namespace DalraTra.Views
 
         private void btnEASettings_Click(object sender, EventArgs e)
         {
+            if (_model.settings.mt4TesterRequiresInitialisation)
+            {
+                MessageBox.Show("Please initialise MT4 first.");
+                return;
+            }
             if (cmbExpertAdvisor.SelectedItem != null)
             {
                 PopupWindowMT4Settings popup = new PopupWindowMT4Settings();

@@ -62,14 +62,17 @@ namespace DalraTra.Tests
             return symbol;
         }
 
-        private void SelectRow(ObjHistorySymbol symbol)
+        private void SelectRow(params ObjHistorySymbol[] symbols)
         {
             Ui(() =>
             {
-                Find<ComboBox>("cmbCategory").SelectedItem = symbol.category;
+                Find<ComboBox>("cmbCategory").SelectedItem = symbols[0].category;
                 DataGridView grid = Find<DataGridView>("grdSymbols");
                 grid.ClearSelection();
-                grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == symbol).Selected = true;
+                foreach (DataGridViewRow row in grid.Rows.Cast<DataGridViewRow>().Where(r => symbols.Contains(r.DataBoundItem)))
+                {
+                    row.Selected = true;
+                }
             });
         }
 
@@ -140,7 +143,6 @@ namespace DalraTra.Tests
         public void LoadDataShowsTheBarsInTheGridAndAsCandlesticks()
         {
             ObjHistorySymbol symbol = SymbolWithTwoHours("NZDUSD", out DateTime day);
-            SelectRow(symbol);
             DataGridView grid = Find<DataGridView>("gridData");
             Control chart = Find<Control>("lChart");
             Ui(() =>
@@ -149,7 +151,32 @@ namespace DalraTra.Tests
                 Find<DateTimePicker>("datePickerViewFrom").Value = day;
                 Find<DateTimePicker>("datePickerViewTo").Value = day;
             });
+
+            // A symbol with no ticks leaves the headers alone; its narrowed grid is dragged sideways.
+            WriteHour("AUDJPY", day.AddHours(10));
+            ObjHistorySymbol empty = _model.history.GetSymbolByName("AUDJPY");
+            _model.history.InitialiseSymbol(empty);
+            SelectRow(empty);
             Click("btnLoadData");
+            ModelFixture.WaitFor(() => Ui(() => !((TimeSeriesData)typeof(Views.History).GetField("_barData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(grid.FindForm())).Busy), 30);
+            Assert.Equal(0, Ui(() => grid.Rows.Count));
+            Ui(() =>
+            {
+                grid.Width = 150;
+                using var shot = new Bitmap(grid.Width, grid.Height);
+                grid.DrawToBitmap(shot, new Rectangle(0, 0, grid.Width, grid.Height));
+                HScrollBar bar = grid.Controls.OfType<HScrollBar>().First();
+                bar.Value = bar.Maximum - bar.LargeChange;
+                typeof(ScrollBar).GetMethod("OnScroll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(bar, new object[] { new ScrollEventArgs(ScrollEventType.ThumbPosition, bar.Value) });
+            });
+
+            SelectRow(symbol);
+            Ui(() =>
+            {
+                Click("btnLoadData");
+                using var shot = new Bitmap(grid.Width, grid.Height);
+                grid.DrawToBitmap(shot, new Rectangle(0, 0, grid.Width, grid.Height));
+            });
             ModelFixture.WaitFor(() => Ui(() => chart.Visible && grid.Rows.Count > 0), 30);
 
             Assert.Equal(new[] { day.ToString("dd/MM/yy") + " 10:00", "1.00000", "1.00020", "1.00050", "0.99990" },
@@ -247,7 +274,9 @@ namespace DalraTra.Tests
             symbol.nameMapping = "GBPUSDx";
             _model.history.SaveSymbolMapping(symbol);
             SymbolWithTwoHours("GBPUSD", out DateTime day);
-            SelectRow(symbol);
+            // a second symbol, exported at the same time
+            ObjHistorySymbol second = SymbolWithTwoHours("USDJPY", out day);
+            SelectRow(symbol, second);
             Ui(() =>
             {
                 Find<CheckBox>("chkH1").Checked = true;
@@ -255,7 +284,7 @@ namespace DalraTra.Tests
                 Find<DateTimePicker>("datePickerExportEnd").Value = day;
             });
             Click("button1");
-            ModelFixture.WaitFor(() => symbol.status == "EXPORT COMPLETE", 30);
+            ModelFixture.WaitFor(() => symbol.status == "EXPORT COMPLETE" && second.status == "EXPORT COMPLETE", 30);
 
             Assert.True(_model.settings.exportH1);
             Assert.Equal(day.ToString("yyyy-MM-dd"), _model.settings.exportEndDate);
@@ -276,6 +305,7 @@ namespace DalraTra.Tests
             Assert.Equal(148 + 2 * 60, hst.Length);
             Assert.Equal(new[] { 1.0, 1.0005, 0.9999, 1.0002 }, Enumerable.Range(0, 4).Select(i => Math.Round(BitConverter.ToDouble(hst, 148 + 8 + 8 * i), 5)));
             Assert.Equal(hour10, BitConverter.ToInt64(hst, 148));
+            Assert.True(File.Exists(Path.Combine(data, "history", server, "USDJPY60.hst")));
         }
     }
 }

@@ -55,6 +55,15 @@ namespace DalraTra.Tests
             window.Invoke(new Action(() => window.ShowMT4Tester()));
             var view = _fixture.Model.viewMT4Tester;
             Func<string> progress = () => (string)window.Invoke(new Func<string>(() => Field<Label>(view, "lblProgress").Text));
+
+            // Before the first Initialise, EA Settings asks for it as Start does.
+            settings.mt4TesterRequiresInitialisation = true;
+            IAsyncResult asked = window.BeginInvoke(new Action(() => Click(Field<Button>(view, "btnEASettings"))));
+            Form? box = null;
+            ModelFixture.WaitFor(() => (box = (Form?)window.Invoke(new Func<Form?>(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name == "MessageBoxForm")))) != null, 10);
+            Assert.Equal("Please initialise MT4 first.", window.Invoke(new Func<string>(() => { box!.Close(); return Field<string>(box, "msgbox_text"); })));
+            ModelFixture.WaitFor(() => asked.IsCompleted, 10);
+
             window.Invoke(new Action(() => Click(Field<Button>(view, "btnInitialise"))));
             ModelFixture.WaitFor(() => progress() == "INITIALISED", 120);
             window.Invoke(new Action(() => Click(Field<Button>(view, "btnStart"))));

@@ -79,7 +79,7 @@ namespace DalraTra.Classes.Helpers
                     if (_model.window.InvokeRequired)
                     {
                         object[] myArg = new object[] { };
-                        _model.window.Invoke((MethodInvoker)delegate { OnComplete(); }, myArg);
+                        _model.window.Invoke((MethodInvoker)delegate { OnComplete?.Invoke(); }, myArg);
                     }
                     else
                     {
