@@ -70,7 +70,7 @@ if ! cert_ok; then
     rm -f server.csr
 fi
 
-# 4. Trust the CA system-wide and in Mono's store
+# 4. Trust the CA system-wide and in Mono's stores
 if ! cmp -s ca.crt /usr/local/share/ca-certificates/dalratra-stub-ca.crt; then
     rm -f /usr/local/share/ca-certificates/dalratra-stub-ca*.crt
     install -m 644 ca.crt /usr/local/share/ca-certificates/dalratra-stub-ca.crt
@@ -78,6 +78,11 @@ if ! cmp -s ca.crt /usr/local/share/ca-certificates/dalratra-stub-ca.crt; then
 fi
 if [ ! -e "/usr/share/.mono/new-certs/Trust/$(openssl x509 -in ca.crt -noout -subject_hash).0" ]; then
     cert-sync --quiet /etc/ssl/certs/ca-certificates.crt >/dev/null
+fi
+# and in the Mono user store of the user running this: with the CA in the machine store alone, Mono's
+# btls can fail to verify it for the whole life of a process whose first two handshakes run at once
+if [ ! -e "${XDG_CONFIG_HOME:-$HOME/.config}/.mono/new-certs/Trust/$(openssl x509 -in ca.crt -noout -subject_hash).0" ]; then
+    cert-sync --quiet --user /etc/ssl/certs/ca-certificates.crt >/dev/null
 fi
 
 # Windows Installer stand-in where Mono reads the program's C:\Windows\System32\msiexec.exe

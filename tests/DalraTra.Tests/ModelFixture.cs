@@ -22,6 +22,9 @@ namespace DalraTra.Tests
             System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = culture;
 
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, "config"));
+            // Mono's user store there starts empty: give it the trust stubs/setup.sh gives the user's own
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("cert-sync",
+                "--quiet --user /etc/ssl/certs/ca-certificates.crt") { UseShellExecute = false }).WaitForExit();
             Directory.CreateDirectory(DataFolder);
             new SettingsManager().dataFolder = DataFolder;
 
