@@ -76,12 +76,13 @@ if ! cmp -s ca.crt /usr/local/share/ca-certificates/dalratra-stub-ca.crt; then
     install -m 644 ca.crt /usr/local/share/ca-certificates/dalratra-stub-ca.crt
     update-ca-certificates >/dev/null 2>&1
 fi
-if [ ! -e "/usr/share/.mono/new-certs/Trust/$(openssl x509 -in ca.crt -noout -subject_hash).0" ]; then
+ca_hash=$(openssl x509 -in ca.crt -noout -subject_hash)
+if [ ! -e "/usr/share/.mono/new-certs/Trust/$ca_hash.0" ]; then
     cert-sync --quiet /etc/ssl/certs/ca-certificates.crt >/dev/null
 fi
 # and in the Mono user store of the user running this: with the CA in the machine store alone, Mono's
 # btls can fail to verify it for the whole life of a process whose first two handshakes run at once
-if [ ! -e "${XDG_CONFIG_HOME:-$HOME/.config}/.mono/new-certs/Trust/$(openssl x509 -in ca.crt -noout -subject_hash).0" ]; then
+if [ ! -e "${XDG_CONFIG_HOME:-$HOME/.config}/.mono/new-certs/Trust/$ca_hash.0" ]; then
     cert-sync --quiet --user /etc/ssl/certs/ca-certificates.crt >/dev/null
 fi
 
