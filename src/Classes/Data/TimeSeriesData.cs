@@ -187,13 +187,11 @@ namespace DalraTra.Classes.Data
                     if (rec.Time < enddate.AddDays(1))
                     {
                         inProcess = true;
-                        list.Add(rec);
+                        if (rec.Time >= startdate) list.Add(rec);
                     }
                 }
                 else
                 {
-                    // Only reached after the first bar has been taken, so that first bar is never
-                    // checked against startdate.
                     if (rec.Time >= startdate)
                     {
                         list.Add(rec);

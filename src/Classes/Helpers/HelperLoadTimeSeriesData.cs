@@ -178,10 +178,9 @@ namespace DalraTra.Classes.Helpers
                     case 10080: //Needs to be set to Monday
                         {
                             var testDate = new DateTime(currentDate.Ticks);
-                            // Moves back to Monday, but a Sunday start moves forward six days
-                            // because DayOfWeek.Sunday is 0. For example, Wednesday 3 gives 1 - 3
-                            // = -2 days.
-                            testDate = testDate.AddDays(DayOfWeek.Monday - testDate.DayOfWeek);
+                            // Moves back to the Monday on or before the date; Sunday, which is 0,
+                            // goes back six days. For example, Wednesday 3 gives -2 days.
+                            testDate = testDate.AddDays(-(((int)testDate.DayOfWeek + 6) % 7));
                             temp[i].barTime = new DateTime(testDate.Ticks);
                             break;
                         }
@@ -306,7 +305,7 @@ namespace DalraTra.Classes.Helpers
                                     {
                                         // A tick at or past the bar end closes the bar before the
                                         // tick is counted.
-                                        if (currentTime >= temp[j].barTime.AddMinutes(temp[j].tf))
+                                        if (currentTime >= temp[j].NextBarTime())
                                         {
                                             //bar has finished
 
@@ -329,13 +328,13 @@ namespace DalraTra.Classes.Helpers
                                                     }
                                                 }
 
-                                                temp[j].barTime = temp[j].barTime.AddMinutes(temp[j].tf);
+                                                temp[j].barTime = temp[j].NextBarTime();
 
                                             }
                                             else
                                             {
                                                 // No tick yet since the bar start (a late first tick): the bar moves to the tick
-                                                temp[j].barTime = temp[j].barTime.AddMinutes(Math.Floor((currentTime - temp[j].barTime).TotalMinutes / temp[j].tf) * temp[j].tf);
+                                                temp[j].barTime = temp[j].tf == 43200 ? new DateTime(currentTime.Year, currentTime.Month, 1) : temp[j].barTime.AddMinutes(Math.Floor((currentTime - temp[j].barTime).TotalMinutes / temp[j].tf) * temp[j].tf);
                                             }
 
                                             //do some extrapolation
@@ -346,7 +345,7 @@ namespace DalraTra.Classes.Helpers
                                             // volume. This runs only after a real bar closed in
                                             // this window. It is capped at 500 bars per tick so
                                             // that a bad timestamp cannot loop forever.
-                                            while ((currentTime > temp[j].barTime.AddMinutes(temp[j].tf)) && (temp[j].lastBar != null))
+                                            while ((currentTime > temp[j].NextBarTime()) && (temp[j].lastBar != null))
                                             {
                                                 safety--;
                                                 if (safety < 0)
@@ -361,7 +360,7 @@ namespace DalraTra.Classes.Helpers
                                                         tmpSeries.data.Add(new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].lastBar.Close, temp[j].lastBar.Close, temp[j].lastBar.Close, temp[j].lastBar.Close, 0, 0));
                                                     }
                                                 }
-                                                temp[j].barTime = temp[j].barTime.AddMinutes(temp[j].tf);
+                                                temp[j].barTime = temp[j].NextBarTime();
                                             }
 
                                             // Reaching the cap means the gap was too large to

@@ -32,5 +32,11 @@ namespace DalraTra.Classes.Helpers.ValueObjects
         {
             data.Clear();
         }
+
+        // A monthly bar (43200 minutes) ends on the same day of the next month, not 30 days on.
+        public DateTime NextBarTime()
+        {
+            return tf == 43200 ? barTime.AddMonths(1) : barTime.AddMinutes(tf);
+        }
     }
 }
