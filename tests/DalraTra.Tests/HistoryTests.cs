@@ -158,7 +158,8 @@ namespace DalraTra.Tests
             _model.history.InitialiseSymbol(empty);
             SelectRow(empty);
             Click("btnLoadData");
-            ModelFixture.WaitFor(() => Ui(() => !((TimeSeriesData)typeof(Views.History).GetField("_barData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(grid.FindForm())).Busy), 30);
+            Func<bool> loaded = () => Ui(() => !((TimeSeriesData)typeof(Views.History).GetField("_barData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(grid.FindForm())).Busy);
+            ModelFixture.WaitFor(loaded, 30);
             Assert.Equal(0, Ui(() => grid.Rows.Count));
             Ui(() =>
             {
@@ -204,6 +205,15 @@ namespace DalraTra.Tests
                 grid.DrawToBitmap(shot, new Rectangle(0, 0, grid.Width, grid.Height));
             });
             ModelFixture.WaitFor(() => Ui(() => chart.Visible && grid.Rows.Count == 2), 30);
+
+            // a range after the last bar shows none
+            Ui(() =>
+            {
+                Find<DateTimePicker>("datePickerViewFrom").Value = day.AddDays(1);
+                Click("btnLoadData");
+            });
+            ModelFixture.WaitFor(loaded, 30);
+            Assert.Equal(0, Ui(() => grid.Rows.Count));
         }
 
         [Fact]
@@ -238,6 +248,32 @@ namespace DalraTra.Tests
                 _model.settings.gmtOffset = 0;
                 _model.settings.dayLightSavings = Classes.Contants.DayLightSavingTypes.NONE;
             }
+        }
+
+        [Fact]
+        public void MonthlyBarsOpenOnTheFirstOfEachMonthAndOpenPriceRecordsOnTheirBar()
+        {
+            DateTime[] days = { new DateTime(2025, 1, 8), new DateTime(2025, 2, 3), new DateTime(2025, 3, 4) };
+            foreach (DateTime day in days) WriteHour("EURCHF", day.AddHours(10), (30000, 100000));
+            ObjHistorySymbol symbol = _model.history.GetSymbolByName("EURCHF");
+            var load = new HelperLoadTimeSeriesData();
+            load.Execute(symbol, new List<int> { 43200 }, days[0], days[2], 0, false);
+            // the month still open at the end of the range is not given
+            Assert.Equal(days.Take(2).Select(d => d.AddDays(1 - d.Day)), load.GetData(43200).Select(b => b.Time));
+
+            string folder = Path.Combine(ModelFixture.Home, "export");
+            Directory.CreateDirectory(folder);
+            foreach ((int tf, int mode) in new[] { (43200, 0), (60, 2) })
+            {
+                var export = new HelperExportMT4();
+                export.Execute(symbol, days[0], days[2], folder, new List<int> { tf }, true, new List<string> { folder }, "", mode);
+                ModelFixture.WaitFor(() => export.complete, 30);
+            }
+            long Unix(DateTime t) => (long)(t - new DateTime(1970, 1, 1)).TotalSeconds;
+            byte[] hst = File.ReadAllBytes(Path.Combine(folder, "EURCHF43200.hst"));
+            Assert.Equal(days.Select(d => Unix(d.AddDays(1 - d.Day))), Enumerable.Range(0, (hst.Length - 148) / 60).Select(k => BitConverter.ToInt64(hst, 148 + 60 * k)));
+            // an open-price record has its bar's time, not its tick's
+            Assert.Equal(Unix(days[0].AddHours(10)), BitConverter.ToInt64(File.ReadAllBytes(Path.Combine(folder, "EURCHF60_2.fxt")), 728));
         }
 
         [Fact]

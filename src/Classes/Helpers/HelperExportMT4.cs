@@ -195,7 +195,7 @@ namespace DalraTra.Classes.Helpers
                                             // A new monthly bar requires a date within the first
                                             // four days and more than 10 days (864000 s) since the
                                             // last bar, so one month cannot open two bars.
-                                            if(TimeUtils.UnixDayOfMonth(barTime) < 5 && (time - _items[i].lastBarTime) > 864000) newBar = true;
+                                            if(TimeUtils.UnixDayOfMonth(time) < 5 && (time - _items[i].lastBarTime) > 864000) newBar = true;
                                             if(newBar) {
                                                 barTime = time;
                                                 barTime -= barTime % 86400;
@@ -224,7 +224,7 @@ namespace DalraTra.Classes.Helpers
                                             }
                                             else if(_items[i].timeFrameSym == 43200) {
                                                 if(_items[i].lastBarTimeSym == 0) symNewBar = true;
-                                                if(TimeUtils.UnixDayOfMonth(symBarTime) < 5 && (time - _items[i].lastBarTimeSym) > 864000) symNewBar = true;
+                                                if(TimeUtils.UnixDayOfMonth(time) < 5 && (time - _items[i].lastBarTimeSym) > 864000) symNewBar = true;
                                                 if(symNewBar) {
                                                     symBarTime = time;
                                                     symBarTime -= symBarTime % 86400;

@@ -464,7 +464,7 @@ namespace DalraTra.Classes.Helpers.ValueObjects
                 if (_symFirstTickTime != 0)
                 {
                     //Write Sym Tick
-                    _bw.Write(_symFirstTickTime);
+                    _bw.Write(_symFirstTickBarTime);
                     _bw.Write(_symFirstTick);
                     _bw.Write(_symFirstTick);
                     _bw.Write(_symFirstTick);
