@@ -822,6 +822,7 @@ namespace DalraTra.Views
                         form.init();
 
                         form.ShowDialog();
+                        form.Dispose();
                     }
                 }
             }

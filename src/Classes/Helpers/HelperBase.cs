@@ -67,7 +67,7 @@ namespace DalraTra.Classes.Helpers
             if (OnComplete != null)
             {
                 // Wait until the view has completed loading
-                while (_model.window == null)
+                while (_model.window == null && !_model.exit)
                 {
                     System.Threading.Thread.Sleep(250);
                 }

@@ -266,10 +266,13 @@ namespace DalraTra.Classes.Helpers
                         }
                         catch (WebException e)
                         {
-                            // Retries forever on network errors with a 5 second wait; only a
-                            // non-network exception ends the loop, and _model.exit is not checked
-                            // here.
+                            // Retries on network errors with a 5 second wait until the
+                            // application exits; only a non-network exception ends the loop.
                             Thread.Sleep(5000);
+                            if (_model.exit == true)
+                            {
+                                return;
+                            }
                         }
                     }
                 }
@@ -417,11 +420,10 @@ namespace DalraTra.Classes.Helpers
                 }
 
                 Progress(100, "");
-            }
 
-            // Runs outside the lock, so the increment and the all-done check can race between
-            // threads.
-            ThreadComplete();
+                // Inside the lock, so the count is raised and checked by one thread at a time.
+                ThreadComplete();
+            }
         }
 
         //--
