@@ -73,6 +73,12 @@ namespace DalraTra.Tests
             Assert.Equal(5, r.equityDrawDownPercent, 6);
             Assert.Equal(400.0 / 3, r.pointsPerTrade, 6);
             Assert.Equal(385 * 0.95 * 400.0 / 3 * 0.01, r.quality, 6);
+
+            // Again up to the first close, then in full again: each run starts afresh.
+            r.CalcResult(bars, 1, 10000, 500, 500, new DateTime(2026, 12, 8, 10, 45, 0));
+            Assert.Equal(new[] { 195.0, 0, 0 }, new[] { r.profit, r.drawDown, r.drawDownPercent }.Select(v => Math.Round(v, 6)));
+            r.CalcResult(bars, 1, 10000, 500, 500, bars.Last().Time);
+            Assert.Equal(new[] { 385, 305, 100.0 / 10195 * 305 }.Select(v => Math.Round(v, 6)), new[] { r.profit, r.drawDown, r.drawDownPercent }.Select(v => Math.Round(v, 6)));
         }
 
         [Fact]

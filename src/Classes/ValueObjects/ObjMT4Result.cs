@@ -745,16 +745,20 @@ namespace DalraTra.Classes.ValueObjects
 
         /// <summary>
         /// Replays the orders bar by bar up to endDate and rebuilds every statistic. Balance,
-        /// drawdown and trade counts are reset first. Orders are appended to accountResults, and
-        /// their open, complete and applied flags are changed. Commission is per lot in hundredths,
-        /// so commission 7 with 0.5 lots costs 7 * 0.01 * 0.5 = 0.035.
+        /// drawdown, trade counts, accountResults and the orders' flags are reset first. Orders are
+        /// appended to accountResults, and their open, complete and applied flags are changed.
+        /// Commission is per lot in hundredths, so commission 7 with 0.5 lots costs
+        /// 7 * 0.01 * 0.5 = 0.035.
         /// </summary>
         public void CalcResult(List<ObjTimeSeriesBar> priceData, double tickValue, double accountBalance, int accountMargin, int commission, DateTime endDate)
         {
             balance = accountBalance;
             drawDown = 0;
+            drawDownPercent = 0;
             equityDrawDown = 0;
+            equityDrawDownPercent = 0;
             initialBalance = accountBalance;
+            accountResults.Clear();
 
             totalTrades = 0;
             grossLoss = 0;
@@ -767,6 +771,8 @@ namespace DalraTra.Classes.ValueObjects
             shortLosses = 0;
             consecutiveWins = 0;
             consecutiveLosses = 0;
+            consecutiveWinsValue = 0;
+            consecutiveLossesValue = 0;
             pointsPerTrade = 0;
 
             int nConsecuitiveWin = 0;
@@ -804,9 +810,12 @@ namespace DalraTra.Classes.ValueObjects
             List<ObjMT4Order> tmpOrders = new List<ObjMT4Order>();
             foreach (ObjMT4Order order in orders)
             {
-                // Marking orders incomplete lets them be replayed. Orders already removed as
-                // applied are never visited again.
+                // Marking orders closed, incomplete and unapplied lets them be replayed. Orders
+                // already removed as applied are never visited again in this run.
                 order.complete = false;
+                order.open = false;
+                order.applied = false;
+                order.equityDrawDown = 0;
                 tmpOrders.Add(order);
             }
             List<ObjMT4Order> applyedOrders = new List<ObjMT4Order>();
@@ -1022,15 +1031,16 @@ namespace DalraTra.Classes.ValueObjects
             // This is the average points per closed trade. It is zero when nothing closed.
             pointsPerTrade = totalTrades > 0 ? oTotalSpent / totalTrades : 0;
 
-            // A streak still running at the end is counted in the maximum, but its money value is
-            // not updated here.
+            // A streak still running at the end is counted in the maximum with its money value.
             if (nConsecuitiveWin > consecutiveWins)
             {
                 consecutiveWins = nConsecuitiveWin;
+                consecutiveWinsValue = nConsecuitiveWinValue;
             }
             if (nConsecuitiveLoss > consecutiveLosses)
             {
                 consecutiveLosses = nConsecuitiveLoss;
+                consecutiveLossesValue = nConsecuitiveLossValue;
             }
             if (totalTrades > 0)
             {
@@ -1120,14 +1130,14 @@ namespace DalraTra.Classes.ValueObjects
             }
 
             // Only months with at least one entry are counted, so months without trading do not
-            // dilute the average.
-            this.avgMonthlyReturn = total / monthlyProfits.Count;
+            // dilute the average. With no entry at all it is 0.
+            this.avgMonthlyReturn = monthlyProfits.Count > 0 ? total / monthlyProfits.Count : 0;
         }
 
         /// <summary>
         /// Works from daily percent returns built from order profits in close-time order. It then
         /// restores open-time order, which CalcResult and GetOrder's scan depend on. The result
-        /// stays 0 when there are no orders.
+        /// stays 0 when there are no orders or the daily returns do not vary.
         /// </summary>
         public void CalculateSharpeRatio()
         {
@@ -1154,9 +1164,8 @@ namespace DalraTra.Classes.ValueObjects
                 foreach (ObjMT4Order order in this.orders)
                 {
                     
-                    // Days are matched by day of year only, so the cursor steps forward until the
-                    // day numbers agree.
-                    while(tmpDate.DayOfYear != order.closeTime.DayOfYear)
+                    // The cursor steps forward a day at a time until it reaches the close date.
+                    while(tmpDate.Date != order.closeTime.Date)
                     {
                         tmpDate = tmpDate.AddDays(1);
                         dailyReturns.Add(0);
@@ -1174,7 +1183,7 @@ namespace DalraTra.Classes.ValueObjects
 
                 // The daily risk-free rate is subtracted from the mean daily return, and the
                 // result is divided by the deviation of the daily returns.
-                this.sharpeRatio =  (averageReturn - riskFreeRate) / stdDev;
+                this.sharpeRatio = stdDev > 0 ? (averageReturn - riskFreeRate) / stdDev : 0;
 
                 this.orders.Sort((u1, u2) => u1.openTime.CompareTo(u2.openTime));
             }
