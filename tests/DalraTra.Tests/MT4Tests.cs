@@ -72,14 +72,19 @@ namespace DalraTra.Tests
         }
 
         [Fact]
-        public void InitialiseReportsATerminalThatNeverRan()
+        public void InitialiseReportsATerminalThatNeverRanOrADataFolderItCannotMake()
         {
-            var helper = new HelperMT4Initialise();
-            helper.Execute(1, Path.Combine(ModelFixture.Home, "never-run"), ModelFixture.DataFolder);
-            ModelFixture.WaitFor(() => helper.complete, 30);
+            string file = Path.Combine(ModelFixture.Home, "a-file");
+            File.WriteAllText(file, "");
+            foreach (string data in new[] { ModelFixture.DataFolder, file })
+            {
+                var helper = new HelperMT4Initialise();
+                helper.Execute(1, Path.Combine(ModelFixture.Home, "never-run"), data);
+                ModelFixture.WaitFor(() => helper.complete, 30);
 
-            Assert.False(helper.WasSuccessful());
-            Assert.NotEqual("", helper.GetError());
+                Assert.False(helper.WasSuccessful());
+                Assert.NotEqual("", helper.GetError());
+            }
         }
 
         [Fact]

@@ -77,6 +77,7 @@ namespace DalraTra.Classes.Helpers
                 // Blocks until the terminal closes. If it never exits, this thread and Complete
                 // never return.
                 p.WaitForExit();
+                p.Dispose();
 
 
 

@@ -43,7 +43,11 @@ namespace DalraTra.Classes.Helpers
             _mt4Base = mt4Base;
             _dataPath = baseDataPath;
             _error = "";
-            _thread = new Thread(() => { Initialise(); });
+            _thread = new Thread(() =>
+            {
+                try { Initialise(); }
+                catch (Exception ex) { _error += ex.Message + "\n"; Complete(); }
+            });
             _thread.Start();
         }
 
@@ -104,6 +108,7 @@ namespace DalraTra.Classes.Helpers
                         // Returns without calling Complete when the app is exiting.
                         return;
                     }
+                    int errorLength = _error.Length;
                     string thread = threadsPath + @"\thread" + i.ToString();
                     string threadConfig = threadConfigsPath + @"\thread" + i.ToString();
 
@@ -168,7 +173,7 @@ namespace DalraTra.Classes.Helpers
 
                     // Stops at the first copy that could not be cleaned, so later copies are not
                     // built. _success then stays false.
-                    if(_error.Length > 0)
+                    if(_error.Length > errorLength)
                     {
                         break;
                     }
@@ -280,6 +285,7 @@ namespace DalraTra.Classes.Helpers
                             finished = true;
                         }
                     }
+                    p.Dispose();
 
                     //Read servers/history folders after starting to create server folder and set account settings
                     threadDataPath = GeneralUtils.GetDataPathForMT4(thread);
