@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using DalraTra.Classes.Helpers;
 
 namespace DalraTra.Tests
@@ -10,13 +11,25 @@ namespace DalraTra.Tests
     public class MT4ServersTests
     {
         [Fact]
-        public void FindsTheServersOfTheTerminalItStarts()
+        public void FindsTheServersOfTheTerminalItStartsAndLeavesOneItDidNotStart()
         {
+            string install = MT4Tests.Install();
             var helper = new HelperGetMT4Servers();
-            helper.Execute(MT4Tests.Install(), null);
-            ModelFixture.WaitFor(() => helper.complete, 60);
+            Func<bool> run = () =>
+            {
+                helper.Execute(install, null);
+                return ((Thread)typeof(HelperGetMT4Servers).GetField("_thread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.GetValue(helper)).Join(60000);
+            };
+            Assert.True(run());
+            Assert.Equal(File.ReadAllLines(Path.Combine(install, "servers.ini")).OrderBy(s => s), helper.GetServers().OrderBy(s => s));
 
-            Assert.Equal(File.ReadAllLines(Path.Combine(MT4Tests.Install(), "servers.ini")).OrderBy(s => s), helper.GetServers().OrderBy(s => s));
+            // Again on the same helper, with the user's own terminal open.
+            Process terminal = Process.Start(Path.Combine(install, "terminal.exe"));
+            ModelFixture.WaitFor(() => Process.GetProcessesByName("terminal").Length > 0, 30);
+            Assert.True(run());
+            Assert.False(terminal.HasExited);
+            terminal.Kill();
+            Assert.Equal(2, helper.GetServers().Count);
         }
     }
 }

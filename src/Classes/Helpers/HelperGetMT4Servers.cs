@@ -30,6 +30,7 @@ namespace DalraTra.Classes.Helpers {
             _statusLabel = statusLabel;
             _servers.Clear();
             _mt4Path = mt4Path;
+            launchedMT4 = false;
 
             _thread = new Thread(() => { FindServers(); });
             _thread.Start();
