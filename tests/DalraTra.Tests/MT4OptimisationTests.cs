@@ -108,6 +108,9 @@ namespace DalraTra.Tests
             Assert.All(tasks, t => Assert.Equal("100", t.parameters[3].value));
             ObjParameter lots = tasks[0].parameters[1];
             Assert.Equal(new object[] { inputs[1].type, "0.1", true }, new object[] { lots.type, lots.step, lots.optimise });
+            // A drop-down input takes each of its choices.
+            inputs = Inputs("BandsEntryType=0 BandsEntryType,F=1 BandsEntryType,1=0 BandsEntryType,2=1 BandsEntryType,3=2");
+            Assert.Equal(new[] { "0", "1", "2" }, HelperMT4Optimisation.GetTasks(inputs, "LanrinixBreakoutEdgeEA.ex4").Select(t => t.parameters[0].value));
         }
 
         [Fact]

@@ -2715,15 +2715,8 @@ namespace DalraTra.Classes.Contants
                 opd.values = timeframes;
                 ret.Add(opd);
 
-                // Only a single choice is offered here.
                 opd = new ObjEADropDown("BandsEntryType");
                 opd.values.Add(new ObjEADropDownValue("SIGNAL", "0"));
-                ret.Add(opd);
-
-                // This second entry reuses the id "BandsEntryType". GetDropDown returns the
-                // earlier entry with code 0, so this entry's choices are not reached through that
-                // lookup.
-                opd = new ObjEADropDown("BandsEntryType");
                 opd.values.Add(new ObjEADropDownValue("STANDARD DEVIATION", "1"));
                 opd.values.Add(new ObjEADropDownValue("ATR", "2"));
                 ret.Add(opd);

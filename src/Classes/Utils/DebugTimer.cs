@@ -22,7 +22,7 @@ namespace DalraTra.Classes.Utils
         public void StartSegment(string segmentName)
         {
             _stopwatch.Stop();
-            _stopwatch.Start();
+            _stopwatch.Restart();
         }
 
         public void StopSegment(string segmentName)
