@@ -475,7 +475,7 @@ namespace DalraTra
 
             // The selected tab is filled white and the others use the tab control's back colour,
             // so the active tab stands out.
-            if (e.State == DrawItemState.Selected)
+            if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
             {
                 using (var brush = new SolidBrush(Color.White))
                     e.Graphics.FillRectangle(brush, e.Bounds);
@@ -504,7 +504,8 @@ namespace DalraTra
                 e.Graphics.DrawEllipse(pen, tabBounds.Right - 16, tabBounds.Top + 4, 12, 12);
             // The "x" is drawn one pixel right of and two above the circle's corner so it sits
             // roughly centred in the 12-pixel circle.
-            e.Graphics.DrawString("x", new Font("Arial", 9), Brushes.White, tabBounds.Right - 15, tabBounds.Top + 2);
+            using (var font = new Font("Arial", 9))
+                e.Graphics.DrawString("x", font, Brushes.White, tabBounds.Right - 15, tabBounds.Top + 2);
 
             var tabHeader = tabControl.TabPages[e.Index].Text;
             var sF = new StringFormat();
@@ -512,7 +513,9 @@ namespace DalraTra
             sF.LineAlignment = StringAlignment.Center;
             // The caption is centred across the whole tab rectangle, close circle included. The
             // extra padding keeps the two from overlapping.
-            e.Graphics.DrawString(tabHeader, new Font("Arial", 10), Brushes.Black, tabBounds, sF);
+            using (var font = new Font("Arial", 10))
+                e.Graphics.DrawString(tabHeader, font, Brushes.Black, tabBounds, sF);
+            sF.Dispose();
         }
 
         private void mainTabControl_MouseDown(object sender, MouseEventArgs e)

@@ -47,6 +47,9 @@ namespace DalraTra.Classes
             {
                 DoUpdateRates();
             });
+            // A background thread, so retries while the service cannot be reached do not keep
+            // the process alive after the window closes.
+            _thread.IsBackground = true;
             _thread.Start();
         }
 
@@ -89,7 +92,8 @@ namespace DalraTra.Classes
                         ObjCurrency eur = new ObjCurrency();
                         eur.code = "EUR";
                         eur.rate = 1;
-                        _currencies.Add(eur);
+                        lock (threadLock)
+                            _currencies.Add(eur);
                     }
 
                     string returnData = BinaryUtils.BytesToString(result);
@@ -158,11 +162,14 @@ namespace DalraTra.Classes
 
         private ObjCurrency GetCurrency(string code)
         {
-            for (int i = 0; i < _currencies.Count; i++)
+            lock (threadLock)
             {
-                if (_currencies[i].code == code)
+                for (int i = 0; i < _currencies.Count; i++)
                 {
-                    return _currencies[i];
+                    if (_currencies[i].code == code)
+                    {
+                        return _currencies[i];
+                    }
                 }
             }
 
@@ -204,9 +211,12 @@ namespace DalraTra.Classes
         {
             List<string> list = new List<string>();
             
-            for(int i = 0; i < _currencies.Count; i++)
+            lock (threadLock)
             {
-                list.Add(_currencies[i].code);
+                for(int i = 0; i < _currencies.Count; i++)
+                {
+                    list.Add(_currencies[i].code);
+                }
             }
 
             return list;

@@ -318,6 +318,7 @@ namespace DalraTra.Views
             frm.ShowDialog();
 
             string output = frm.GetValue();
+            frm.Dispose();
 
             // An empty result means nothing was picked, and the current server is kept.
             if (output != "" )
@@ -336,6 +337,7 @@ namespace DalraTra.Views
             frm.ShowDialog();
 
             string output = frm.GetValue();
+            frm.Dispose();
 
             if (output != "")
             {
@@ -352,6 +354,7 @@ namespace DalraTra.Views
             frm.ShowDialog();
 
             string output = frm.GetValue();
+            frm.Dispose();
 
             if (output != "")
             {

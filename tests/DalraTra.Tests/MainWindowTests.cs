@@ -1,5 +1,6 @@
 using System.Text.Json;
 using DalraTra.Classes;
+using DalraTra.Classes.Net;
 using DalraTra.Classes.Utils;
 using DalraTra.Classes.ValueObjects;
 using DalraTra.PopupWindows;
@@ -96,6 +97,21 @@ namespace DalraTra.Tests
             ModelFixture.WaitFor(() => label.Text.StartsWith("Download failed"), 30);
             Assert.False(File.Exists(msi));
             model.window.Invoke((MethodInvoker)popup.Close);
+        }
+
+        [Fact]
+        public async Task DownloadRetriedAfterItsLastByteKeepsOneCopyOfTheFile()
+        {
+            // The retry asks for the bytes after the whole file, and the server sends all of it again.
+            string url = "https://www.updates.example/dalratra/update/DalraTra.Setup.msi", once = ModelFixture.Home + "/once.msi", retried = ModelFixture.Home + "/retried.msi";
+            await new FileDownloader().DownloadFileAsync(url, once);
+            var downloader = new FileDownloader();
+            bool failed = false;
+            downloader.DownloadProgressChanged += (s, e) => { if (e.ProgressPercentage == 100 && !failed) { failed = true; throw new IOException("connection lost"); } };
+            await downloader.DownloadFileAsync(url, retried);
+
+            Assert.True(failed);
+            Assert.Equal(new FileInfo(once).Length, new FileInfo(retried).Length);
         }
     }
 }

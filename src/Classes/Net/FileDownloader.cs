@@ -25,15 +25,18 @@ namespace DalraTra.Classes.Net
             bool downloadSuccessful = false;
 
             // Any existing file is deleted first so a resume only ever continues this call's own
-            // earlier attempts; if deletion fails, its bytes are treated as already downloaded.
+            // earlier attempts; if deletion fails, the download fails rather than resume after
+            // its bytes.
             if (File.Exists(outputPath))
             {
                 try
                 {
                     File.Delete(outputPath);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    OnDownloadFailed(new FileDownloaderDownloadFailedEventArgs(ex.Message));
+                    return;
                 }
             }
 
@@ -96,13 +99,20 @@ namespace DalraTra.Classes.Net
                 {
                     // Asks for bytes from existingLength to the end, e.g. 1000 bytes on disk gives
                     // "bytes=1000-"; a server that ignores Range and returns the whole file again
-                    // gets appended after the partial data.
+                    // overwrites the partial data (see below).
                     httpClient.DefaultRequestHeaders.Range = new System.Net.Http.Headers.RangeHeaderValue(existingLength, null);
                 }
 
                 using (HttpResponseMessage response = await httpClient.GetAsync(fileUrl, HttpCompletionOption.ResponseHeadersRead))
                 {
                     response.EnsureSuccessStatusCode();
+
+                    // Only a partial-content answer continues the bytes on disk; any other
+                    // success carries the whole file, which then replaces them.
+                    if (response.StatusCode != System.Net.HttpStatusCode.PartialContent)
+                    {
+                        existingLength = 0;
+                    }
 
                     long? contentLength = response.Content.Headers.ContentLength;
                     // ContentLength covers only the remaining bytes, so the total adds what is
@@ -112,7 +122,7 @@ namespace DalraTra.Classes.Net
 
                     byte[] buffer = new byte[8192];
                     bool isMoreToRead = true;
-                    using (FileStream fileStream = new FileStream(outputPath, FileMode.Append, FileAccess.Write, FileShare.None))
+                    using (FileStream fileStream = new FileStream(outputPath, existingLength > 0 ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.None))
                     using (Stream contentStream = await response.Content.ReadAsStreamAsync())
                     {
                         do
@@ -125,9 +135,12 @@ namespace DalraTra.Classes.Net
                             }
                             await fileStream.WriteAsync(buffer, 0, bytesRead);
                             receivedBytes += bytesRead;
-                            // When the length is unknown totalBytes is 0 and the division gives
-                            // Infinity.
-                            RaiseDownloadProgressChanged((double)receivedBytes / totalBytes);
+                            // When the length is unknown totalBytes is 0 and no progress is
+                            // reported.
+                            if (totalBytes > 0)
+                            {
+                                RaiseDownloadProgressChanged((double)receivedBytes / totalBytes);
+                            }
                         }
                         while (isMoreToRead);
                     }
