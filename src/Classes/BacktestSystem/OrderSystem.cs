@@ -25,11 +25,13 @@ namespace DalraTra.Classes.BacktestSystem {
         public void Reset() {
             this._id = 0;
             this._orders.Clear();
+            this._ordersActive.Clear();
+            this._ordersClosed.Clear();
         }
 
         /// <summary>
         /// The previous bid and ask are kept before being overwritten, so the prior quote remains
-        /// available.
+        /// available. The orders are then checked against the new quote.
         /// </summary>
         public void Tick(double bid, double ask, DateTime time) {
             this._bidLast = this._bid;
@@ -38,6 +40,7 @@ namespace DalraTra.Classes.BacktestSystem {
             this._ask = ask;
             // Copying through Ticks keeps the instant but gives DateTimeKind.Unspecified.
             this._currentTime = new DateTime(time.Ticks);
+            CheckOrders();
         }
 
         /// <summary>
@@ -95,6 +98,8 @@ namespace DalraTra.Classes.BacktestSystem {
                 ObjOrder order = this._ordersActive[i];
                 switch (order.type) {
                     case "BUY":
+                    case "BUY_STOP":
+                    case "BUY_LIMIT":
                         // Buys are closed against the bid and sells against the ask. Stop-loss is
                         // tested before take-profit, so it wins if both are hit on one tick.
                         if ((this._bid <= order.sl) && (order.sl != 0)) {
@@ -109,6 +114,8 @@ namespace DalraTra.Classes.BacktestSystem {
                         }
                         break;
                     case "SELL":
+                    case "SELL_STOP":
+                    case "SELL_LIMIT":
                         if ((this._ask >= order.sl) && (order.sl != 0)) {
                             order.Close(order.sl, this._currentTime, true, false);
                             this._ordersClosed.Add(order);
@@ -167,28 +174,28 @@ namespace DalraTra.Classes.BacktestSystem {
         public bool PendingOrder(string type, double price, double sl, double tp) {
             switch (type) {
                 case "BUY_STOP":
-                    if (((sl == 0) || (sl < price)) && ((tp == 0) || (tp > price)) && (this._ask > price)) {
-                        ObjOrder order = new ObjOrder(type, price, sl, tp, this._currentTime);
-                        this._orders.Add(order);
-                        return true;
-                    }
-                    break;
-                case "BUY_LIMIT":
                     if (((sl == 0) || (sl < price)) && ((tp == 0) || (tp > price)) && (this._ask < price)) {
                         ObjOrder order = new ObjOrder(type, price, sl, tp, this._currentTime);
                         this._orders.Add(order);
                         return true;
                     }
                     break;
+                case "BUY_LIMIT":
+                    if (((sl == 0) || (sl < price)) && ((tp == 0) || (tp > price)) && (this._ask > price)) {
+                        ObjOrder order = new ObjOrder(type, price, sl, tp, this._currentTime);
+                        this._orders.Add(order);
+                        return true;
+                    }
+                    break;
                 case "SELL_STOP":
-                    if (((sl == 0) || (sl > price)) && ((tp == 0) || (tp < price)) && (this._bid < price)) {
+                    if (((sl == 0) || (sl > price)) && ((tp == 0) || (tp < price)) && (this._bid > price)) {
                         ObjOrder order = new ObjOrder(type, price, sl, tp, this._currentTime);
                         this._orders.Add(order);
                         return true;
                     }
                     break;
                 case "SELL_LIMIT":
-                    if (((sl == 0) || (sl > price)) && ((tp == 0) || (tp < price)) && (this._bid > price)) {
+                    if (((sl == 0) || (sl > price)) && ((tp == 0) || (tp < price)) && (this._bid < price)) {
                         ObjOrder order = new ObjOrder(type, price, sl, tp, this._currentTime);
                         this._orders.Add(order);
                         return true;

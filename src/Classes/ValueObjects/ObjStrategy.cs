@@ -134,9 +134,10 @@ namespace DalraTra.Classes.ValueObjects {
 
         private void Load() {
             if (File.Exists(filename)) {
-                JsonElement r = JsonDocument.Parse(File.ReadAllText(filename)).RootElement;
+                using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(filename));
+                JsonElement r = doc.RootElement;
                 // Clone gives an element that does not depend on the parsed document, so it stays
-                // readable after that document is gone.
+                // readable after that document is disposed at the end of this block.
                 JsonElement o = r.Clone();
                 name = o.GetJsonString("name");
                 slippage = o.GetJsonInt("slippage");
@@ -145,6 +146,7 @@ namespace DalraTra.Classes.ValueObjects {
                 magicOrderNumber = o.GetJsonInt("magicOrderNumber");
                 lots = o.GetJsonDouble("lots");
                 lotMultiplier = o.GetJsonDouble("lotMultiplier");
+                lotMultiplierGroups = o.GetJsonInt("lotMultiplierGroups");
                 lotLimit = o.GetJsonDouble("lotLimit");
                 startLotBasedOnBalance = o.GetJsonBoolean("startLotBasedOnBalance");
                 startLotBalance = o.GetJsonInt("startLotBalance");

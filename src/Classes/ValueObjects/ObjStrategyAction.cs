@@ -105,6 +105,9 @@ public class ObjStrategyAction {
 			id   = id,
 			name = name
 		};
+		// The constructor gave the copy the type's default properties; they are replaced by copies
+		// of this action's own.
+		cloned.properties.Clear();
 
 		for (var ruleIndex = 0; ruleIndex < _rules.Count; ruleIndex++) {
 			// The rule clone is given the new action, so its owner reference points at the copy
@@ -123,12 +126,11 @@ public class ObjStrategyAction {
 		id   = value.id;
 		name = value.name;
 		type = value.type;
-		// Properties are rebuilt from the new type's defaults, then values are copied by position;
-		// this assumes value has at least as many properties as the new type creates, else the
-		// index runs past the end.
+		// Properties are rebuilt from the new type's defaults, then values are copied by position
+		// for as many properties as both lists hold.
 		InitialiseProperties();
 
-		for (var i = 0; i < value.properties.Count; i++) {
+		for (var i = 0; i < value.properties.Count && i < properties.Count; i++) {
 			properties[i].value = value.properties[i].value;
 		} // for
 	} // Update
