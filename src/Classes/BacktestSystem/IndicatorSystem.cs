@@ -2,6 +2,7 @@ using Antlr4.Runtime;
 using DalraTra.Classes.ValueObjects;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace DalraTra.Classes.BacktestSystem {
     /// <summary>
@@ -50,23 +51,25 @@ namespace DalraTra.Classes.BacktestSystem {
         }
 
         double Evaluate(Antlr4.Runtime.Tree.IParseTree context, Dictionary<string, double> cache) {
-            if (context is EntryParser.Or_exprContext orExpr) {
+            if (context is EntryParser.ExprContext) {
+                return Evaluate(context.GetChild(0), cache);
+            }
+            else if (context is EntryParser.Or_exprContext || context is EntryParser.And_exprContext) {
                 double left = Evaluate(context.GetChild(0), cache);
                 // Children alternate operand, operator, operand, so the loop steps by 2 and the
-                // operand for operator i is at i + 1.
+                // operand for operator i is at i + 1. Each operator folds into left, so every
+                // operand of a chain counts.
                 for (int i = 1; i < context.ChildCount; i += 2) {
-                    string opText = orExpr.GetChild(i).GetText();
-                    double right = Evaluate(orExpr.GetChild(i + 1), cache);
+                    string opText = context.GetChild(i).GetText();
+                    double right = Evaluate(context.GetChild(i + 1), cache);
                     if (opText == "||") {
-                        if (left != 0 || right != 0)
-                            return 1;
+                        left = (left != 0 || right != 0) ? 1 : 0;
                     }
                     else if (opText == "&&") {
-                        if (left != 0 && right != 0)
-                            return 1;
+                        left = (left != 0 && right != 0) ? 1 : 0;
                     }
                 }
-                return 0;
+                return left;
             }
             else if (context is EntryParser.Rel_exprContext relExpr) {
                 double left = Evaluate(context.GetChild(0), cache);
@@ -102,7 +105,8 @@ namespace DalraTra.Classes.BacktestSystem {
                             throw new ArgumentException("Unknown operator: " + opText);
                     }
                 }
-                return 0;
+                // A lone operand is its own value.
+                return context.ChildCount == 1 ? left : 0;
             }
             else if (context is EntryParser.TermContext termExpr) {
                 double left = Evaluate(context.GetChild(0), cache);
@@ -147,10 +151,11 @@ namespace DalraTra.Classes.BacktestSystem {
                 if (valueContext.GetChild(0) is EntryParser.Func_callContext funcContext) {
                     string funcName = funcContext.ID().GetText();
                     List<object> args = new List<object>();
-                    // Arguments are collected in the order the pairs appear. Lookup below is by
-                    // position only, so the key text does not select an argument.
+                    // Arguments are collected in the order the pairs appear, as the text of each
+                    // pair's value. Lookup below is by position only, so the key text does not
+                    // select an argument.
                     foreach (var kvPairContext in funcContext.kv_pair()) {
-                        args.Add(Evaluate(kvPairContext, cache));
+                        args.Add(kvPairContext.GetChild(kvPairContext.ChildCount - 1).GetText());
                     }
                     switch (funcName) {
                         case "RSI":
@@ -179,8 +184,8 @@ namespace DalraTra.Classes.BacktestSystem {
                     string text = terminalNode.GetText();
                     // A numeric literal is tried first, then true/false, then the cache. A cached
                     // name that also parses as a number is therefore never looked up. TryParse
-                    // follows the current culture's number format.
-                    if (double.TryParse(text, out double number)) {
+                    // reads the invariant number format, whatever the current culture.
+                    if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double number)) {
                         return number;
                     }
                     if (text == "true") {
@@ -207,8 +212,7 @@ namespace DalraTra.Classes.BacktestSystem {
 
         /// <summary>
         /// The name is used only in error messages, and the position decides which argument is
-        /// read. "arg is T" needs the boxed value to be exactly T, and no numeric conversion is
-        /// attempted.
+        /// read. The argument text is converted to T in the invariant number format.
         /// </summary>
         static T GetArgument<T>(List<object> args, string name, int index) {
             if (index >= args.Count)
@@ -216,6 +220,8 @@ namespace DalraTra.Classes.BacktestSystem {
             object arg = args[index];
             if (arg is T typedArg)
                 return typedArg;
+            try { return (T)Convert.ChangeType(arg, typeof(T), CultureInfo.InvariantCulture); }
+            catch (FormatException) { }
             throw new ArgumentException("Invalid argument " + name);
         }
 
