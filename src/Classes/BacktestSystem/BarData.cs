@@ -71,10 +71,12 @@ namespace DalraTra.Classes.BacktestSystem
         }
         /// <summary>
         /// The symbol array is kept by reference, so it must not be changed until OnComplete fires.
-        /// An empty array runs straight through all three passes and completes at once.
+        /// An empty array runs straight through all three passes and completes at once. The
+        /// complete flag is cleared until this load has finished.
         /// </summary>
         public void Load(string[] symbols, int[] timeFrames, DateTime startDate, DateTime endDate)
         {
+            _complete = false;
             _symbols = symbols;
             _timeFrames = timeFrames;
             _startDate = startDate;

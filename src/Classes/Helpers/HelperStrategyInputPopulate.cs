@@ -24,8 +24,9 @@ namespace DalraTra.Classes.Helpers
         //--
         public void Execute(ObjStrategyInput input, ObjHistorySymbol symbol, DateTime start, DateTime end)
         {
-            // Fields are overwritten per call, so a second Execute while a run is in flight
-            // changes what the first thread reads.
+            // Fields are overwritten per call, so a second Execute waits for a run still in
+            // flight before changing what its thread reads.
+            _thread?.Join();
             _input = input;
             _symbol = symbol;
             _start = start;
