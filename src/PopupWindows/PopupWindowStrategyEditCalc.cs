@@ -257,6 +257,10 @@ namespace DalraTra.PopupWindows
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                _delay.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -242,9 +242,10 @@ namespace DalraTra.Classes.Data
 
                 try
                 {
-                    JsonElement root = JsonDocument.Parse(contents).RootElement;
+                    using JsonDocument doc = JsonDocument.Parse(contents);
+                    JsonElement root = doc.RootElement;
                     // The clone copies the root so the values stay readable apart from the parsed
-                    // JsonDocument, which is never disposed here.
+                    // JsonDocument, which is disposed when this block ends.
                     JsonElement cache = root.Clone();
                     
                     // Fields are assigned one by one, so if a later read throws, the earlier
@@ -275,7 +276,7 @@ namespace DalraTra.Classes.Data
             }
         }
 
-        public void Save(string file = "")
+        public bool Save(string file = "")
         {
             string filePath = file;
 
@@ -308,10 +309,12 @@ namespace DalraTra.Classes.Data
                 File.WriteAllText(filePath, contents);
                 // A successful save is also logged, with the full file contents.
                 ErrorLog.LogError(contents, "SETTINGS_SAVE", filePath);
+                return true;
             }
             catch(Exception)
             {
                 ErrorLog.LogError(contents, "SETTINGS_SAVE_FAILED", filePath);
+                return false;
             }
         }
     }

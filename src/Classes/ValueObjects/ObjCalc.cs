@@ -223,9 +223,9 @@ namespace DalraTra.Classes.ValueObjects
                         {
                             int maIdx = data.Count - 1;
                             maIdx = maIdx - i - maShift;
-                            // Index 0 is excluded as well as negatives, so near the start of the
-                            // series fewer than Period values are averaged.
-                            if (maIdx > 0)
+                            // Negative indexes are excluded, so near the start of the series fewer
+                            // than Period values are averaged.
+                            if (maIdx >= 0)
                             {
                                 maTotal += data[maIdx];
                                 maTotalCount++;

@@ -85,11 +85,11 @@ namespace DalraTra.Classes.ValueObjects
 
         #region Public Functions
         /// <summary>
-        /// Created with 0 as the initial value and then overwritten, and it keeps the source id.
+        /// Created with null as the initial value and then overwritten, and it keeps the source id.
         /// </summary>
         public ObjCalcProperty Clone()
         {
-            ObjCalcProperty cnew = new ObjCalcProperty(this.name, this.type, 0);
+            ObjCalcProperty cnew = new ObjCalcProperty(this.name, this.type, null);
 
             cnew.id = this.id;
             cnew.value = this.value;
