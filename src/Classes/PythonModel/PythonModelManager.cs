@@ -159,13 +159,16 @@ namespace DalraTra.Classes.PythonModel
                     if (e.InnerException != null) { err = e.InnerException.Message; }
 
                     ErrorLog.LogError(json, "CurrencyExchange::DoUpdateRates:JSON Error", err);
+                    _initialiseError = true;
+                    _initialiseErrorMsg = "Python update service not available at the moment, please try again.";
                 }
 
                 if (success)
                 {
-                    JsonElement versionJson = jsonDict["version"];
-
-                    _installingPVersion = versionJson.GetInt32();
+                    // A reply without a whole-number version counts as version 0, the service's
+                    // own "not available" answer.
+                    JsonElement versionJson;
+                    if (jsonDict == null || !jsonDict.TryGetValue("version", out versionJson) || versionJson.ValueKind != JsonValueKind.Number || !versionJson.TryGetInt32(out _installingPVersion)) { _installingPVersion = 0; }
                     Boolean download = false;
 
                     string lfile = _path + "pversion.txt";
@@ -211,6 +214,11 @@ namespace DalraTra.Classes.PythonModel
                     else { DownloadScript(); }
                 }
             }
+            else
+            {
+                _initialiseError = true;
+                _initialiseErrorMsg = "Python update service not available at the moment, please try again.";
+            }
 
             while (!_initialised && !_initialiseError)
             {
@@ -249,7 +257,9 @@ namespace DalraTra.Classes.PythonModel
                 proc1.RedirectStandardOutput = false;
                 proc1.RedirectStandardError = false;
                 proc1.CreateNoWindow = false;
-                Process p = Process.Start(proc1);
+                bool installed = false;
+                Process p = null;
+                try { p = Process.Start(proc1); } catch (System.ComponentModel.Win32Exception) { }
                 if (p != null)
                 {
                     p.WaitForExit();
@@ -272,12 +282,22 @@ namespace DalraTra.Classes.PythonModel
                         if (p2 != null)
                         {
                             p2.WaitForExit();
+                            installed = p2.ExitCode == 0;
 
                             _progress = 90;
                         }
                     }
                 }
 
+                // The version is kept only for a complete install, so a failed one is redone next
+                // time.
+                if (!installed)
+                {
+                    _initialiseError = true;
+                    _initialiseErrorMsg = "Python install failed. Please try again later.";
+                    _progress = 0;
+                    return;
+                }
                 File.WriteAllText(_path + "pversion.txt", _installingPVersion.ToString());
             }
 
