@@ -239,6 +239,8 @@ namespace DalraTra.Classes.PythonModel
 
                     if (_pythonProcess.HasExited)
                     {
+                        // The link is over without its Python process.
+                        _exit = true;
                         return;
                     }
                 }
@@ -296,13 +298,14 @@ namespace DalraTra.Classes.PythonModel
                 }
             }
 
+            _exit = true;
             _pythonProcess.Dispose();
         }
 
         public void SendCommandToPythonProcess(PythonModelLinkDataCommand command)
         {
-            // Blocks the caller until the Python socket is connected, with no timeout.
-            while(!_pythonInit)
+            // Blocks the caller until the Python socket is connected, or the link is over.
+            while(!_pythonInit && !_exit)
             {
                 Thread.Sleep(250);
             }
@@ -345,13 +348,18 @@ namespace DalraTra.Classes.PythonModel
             string str = "";
 
             // Polls with DataAvailable and a 1 ms sleep instead of a blocking Read, so the exit
-            // flags are noticed.
+            // flags are noticed; a socket that polls readable with nothing to read was closed by the
+            // client.
             while (!_model.exit && !_exit)
             {
                 i = 0;
                 if (_clientStream.DataAvailable)
                 {
                     i = _clientStream.Read(bytes, 0, bytes.Length);
+                }
+                else if (_tcpClient.Client.Poll(0, SelectMode.SelectRead) && _tcpClient.Client.Available == 0)
+                {
+                    _exit = true;
                 }
 
                 if (i == 0)
@@ -381,15 +389,22 @@ namespace DalraTra.Classes.PythonModel
 
                         if(ss != "")
                         {
-                            PythonModelLinkDataCommand data = JsonConvert.DeserializeObject<PythonModelLinkDataCommand>(Encoding.UTF8.GetString(Convert.FromBase64String(ss)));
-
-                            if (data != null)
+                            // A command that is not base64 JSON is skipped.
+                            PythonModelLinkDataCommand data = null;
+                            try
                             {
-                                if (data.data != null)
+                                data = JsonConvert.DeserializeObject<PythonModelLinkDataCommand>(Encoding.UTF8.GetString(Convert.FromBase64String(ss)));
+
+                                if (data != null && data.data != null)
                                 {
                                     data.data = Encoding.UTF8.GetString(Convert.FromBase64String(data.data));
                                 }
+                            }
+                            catch (FormatException) { data = null; }
+                            catch (JsonException) { data = null; }
 
+                            if (data != null)
+                            {
                                 DoTCPCommand(data);
                             } 
                         }
@@ -576,8 +591,10 @@ namespace DalraTra.Classes.PythonModel
                     };
 
                     string url = _url + "?act=download&model=" + _dataModel;
-                    // Handlers are added on each INITIALISE, so a repeat request fires completion
-                    // more than once.
+                    // Handlers are removed before being added, so a repeat INITIALISE fires completion
+                    // once.
+                    _fDownloader.DownloadCompleted -= OnModelDownloadCompleted;
+                    _fDownloader.DownloadFailed -= OnModelDownloadFailed;
                     _fDownloader.DownloadCompleted += OnModelDownloadCompleted;
                     _fDownloader.DownloadFailed += OnModelDownloadFailed;
                     _fDownloader.DownloadFileAsync(url, _path + "models\\" + _dataModel + ".zip", extraHeaders);

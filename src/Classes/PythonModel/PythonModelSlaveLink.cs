@@ -58,6 +58,7 @@ namespace DalraTra.Classes.PythonModel
         {
             _id = id;
             _tcpClient = tcpClient;
+            _clientStream = tcpClient.GetStream();
             // Each link owns one reader thread, started as soon as the link is built, so the
             // TcpClient must already be connected when it is passed in.
             _tcpClientThread = new Thread(() => TCPClientThread());
@@ -67,9 +68,6 @@ namespace DalraTra.Classes.PythonModel
         // Client thread (for reading data sent from the client)
         public void TCPClientThread()
         {
-            // The stream is fetched on the reader thread, so SendCommandToClient can find it still
-            // null if it runs before this thread starts.
-            _clientStream = _tcpClient!.GetStream();
             byte[] buffer = new byte[4096];
             int bytesRead;
             string data = "";
@@ -84,7 +82,9 @@ namespace DalraTra.Classes.PythonModel
                 // blocking Read.
                 lock (_tcpLock)
                 {
-                    if (_clientStream.DataAvailable) bytesRead = _clientStream.Read(buffer, 0, buffer.Length);
+                    if (_clientStream!.DataAvailable) bytesRead = _clientStream.Read(buffer, 0, buffer.Length);
+                    // Readable with nothing to read: the client has closed its connection
+                    else if (_tcpClient!.Client.Poll(0, SelectMode.SelectRead) && _tcpClient.Client.Available == 0) _exit = true;
                 }
                 if (bytesRead == 0)
                 {
@@ -119,13 +119,18 @@ namespace DalraTra.Classes.PythonModel
                             if (message != "")
                             {
                                 // Test if data received is valid JSON
-                                PythonModelLinkDataCommand? dataCommand = JsonConvert.DeserializeObject<PythonModelLinkDataCommand>(Encoding.UTF8.GetString(Convert.FromBase64String(message)));
+                                PythonModelLinkDataCommand? dataCommand = null;
                                 // Both the whole message and its data field are base64-encoded
-                                // UTF-8; a malformed message throws out of this thread and ends
-                                // the link.
+                                // UTF-8; a malformed message is skipped.
+                                try
+                                {
+                                    dataCommand = JsonConvert.DeserializeObject<PythonModelLinkDataCommand>(Encoding.UTF8.GetString(Convert.FromBase64String(message)));
+                                    if (dataCommand != null && dataCommand.data != null) dataCommand.data = Encoding.UTF8.GetString(Convert.FromBase64String(dataCommand.data));
+                                }
+                                catch (FormatException) { dataCommand = null; }
+                                catch (JsonException) { dataCommand = null; }
                                 if (dataCommand != null)
                                 {
-                                    if (dataCommand.data != null) dataCommand.data = Encoding.UTF8.GetString(Convert.FromBase64String(dataCommand.data));
                                     DoTCPCommand(dataCommand);
                                 }
                             }
@@ -190,8 +195,7 @@ namespace DalraTra.Classes.PythonModel
                 // Send packet and flush client stream for immediate send delivery
                 lock (_tcpLock)
                 {
-                    // _clientStream is assumed non-null here, so sending depends on the reader
-                    // thread having already started.
+                    // _clientStream is set in the constructor, before the reader thread starts.
                     if (_clientStream!.CanWrite)
                     {
                         string JSON = CompileCommand(dataCommand);
