@@ -121,6 +121,75 @@ namespace DalraTra.Tests
             Assert.StartsWith("PREDICT_COMPLETE ", Receive(expert));
         }
 
+        [Fact]
+        public void MalformedFramesAreSkippedAndClosedLinksEndWithTheirSocketAndModelProcess()
+        {
+            Ready();
+            int models;
+            using (TcpClient expert = Connect(57812), follower = Connect(57813))
+            {
+                Write(expert, "!!!|ew==|" + Frame("INITIALISE", "6:XAUUSD:7:1006"));
+                Assert.Equal("INITIALISED " + PythonModels.getModel(6), Receive(expert));
+                Write(follower, "!!!|" + Frame("INITIALISE", "6:XAUUSD:0:1006"));
+                Assert.Equal("INITIALISED " + PythonModels.getModel(6), Receive(follower));
+                models = ModelProcesses();
+            }
+            // no model process left for the link, and no socket of either port left half-closed (CLOSE_WAIT)
+            ModelFixture.WaitFor(() => ModelProcesses() < models && !File.ReadLines("/proc/net/tcp").Any(l => System.Text.RegularExpressions.Regex.IsMatch(l, ":E1D[45] \\S+ 08 ")), 10);
+        }
+
+        [Fact]
+        public void ALinkWhosePythonExitsBeforeConnectingIsClosed()
+        {
+            Ready();
+            string script = Path.Combine(ModelFixture.DataFolder, "model_loader", "model_loader.min.py"), text = File.ReadAllText(script);
+            File.WriteAllText(script, "import sys\nsys.stdin.readline()\n");
+            try
+            {
+                using TcpClient expert = Expert(57812, "7:XAUUSD:7:1007");
+                Assert.Null(Receive(expert));
+            }
+            finally { File.WriteAllText(script, text); }
+        }
+
+        [Fact]
+        public void PreparationThatFailsEndsInAnErrorAndKeepsNoVersion()
+        {
+            Ready();
+            FieldInfo url = typeof(PythonModelManager).GetField("_url", BindingFlags.NonPublic | BindingFlags.Instance);
+            string service = (string)url.GetValue(_ai.Manager), path = Environment.GetEnvironmentVariable("PATH");
+            string bin = Directory.CreateDirectory(Path.Combine(ModelFixture.Home, "bin")).FullName;
+            try
+            {
+                // a version reply without a version, one that is not JSON, no python, a python that fails
+                foreach (string reply in new[] { "https://www.rates-service.example/evoaiws/prod/currencies.php", "https://www.updates.example/dalratra/update/version_msi.txt" })
+                {
+                    url.SetValue(_ai.Manager, reply);
+                    ResetFails();
+                }
+                url.SetValue(_ai.Manager, service);
+                Environment.SetEnvironmentVariable("PATH", bin);
+                ResetFails();
+                System.Diagnostics.Process.Start("/bin/ln", "-s /bin/false " + bin + "/python").WaitForExit();
+                ResetFails();
+            }
+            finally
+            {
+                url.SetValue(_ai.Manager, service);
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+            _ai.Manager.Reset();
+            Ready();
+        }
+
+        private void ResetFails()
+        {
+            _ai.Manager.Reset();
+            ModelFixture.WaitFor(() => _ai.Manager.Initialised || _ai.Manager.InitialiseError, 60);
+            Assert.True(_ai.Manager.InitialiseError);
+            Assert.False(File.Exists(Path.Combine(ModelFixture.DataFolder, "model_loader", "pversion.txt")));
+        }
+
         private void Ready()
         {
             ModelFixture.WaitFor(() => _ai.Manager.Initialised || _ai.Manager.InitialiseError, 180);
