@@ -125,7 +125,9 @@ namespace DalraTra.Views
                     _progress = progress;
                     _progressText = "Initialising Python...";
 
-                    Invoke(new System.Action(() => { UpdateProgress(); }));
+                    // Invoke throws once the form is disposed; the progress then has no view to show.
+                    try { Invoke(new System.Action(() => { UpdateProgress(); })); }
+                    catch (InvalidOperationException) { }
                 }
 
                 if (_modelManager.InitialiseError || _modelManager.Initialised)
@@ -150,7 +152,8 @@ namespace DalraTra.Views
             _progress = 100;
             _progressText = "Initialised";
 
-            Invoke(new System.Action(() => { UpdateProgress(); }));
+            try { Invoke(new System.Action(() => { UpdateProgress(); })); }
+            catch (InvalidOperationException) { }
         }
 
         private void UpdateProgress()
