@@ -36,20 +36,22 @@ namespace DalraTra.Classes.NeuralNetworks
         {
         }
 
-        internal NNModule() : base(IntPtr.Zero, IntPtr.Zero)
+        internal NNModule() : base(nameof(NNModule))
         {
         }
 
         /// <summary>
-        /// State tensors are sized by the batch dimension and created on the default device with
-        /// Float32.
+        /// State tensors are layers (times two if bidirectional) by batch by hidden, Float32 on the
+        /// module's device; an unbatched (2-D) input has no batch dimension.
         /// </summary>
         public void zeroCellStates(torch.Tensor tensor) 
         {
-            var recordCnt = tensor.size(0);
-            _lstmHiddenState = torch.zeros(recordCnt, _setup.LSTMHiddenCnt, torch.ScalarType.Float32);
-            _lstmCellState = torch.zeros(recordCnt, _setup.LSTMHiddenCnt, torch.ScalarType.Float32);
-            _gruHiddenState = torch.zeros(recordCnt, _setup.GRUHiddenCnt, torch.ScalarType.Float32);
+            var lstmShape = new[] { _setup.LSTMLayersCnt * (_setup.LSTMBidirectional ? 2 : 1), tensor.size(_setup.LSTMBatchFirst ? 0 : 1), _setup.LSTMHiddenCnt };
+            var gruShape = new[] { _setup.GRULayersCnt * (_setup.GRUBidirectional ? 2 : 1), tensor.size(_setup.GRUBatchFirst ? 0 : 1), _setup.GRUHiddenCnt };
+            if (tensor.dim() == 2) { lstmShape = new[] { lstmShape[0], lstmShape[2] }; gruShape = new[] { gruShape[0], gruShape[2] }; }
+            _lstmHiddenState = torch.zeros(lstmShape, torch.ScalarType.Float32, _device);
+            _lstmCellState = torch.zeros(lstmShape, torch.ScalarType.Float32, _device);
+            _gruHiddenState = torch.zeros(gruShape, torch.ScalarType.Float32, _device);
         }       
 
         public void setup(NeuralNetworkSetup setup) 
@@ -92,7 +94,7 @@ namespace DalraTra.Classes.NeuralNetworks
                 }
 
                 // The projection reuses LSTMBias as its own bias flag.
-                _lstmLinear = torch.nn.Linear(_setup.LSTMHiddenCnt, lstmOutputCnt, _setup.LSTMBias, _device);
+                _lstmLinear = torch.nn.Linear(_setup.LSTMHiddenCnt * (_setup.LSTMBidirectional ? 2 : 1), lstmOutputCnt, _setup.LSTMBias, _device);
             }
             
             if(_setup.GRU)
@@ -123,7 +125,7 @@ namespace DalraTra.Classes.NeuralNetworks
                 }
 
                 // The projection reuses GRUBias as its own bias flag.
-                _gruLinear = torch.nn.Linear(_setup.GRUHiddenCnt, gruOutputCnt, _setup.GRUBias, _device);
+                _gruLinear = torch.nn.Linear(_setup.GRUHiddenCnt * (_setup.GRUBidirectional ? 2 : 1), gruOutputCnt, _setup.GRUBias, _device);
             }
 
             if (_setup.Linear1)
@@ -156,6 +158,9 @@ namespace DalraTra.Classes.NeuralNetworks
                 var linear3OutputCnt = _setup.outputFeatures;
                 _linear3 = torch.nn.Linear(_setup.Linear3InputCnt, linear3OutputCnt, _setup.Linear3Bias, _device);
             }
+
+            // The stages become the module's parameters only once registered.
+            RegisterComponents();
         }
 
         public override torch.Tensor forward(torch.Tensor tensor)

@@ -22,23 +22,25 @@ namespace DalraTra.Classes.NeuralNetworks
         public void Train(NeuralNetworkSetup settings, float[][] x, float[] y)
         {
             var device = settings.GPU ? torch.CUDA : torch.CPU;
+            _xt?.Dispose(); _yt?.Dispose(); _wt?.Dispose(); _module?.Dispose();
             var xTmp = x.SelectMany(@in => @in).ToArray();
             Int64 d1 = x.Length;
             Int64 d2 = x[0].Length;
             // Row-major flatten, e.g. 3 rows of 4 features become 12 floats reshaped to a 3x4
             // tensor.
             _xt = torch.tensor(xTmp, d1, d2, device: device);
-            _yt = torch.tensor(y, device: device);
+            // One target column per row, the shape of the module's output that mse_loss compares.
+            _yt = torch.tensor(y, y.Length, 1, device: device);
             // Every row weight is 1, so the weighted mean currently equals the plain loss.
             _wt = torch.ones(y.Length, device: device);
 
             _module = new NNModule();
             _module.setup(settings);
-            var adam = torch.optim.Adam(_module.parameters(), settings.learningRate);
-            var functinalMseLoss = torch.nn.functional.mse_loss(_xt, _yt);
-            // Moves the module after Adam has captured its parameters, so this relies on to()
-            // keeping those parameter objects.
+            // The module goes to the device before Adam captures its parameters, since to()
+            // replaces the parameter objects.
             _module.to(device);
+            using var adam = torch.optim.Adam(_module.parameters(), settings.learningRate);
+            using var functinalMseLoss = torch.nn.functional.mse_loss(_xt, _yt);
             
 
             for (int epoch = 0; epoch < settings.epochs; epoch++)
