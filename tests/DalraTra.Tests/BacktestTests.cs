@@ -8,7 +8,7 @@ namespace DalraTra.Tests
     {
         private class Orders : OrderSystem
         {
-            public List<ObjOrder> pending => _orders;
+            public List<ObjOrder> pending => _ordersPending;
             public List<ObjOrder> active => _ordersActive;
             public List<ObjOrder> closed => _ordersClosed;
         }

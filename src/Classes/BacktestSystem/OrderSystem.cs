@@ -15,7 +15,7 @@ namespace DalraTra.Classes.BacktestSystem {
         protected double _ask;
         protected DateTime _currentTime;
 
-        protected List<ObjOrder> _orders = new List<ObjOrder>();
+        protected List<ObjOrder> _ordersPending = new List<ObjOrder>();
         protected List<ObjOrder> _ordersActive= new List<ObjOrder>();
         protected List<ObjOrder> _ordersClosed = new List<ObjOrder>();
 
@@ -24,7 +24,7 @@ namespace DalraTra.Classes.BacktestSystem {
 
         public void Reset() {
             this._id = 0;
-            this._orders.Clear();
+            this._ordersPending.Clear();
             this._ordersActive.Clear();
             this._ordersClosed.Clear();
         }
@@ -51,8 +51,8 @@ namespace DalraTra.Classes.BacktestSystem {
         void CheckOrders() {
             List<ObjOrder> removeOrders = new List<ObjOrder>();
             
-            for (int i=0; i<this._orders.Count; i++) {
-                ObjOrder order = this._orders[i];
+            for (int i=0; i<this._ordersPending.Count; i++) {
+                ObjOrder order = this._ordersPending[i];
                 switch (order.type) {
                     case "BUY_STOP":
                         // A triggered pending order opens at its own price, not at the current ask
@@ -90,7 +90,7 @@ namespace DalraTra.Classes.BacktestSystem {
             }
 
             for (int i=0; i<removeOrders.Count; i++) {
-                this._orders.Remove(removeOrders[i]);
+                this._ordersPending.Remove(removeOrders[i]);
             }
             removeOrders.Clear();
 
@@ -176,28 +176,28 @@ namespace DalraTra.Classes.BacktestSystem {
                 case "BUY_STOP":
                     if (((sl == 0) || (sl < price)) && ((tp == 0) || (tp > price)) && (this._ask < price)) {
                         ObjOrder order = new ObjOrder(type, price, sl, tp, this._currentTime);
-                        this._orders.Add(order);
+                        this._ordersPending.Add(order);
                         return true;
                     }
                     break;
                 case "BUY_LIMIT":
                     if (((sl == 0) || (sl < price)) && ((tp == 0) || (tp > price)) && (this._ask > price)) {
                         ObjOrder order = new ObjOrder(type, price, sl, tp, this._currentTime);
-                        this._orders.Add(order);
+                        this._ordersPending.Add(order);
                         return true;
                     }
                     break;
                 case "SELL_STOP":
                     if (((sl == 0) || (sl > price)) && ((tp == 0) || (tp < price)) && (this._bid > price)) {
                         ObjOrder order = new ObjOrder(type, price, sl, tp, this._currentTime);
-                        this._orders.Add(order);
+                        this._ordersPending.Add(order);
                         return true;
                     }
                     break;
                 case "SELL_LIMIT":
                     if (((sl == 0) || (sl > price)) && ((tp == 0) || (tp < price)) && (this._bid < price)) {
                         ObjOrder order = new ObjOrder(type, price, sl, tp, this._currentTime);
-                        this._orders.Add(order);
+                        this._ordersPending.Add(order);
                         return true;
                     }
                     break;
