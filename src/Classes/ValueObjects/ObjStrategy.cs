@@ -135,42 +135,42 @@ namespace DalraTra.Classes.ValueObjects {
         private void Load() {
             if (File.Exists(filename)) {
                 using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(filename));
-                JsonElement r = doc.RootElement;
+                JsonElement root = doc.RootElement;
                 // Clone gives an element that does not depend on the parsed document, so it stays
                 // readable after that document is disposed at the end of this block.
-                JsonElement o = r.Clone();
-                name = o.GetJsonString("name");
-                slippage = o.GetJsonInt("slippage");
-                closeAllButtons = o.GetJsonBoolean("closeAllButtons");
-                positionComment = o.GetJsonString("positionComment");
-                magicOrderNumber = o.GetJsonInt("magicOrderNumber");
-                lots = o.GetJsonDouble("lots");
-                lotMultiplier = o.GetJsonDouble("lotMultiplier");
-                lotMultiplierGroups = o.GetJsonInt("lotMultiplierGroups");
-                lotLimit = o.GetJsonDouble("lotLimit");
-                startLotBasedOnBalance = o.GetJsonBoolean("startLotBasedOnBalance");
-                startLotBalance = o.GetJsonInt("startLotBalance");
+                JsonElement json = root.Clone();
+                name = json.GetJsonString("name");
+                slippage = json.GetJsonInt("slippage");
+                closeAllButtons = json.GetJsonBoolean("closeAllButtons");
+                positionComment = json.GetJsonString("positionComment");
+                magicOrderNumber = json.GetJsonInt("magicOrderNumber");
+                lots = json.GetJsonDouble("lots");
+                lotMultiplier = json.GetJsonDouble("lotMultiplier");
+                lotMultiplierGroups = json.GetJsonInt("lotMultiplierGroups");
+                lotLimit = json.GetJsonDouble("lotLimit");
+                startLotBasedOnBalance = json.GetJsonBoolean("startLotBasedOnBalance");
+                startLotBalance = json.GetJsonInt("startLotBalance");
 
-                testerSymbol = o.GetJsonString("testerSymbol");
-                testerTimeFrame = o.GetJsonInt("testerTimeFrame");
-                testerStartDate = o.GetJsonString("testerStartDate");
-                testerEndDate = o.GetJsonString("testerEndDate");
+                testerSymbol = json.GetJsonString("testerSymbol");
+                testerTimeFrame = json.GetJsonInt("testerTimeFrame");
+                testerStartDate = json.GetJsonString("testerStartDate");
+                testerEndDate = json.GetJsonString("testerEndDate");
                 
                 // Inputs are added in file order, and Save writes them back in the same list
                 // order.
-                List<JsonElement> input = o.GetJsonChildren("inputs");
-                for (int i = 0; i < input.Count(); i++) {
+                List<JsonElement> inputsData = json.GetJsonChildren("inputs");
+                for (int i = 0; i < inputsData.Count(); i++) {
                     ObjStrategyInput objStrategyInput = new ObjStrategyInput();
-                    objStrategyInput.Load(input[i]);
+                    objStrategyInput.Load(inputsData[i]);
                     inputs.Add(objStrategyInput);
                 }
 
-                List<JsonElement> action = o.GetJsonChildren("actions");
-                for (int i = 0; i < action.Count(); i++) {
+                List<JsonElement> actionsData = json.GetJsonChildren("actions");
+                for (int i = 0; i < actionsData.Count(); i++) {
                     // The action is built with an empty string and then filled from the JSON
                     // element by Load.
                     ObjStrategyAction objStrategyAction = new ObjStrategyAction("");
-                    objStrategyAction.Load(action[i]);
+                    objStrategyAction.Load(actionsData[i]);
                     actions.Add(objStrategyAction);
                 }
             } else {
@@ -189,23 +189,23 @@ namespace DalraTra.Classes.ValueObjects {
                 startLotBalance = 1000;
                 testerSymbol = "EURUSD";
                 testerTimeFrame = 60;
-                var x = DateTime.Now;
+                var date = DateTime.Now;
                 // A Sunday steps back to Saturday here, and the next check moves it on to Friday.
                 // This order must stay, so a weekend start always lands on Friday: Sunday goes
                 // back two days, Saturday goes back one.
-                if(x.DayOfWeek == DayOfWeek.Sunday) {
-                    x = x.AddDays(-1);
+                if(date.DayOfWeek == DayOfWeek.Sunday) {
+                    date = date.AddDays(-1);
                 }
-                if(x.DayOfWeek == DayOfWeek.Saturday) {
-                    x = x.AddDays(-1);
+                if(date.DayOfWeek == DayOfWeek.Saturday) {
+                    date = date.AddDays(-1);
                 }
                 // Month and day are padded to two digits so the date reads as year-month-day;
                 // month 3 and day 5 become "03" and "05".
-                testerEndDate = x.Year + "-" + x.Month.ToString().PadLeft(2, '0') + "-" + x.Day.ToString().PadLeft(2, '0');
+                testerEndDate = date.Year + "-" + date.Month.ToString().PadLeft(2, '0') + "-" + date.Day.ToString().PadLeft(2, '0');
                 // Seven days back keeps the same weekday, so a Friday end date gives a start date
                 // on the Friday before it.
-                x = x.AddDays(-7);
-                testerStartDate = x.Year + "-" + x.Month.ToString().PadLeft(2, '0') + "-" + x.Day.ToString().PadLeft(2, '0');
+                date = date.AddDays(-7);
+                testerStartDate = date.Year + "-" + date.Month.ToString().PadLeft(2, '0') + "-" + date.Day.ToString().PadLeft(2, '0');
                 // Writing the defaults at once creates the file, so the next load of this filename
                 // reads these values instead of making new ones.
                 Save();
@@ -242,8 +242,8 @@ namespace DalraTra.Classes.ValueObjects {
             // Newtonsoft writes the ExpandoObject members as JSON keys. These names must match the
             // keys that Load reads, or the values come back as whatever the GetJson helpers return
             // for a missing key.
-            string obj2 = JsonConvert.SerializeObject(obj);
-            File.WriteAllText(filename, obj2);
+            string json = JsonConvert.SerializeObject(obj);
+            File.WriteAllText(filename, json);
         }
 
         /// <summary>
