@@ -87,13 +87,13 @@ namespace DalraTra.PopupWindows
                 case "TIME":
                     // Only these seven TIME values are offered; any other stored value selects
                     // nothing.
-                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(1));
-                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(5));
-                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(15));
-                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(30));
-                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(60));
-                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(240));
-                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(1440));
+                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M1));
+                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M5));
+                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M15));
+                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M30));
+                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.H1));
+                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.H4));
+                    _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.D1));
                     break;
                 case "TICK":
                     // The list is 1, then 5..200 in steps of 5 (40 items), then 300..4000 in steps

@@ -1,4 +1,5 @@
 using Antlr4.Runtime;
+using DalraTra.Classes.Contants;
 using DalraTra.Classes.Utils;
 using Newtonsoft.Json;
 using System.ComponentModel;
@@ -188,7 +189,7 @@ namespace DalraTra.Classes.ValueObjects {
                 startLotBasedOnBalance = false;
                 startLotBalance = 1000;
                 testerSymbol = "EURUSD";
-                testerTimeFrame = 60;
+                testerTimeFrame = TimeFrameTypes.H1;
                 var date = DateTime.Now;
                 // A Sunday steps back to Saturday here, and the next check moves it on to Friday.
                 // This order must stay, so a weekend start always lands on Friday: Sunday goes
