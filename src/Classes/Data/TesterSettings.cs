@@ -246,22 +246,22 @@ namespace DalraTra.Classes.Data
                     JsonElement root = doc.RootElement;
                     // The clone copies the root so the values stay readable apart from the parsed
                     // JsonDocument, which is disposed when this block ends.
-                    JsonElement cache = root.Clone();
+                    JsonElement json = root.Clone();
                     
                     // Fields are assigned one by one, so if a later read throws, the earlier
                     // fields keep their new values and the object is left partly loaded.
-                    name = GeneralUtils.GetJsonString(cache, "name");
-                    selectedSymbols = GeneralUtils.GetJsonString(cache, "selectedSymbols");
-                    startDate = GeneralUtils.GetJsonString(cache, "startDate");
-                    endDate = GeneralUtils.GetJsonString(cache, "endDate");
-                    accountBalance = GeneralUtils.GetJsonInt(cache, "accountBalance");
-                    modelType = GeneralUtils.GetJsonInt(cache, "modelType");
-                    cpuCores = GeneralUtils.GetJsonInt(cache, "cpuCores");
-                    spread = GeneralUtils.GetJsonInt(cache, "spread");
-                    entryLogic = GeneralUtils.GetJsonString(cache, "entryLogic");
-                    entryFilterLogic = GeneralUtils.GetJsonString(cache, "entryFilterLogic");
-                    exitLogic = GeneralUtils.GetJsonString(cache, "exitLogic");
-                    exitFilterLogic = GeneralUtils.GetJsonString(cache, "exitFilterLogic");
+                    name = GeneralUtils.GetJsonString(json, "name");
+                    selectedSymbols = GeneralUtils.GetJsonString(json, "selectedSymbols");
+                    startDate = GeneralUtils.GetJsonString(json, "startDate");
+                    endDate = GeneralUtils.GetJsonString(json, "endDate");
+                    accountBalance = GeneralUtils.GetJsonInt(json, "accountBalance");
+                    modelType = GeneralUtils.GetJsonInt(json, "modelType");
+                    cpuCores = GeneralUtils.GetJsonInt(json, "cpuCores");
+                    spread = GeneralUtils.GetJsonInt(json, "spread");
+                    entryLogic = GeneralUtils.GetJsonString(json, "entryLogic");
+                    entryFilterLogic = GeneralUtils.GetJsonString(json, "entryFilterLogic");
+                    exitLogic = GeneralUtils.GetJsonString(json, "exitLogic");
+                    exitFilterLogic = GeneralUtils.GetJsonString(json, "exitFilterLogic");
                     
                     return true;
                 }
