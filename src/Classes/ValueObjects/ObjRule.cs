@@ -106,25 +106,25 @@ namespace DalraTra.Classes.ValueObjects
         /// </summary>
         public ObjRule? GetRuleByID(string id)
         {
-            ObjRule? value = null;
+            ObjRule? rule = null;
 
             for (int i = 0; i < _rules.Count; i++)
             {
                 if (_rules[i].id.ToString() == id)
                 {
-                    value = _rules[i];
+                    rule = _rules[i];
                     break;
                 }                
 
 
-                value = _rules[i].GetRuleByID(id);
-                if (value != null)
+                rule = _rules[i].GetRuleByID(id);
+                if (rule != null)
                 {
                     break;
                 }
             }
 
-            return value;
+            return rule;
         }
 
         /// <summary>
@@ -133,18 +133,18 @@ namespace DalraTra.Classes.ValueObjects
         /// </summary>
         public bool DeleteObject(string id)
         {
-            bool value = false;
+            bool deleted = false;
 
             for (int i = 0; i < rules.Count; i++)
             {
                 if (rules[i].id.ToString() == id)
                 {
                     this.rules.RemoveAt(i);
-                    value = true; break;
+                    deleted = true; break;
                 }
             }
 
-            return value;
+            return deleted;
         }
 
         /// <summary>
@@ -153,33 +153,33 @@ namespace DalraTra.Classes.ValueObjects
         /// </summary>
         public dynamic GetSaveObject()
         {
-            dynamic value = new ExpandoObject();
-            value.id = this.id.ToString();
-            value.name = this.name;
-            value.type = this.type;
-            value.inputID = this.inputID.ToString();
-            value.input2ID = this.input2ID.ToString();
+            dynamic saveObj = new ExpandoObject();
+            saveObj.id = this.id.ToString();
+            saveObj.name = this.name;
+            saveObj.type = this.type;
+            saveObj.inputID = this.inputID.ToString();
+            saveObj.input2ID = this.input2ID.ToString();
 
             // Get Rules
 
-            value.rules = new ExpandoObject[this._rules.Count];
+            saveObj.rules = new ExpandoObject[this._rules.Count];
 
             for (int i = 0; i < this._rules.Count; i++)
             {
-                value.rules[i] = this._rules[i].GetSaveObject();
+                saveObj.rules[i] = this._rules[i].GetSaveObject();
             }
 
             // Get Rule Properties
 
-            value.properties = new ExpandoObject[this._properties.Count];
+            saveObj.properties = new ExpandoObject[this._properties.Count];
 
             for (int i = 0; i < this._properties.Count; i++)
             {
-                value.properties[i] = this._properties[i].GetSaveObject();
+                saveObj.properties[i] = this._properties[i].GetSaveObject();
             }
 
 
-            return value;
+            return saveObj;
         }
 
         /// <summary>
@@ -208,26 +208,26 @@ namespace DalraTra.Classes.ValueObjects
         /// </summary>
         public ObjRule Clone(ObjStrategyAction parent)
         {
-            ObjRule value = new ObjRule(parent);
-            value.id = this.id;
-            value.name = this.name;
-            value.type = this.type;
-            value.inputID = Guid.Parse(this.inputID.ToString());
-            value.input2ID = Guid.Parse(this.input2ID.ToString());
+            ObjRule clone = new ObjRule(parent);
+            clone.id = this.id;
+            clone.name = this.name;
+            clone.type = this.type;
+            clone.inputID = Guid.Parse(this.inputID.ToString());
+            clone.input2ID = Guid.Parse(this.input2ID.ToString());
 
             // Settings already built by the constructor for LOGIC_AND are kept and the source
             // settings are appended after them.
             for (int i = 0; i < this._rules.Count; i++)
             {
-                value.rules.Add(this._rules[i].Clone(parent));
+                clone.rules.Add(this._rules[i].Clone(parent));
             }
 
             for (int i = 0; i < this._properties.Count; i++)
             {
-                value.properties.Add(this._properties[i].Clone());
+                clone.properties.Add(this._properties[i].Clone());
             }
 
-            return value;
+            return clone;
         }
 
         /// <summary>
@@ -258,25 +258,25 @@ namespace DalraTra.Classes.ValueObjects
                 input2ID = Guid.NewGuid();
             }
 
-            var rules = GeneralUtils.GetJsonChildren(json, "rules");
+            var children = GeneralUtils.GetJsonChildren(json, "rules");
 
-            for (int j = 0; j < rules.Count(); j++)
+            for (int j = 0; j < children.Count(); j++)
             {
                 // Children share this rule's parent action, not a nested rule.
                 ObjRule rule = new ObjRule(this.parentAction);
-                rule.Load(rules[j]);
+                rule.Load(children[j]);
                 this.rules.Add(rule);
             }
 
-            rules = GeneralUtils.GetJsonChildren(json, "properties");
+            children = GeneralUtils.GetJsonChildren(json, "properties");
 
             // Saved settings replace the defaults so stored values and order survive a reload.
             this.properties.Clear();
 
-            for (int j = 0; j < rules.Count(); j++)
+            for (int j = 0; j < children.Count(); j++)
             {
                 ObjRuleProperty property = new ObjRuleProperty("", "", 0);
-                property.Load(rules[j]);
+                property.Load(children[j]);
                 this.properties.Add(property);
             }
         }
