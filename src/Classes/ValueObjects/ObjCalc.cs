@@ -95,19 +95,19 @@ namespace DalraTra.Classes.ValueObjects
         /// </summary>
         public ObjCalc Clone()
         {
-            ObjCalc cnew = new ObjCalc();
+            ObjCalc clone = new ObjCalc();
 
-            cnew.id = this.id;
-            cnew.name = this.name;
-            cnew.type = this.type;
-            cnew.inputBuffer = this.inputBuffer;
-            cnew.properties.Clear();
+            clone.id = this.id;
+            clone.name = this.name;
+            clone.type = this.type;
+            clone.inputBuffer = this.inputBuffer;
+            clone.properties.Clear();
             for (int i = 0; i < _properties.Count; i++)
             {
-                cnew.properties.Add(_properties[i].Clone());
+                clone.properties.Add(_properties[i].Clone());
             }
 
-            return cnew;
+            return clone;
         }
 
         /// <summary>

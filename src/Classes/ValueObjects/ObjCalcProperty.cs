@@ -89,12 +89,12 @@ namespace DalraTra.Classes.ValueObjects
         /// </summary>
         public ObjCalcProperty Clone()
         {
-            ObjCalcProperty cnew = new ObjCalcProperty(this.name, this.type, null);
+            ObjCalcProperty clone = new ObjCalcProperty(this.name, this.type, null);
 
-            cnew.id = this.id;
-            cnew.value = this.value;
+            clone.id = this.id;
+            clone.value = this.value;
 
-            return cnew;
+            return clone;
         }
 
         public Object GetSaveObject()

@@ -133,19 +133,19 @@ namespace DalraTra.Classes.ValueObjects
 
         public ObjStrategyInput Clone()
         {
-            ObjStrategyInput node = new ObjStrategyInput();
-            node.id = id; 
-            node.name = name; 
-            node.type = type; 
-            node.priceType = priceType;
-            node.timeFrame = timeFrame;
+            ObjStrategyInput clone = new ObjStrategyInput();
+            clone.id = id; 
+            clone.name = name; 
+            clone.type = type; 
+            clone.priceType = priceType;
+            clone.timeFrame = timeFrame;
 
             for (int i = 0; i < _calcs.Count; i++)
             {
-                node.calcs.Add(_calcs[i].Clone());
+                clone.calcs.Add(_calcs[i].Clone());
             }
 
-            return node;
+            return clone;
         }
 
         public void Update(ObjStrategyInput value)
