@@ -208,12 +208,12 @@ namespace DalraTra.Classes.ValueObjects
             priceType = GeneralUtils.GetJsonString(json, "priceType");
             timeFrame = GeneralUtils.GetJsonInt(json, "timeFrame");
 
-            List<JsonElement> calcs = GeneralUtils.GetJsonChildren(json, "calcs");
+            List<JsonElement> calcsData = GeneralUtils.GetJsonChildren(json, "calcs");
 
-            for (int i = 0; i < calcs.Count(); i++)
+            for (int i = 0; i < calcsData.Count(); i++)
             {
                 ObjCalc calc = new ObjCalc();
-                calc.Load(calcs[i]);
+                calc.Load(calcsData[i]);
 
                 this.calcs.Add(calc);
             }
