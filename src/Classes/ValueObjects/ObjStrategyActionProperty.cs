@@ -90,7 +90,6 @@ public class ObjStrategyActionProperty {
 		// Type is read before value so the loaded value is converted to the saved type.
 		type = GeneralUtils.GetJsonString(json, "type");
 		
-		var val = GeneralUtils.GetJsonObject(json, "value");
-		value = val;
+		value = GeneralUtils.GetJsonObject(json, "value");
 	} // Load
 } // ObjStrategyActionProperty
