@@ -165,14 +165,14 @@ namespace DalraTra.PopupWindows
                 // Cell 3 is taken as the value column.
                 if (_calc.properties[i].type == "MA_MODE")
                 {
-                    DataGridViewComboBoxCell cbc = new DataGridViewComboBoxCell();
+                    DataGridViewComboBoxCell comboCell = new DataGridViewComboBoxCell();
                     // Read before the cell is replaced. It is reassigned after DataSource so the
                     // stored mode can be matched against the list items.
                     object stored = _calc.properties[i].value;
 
-                    gridSettings.Rows[i].Cells[3] = cbc;                    
-                    cbc.DataSource = null;
-                    cbc.DataSource = CalcMAModes.types;
+                    gridSettings.Rows[i].Cells[3] = comboCell;                    
+                    comboCell.DataSource = null;
+                    comboCell.DataSource = CalcMAModes.types;
 
                     gridSettings.Rows[i].Cells[3].Value = stored;                   
                 }
