@@ -63,7 +63,7 @@ namespace DalraTra.Classes.Helpers
             //Load Bars
             for (int t = 0; t < data.Count; t++)
                 {
-                    DateTime time_current = data[t].Time;
+                    DateTime barTime = data[t].Time;
                     double value = 0;
 
                     //Get Price Based On Type
@@ -107,7 +107,7 @@ namespace DalraTra.Classes.Helpers
                     _input.values.Add(value);
 
                     //Set Time
-                    _input.times.Add(time_current);
+                    _input.times.Add(barTime);
                 }
 
             }
