@@ -38,7 +38,7 @@ namespace DalraTra.PopupWindows
 
             cmbType.SelectedItem = StrategyInputTypes.GetFromID(_input.type);
 
-            // time frames
+            // price types
             _bindingSourcePriceTypes.DataSource = StrategyInputPriceTypes.types;
 
             cmbPriceType.DataSource = null;
