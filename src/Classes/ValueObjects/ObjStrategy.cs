@@ -288,14 +288,14 @@ namespace DalraTra.Classes.ValueObjects {
         /// Only top-level inputs are searched. Returns null when no input has this id.
         /// </summary>
         public ObjStrategyInput? GetInputByID(string id) {
-            ObjStrategyInput? obj = null;
+            ObjStrategyInput? input = null;
             for (int i = 0; i < inputs.Count; i++) {
                 if (inputs[i].id.ToString() == id) {
-                    obj = inputs[i];
+                    input = inputs[i];
                     break;
                 }
             }
-            return obj;
+            return input;
         }
 
         /// <summary>
@@ -303,28 +303,28 @@ namespace DalraTra.Classes.ValueObjects {
         /// there are no inputs or no match.
         /// </summary>
         public ObjCalc? GetCalcByID(string id) {
-            ObjCalc? obj = null;
+            ObjCalc? calc = null;
             for (int i = 0; i < inputs.Count; i++) {
-                obj = inputs[i].GetCalcByID(id);
-                if(obj != null) {
+                calc = inputs[i].GetCalcByID(id);
+                if(calc != null) {
                     break;
                 }
             }
-            return obj;
+            return calc;
         }
 
         /// <summary>
         /// Only top-level actions are searched. Returns null when no action has this id.
         /// </summary>
         public ObjStrategyAction? GetActionByID(string id) {
-            ObjStrategyAction? obj = null;
+            ObjStrategyAction? action = null;
             for (int i = 0; i < actions.Count; i++) {
                 if (actions[i].id.ToString() == id) {
-                    obj = actions[i];
+                    action = actions[i];
                     break;
                 }
             }
-            return obj;
+            return action;
         }
 
         /// <summary>
@@ -332,14 +332,14 @@ namespace DalraTra.Classes.ValueObjects {
         /// when there are no actions or no match.
         /// </summary>
         public ObjRule? GetRuleByID(string id) {
-            ObjRule? obj = null;
+            ObjRule? rule = null;
             for (int i = 0; i < actions.Count; i++) {
-                obj = actions[i].GetRuleByID(id);
-                if (obj != null) {
+                rule = actions[i].GetRuleByID(id);
+                if (rule != null) {
                     break;
                 }
             }
-            return obj;
+            return rule;
         }
     }
 }

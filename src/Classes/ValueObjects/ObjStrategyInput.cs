@@ -166,19 +166,19 @@ namespace DalraTra.Classes.ValueObjects
 
         public bool DeleteObject(string id)
         {
-            bool res = false;
+            bool deleted = false;
 
             for(int i=0; i< calcs.Count; i++)
             {
                 if (calcs[i].id.ToString() == id)
                 {
                     calcs.RemoveAt(i);
-                    res = true;
+                    deleted = true;
                     break;
                 }
             }
 
-            return res;
+            return deleted;
         }
 
         public dynamic GetSaveObject()
@@ -222,18 +222,18 @@ namespace DalraTra.Classes.ValueObjects
 
         public ObjCalc GetCalcByID(string id)
         {
-            ObjCalc res = null;
+            ObjCalc calc = null;
 
             for(int i=0; i<_calcs.Count; i++)
             {
                 if(_calcs[i].id.ToString() == id)
                 {
-                    res = _calcs[i];
+                    calc = _calcs[i];
                     break;
                 }
             }
 
-            return res;
+            return calc;
         }
     }
 }
