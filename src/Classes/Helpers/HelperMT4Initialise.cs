@@ -179,8 +179,6 @@ namespace DalraTra.Classes.Helpers
                     }
 
                     GeneralUtils.CopyFolder(_mt4Base, thread);
-                    var xx = GeneralUtils.GetDataPathForMT4(thread);
-                    int goodThreadCount = i;
 
                     var goodaccs = new List<int>();
 
@@ -208,7 +206,7 @@ namespace DalraTra.Classes.Helpers
                         // Spreads copies across the filled-in accounts. For example, with accounts
                         // 1 and 3 filled, copy 1 gets index 1, which is account 3, and copy 2 gets
                         // account 1.
-                        int x = goodThreadCount % goodaccs.Count();
+                        int x = i % goodaccs.Count();
                         if (goodaccs[x] == 1)
                         {
                             acc = GeneralUtils.Trim(_model.settings.mt4Login1Account);
