@@ -206,18 +206,18 @@ namespace DalraTra.Classes.Helpers
                         // Spreads copies across the filled-in accounts. For example, with accounts
                         // 1 and 3 filled, copy 1 gets index 1, which is account 3, and copy 2 gets
                         // account 1.
-                        int x = i % goodaccs.Count();
-                        if (goodaccs[x] == 1)
+                        int accountIdx = i % goodaccs.Count();
+                        if (goodaccs[accountIdx] == 1)
                         {
                             acc = GeneralUtils.Trim(_model.settings.mt4Login1Account);
                             pass = GeneralUtils.Trim(_model.settings.mt4Login1Password);
                             serv = GeneralUtils.Trim(_model.settings.mt4Login1Server);
-                        } else if (goodaccs[x] == 2)
+                        } else if (goodaccs[accountIdx] == 2)
                         {
                             acc = GeneralUtils.Trim(_model.settings.mt4Login2Account);
                             pass = GeneralUtils.Trim(_model.settings.mt4Login2Password);
                             serv = GeneralUtils.Trim(_model.settings.mt4Login2Server);
-                        } else if (goodaccs[x] == 3)
+                        } else if (goodaccs[accountIdx] == 3)
                         {
                             acc = GeneralUtils.Trim(_model.settings.mt4Login3Account);
                             pass = GeneralUtils.Trim(_model.settings.mt4Login3Password);
