@@ -43,10 +43,10 @@ namespace DalraTra.Classes.Helpers
 
         private void Initialise()
         {
-            string mt4Path = GeneralUtils.GetDataPathForMT4(_mt4Base);
-            if (mt4Path != "")
+            string mt4DataPath = GeneralUtils.GetDataPathForMT4(_mt4Base);
+            if (mt4DataPath != "")
             {
-                string src = mt4Path + @"\MQL4\Experts\" + _ea;
+                string src = mt4DataPath + @"\MQL4\Experts\" + _ea;
                 string fileName = Path.GetFileName(_ea);
                 // All copies share MQL4 through a junction, so the strategy is copied into the
                 // shared Experts folder.
@@ -54,14 +54,14 @@ namespace DalraTra.Classes.Helpers
                 GeneralUtils.CopyFile(src, dst);
 
                 string thread1 = _dataPath + @"\threads\thread1";
-                string thread1DataPath = GeneralUtils.GetDataPathForMT4(thread1) + @"\tester";
+                string thread1TesterDataPath = GeneralUtils.GetDataPathForMT4(thread1) + @"\tester";
                 
                 // Drops a four-character extension. The name must be longer than 4 characters or
                 // Substring throws.
                 fileName = fileName.Substring(0, fileName.Length - 4);
                 // The one-day test window and the account 1 login are only there so the terminal
                 // starts and writes the parameter file.
-                GeneralUtils.CreateMT4Launch(thread1, thread1DataPath, fileName, "EURUSD", "M5", 1, new DateTime(2020, 2, 10), new DateTime(2020, 2, 11), new List<ObjParameter>(), 10000, 0, GeneralUtils.Trim(_model.settings.mt4Login1Server), GeneralUtils.Trim(_model.settings.mt4Login1Account), GeneralUtils.Trim(_model.settings.mt4Login1Password), "");
+                GeneralUtils.CreateMT4Launch(thread1, thread1TesterDataPath, fileName, "EURUSD", "M5", 1, new DateTime(2020, 2, 10), new DateTime(2020, 2, 11), new List<ObjParameter>(), 10000, 0, GeneralUtils.Trim(_model.settings.mt4Login1Server), GeneralUtils.Trim(_model.settings.mt4Login1Account), GeneralUtils.Trim(_model.settings.mt4Login1Password), "");
 
                 var startInfo = new ProcessStartInfo
                 {
@@ -83,13 +83,13 @@ namespace DalraTra.Classes.Helpers
 
                 // The test is expected to leave <strategy>.ini in the thread's tester folder. If
                 // that file is missing, the run counts as failed.
-                string genIniFile = thread1DataPath + @"\" + fileName + ".ini";
+                string genIniFile = thread1TesterDataPath + @"\" + fileName + ".ini";
                 if (System.IO.File.Exists(genIniFile))
                 {
                     GeneralUtils.CopyFile(genIniFile, _dataPath + @"\settings\" + fileName + ".ini");
                     _success = true;
                 }
-            } //end if mt4Path
+            } //end if mt4DataPath
 
             Complete();
         }

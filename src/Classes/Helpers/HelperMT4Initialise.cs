@@ -62,11 +62,11 @@ namespace DalraTra.Classes.Helpers
                 Directory.CreateDirectory(_dataPath);
             }
 
-            string mt4Path = GeneralUtils.GetDataPathForMT4(_mt4Base);
+            string mt4DataPath = GeneralUtils.GetDataPathForMT4(_mt4Base);
             string mt4Terminal = GeneralUtils.GetMT4TerminalPath();
             int goodThreads = 0;
 
-            if (mt4Path != "" && mt4Terminal != "")
+            if (mt4DataPath != "" && mt4Terminal != "")
             {
                 string threadsPath = _dataPath + @"\threads";
                 if (!Directory.Exists(threadsPath))
@@ -91,7 +91,7 @@ namespace DalraTra.Classes.Helpers
                 string threadSharedPath = _dataPath + @"\shared";
                 // The live MQL4 is copied once. Every copy then links to it, so experts match
                 // across threads.
-                GeneralUtils.CopyFolder(mt4Path + @"\MQL4", threadSharedPath + @"\MQL4");
+                GeneralUtils.CopyFolder(mt4DataPath + @"\MQL4", threadSharedPath + @"\MQL4");
                 if (!Directory.Exists(threadSharedPath + @"\history"))
                 {
                     Directory.CreateDirectory(threadSharedPath + @"\history");
@@ -360,7 +360,7 @@ namespace DalraTra.Classes.Helpers
 
                     Progress(100.0 / _cpuThreads * i, "");
                 }
-            } //end if mt4Path
+            } //end if mt4DataPath
             else
             {
                 _error = "MT4 data folder not found, please make sure MT4 is selected and has been run.";
