@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 
 using System.IO.Compression;
+using DalraTra.Classes.Contants;
 using DalraTra.Classes.Utils;
 using DalraTra.Classes.ValueObjects;
 
@@ -61,7 +62,7 @@ namespace DalraTra.Classes.Helpers
                 fileName = fileName.Substring(0, fileName.Length - 4);
                 // The one-day test window and the account 1 login are only there so the terminal
                 // starts and writes the parameter file.
-                GeneralUtils.CreateMT4Launch(thread1, thread1TesterDataPath, fileName, "EURUSD", "M5", 1, new DateTime(2020, 2, 10), new DateTime(2020, 2, 11), new List<ObjParameter>(), 10000, 0, GeneralUtils.Trim(_model.settings.mt4Login1Server), GeneralUtils.Trim(_model.settings.mt4Login1Account), GeneralUtils.Trim(_model.settings.mt4Login1Password), "");
+                GeneralUtils.CreateMT4Launch(thread1, thread1TesterDataPath, fileName, "EURUSD", "M5", MT4ModelTypes.CONTROL, new DateTime(2020, 2, 10), new DateTime(2020, 2, 11), new List<ObjParameter>(), 10000, 0, GeneralUtils.Trim(_model.settings.mt4Login1Server), GeneralUtils.Trim(_model.settings.mt4Login1Account), GeneralUtils.Trim(_model.settings.mt4Login1Password), "");
 
                 var startInfo = new ProcessStartInfo
                 {

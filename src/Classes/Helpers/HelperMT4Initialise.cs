@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using System.IO.Compression;
+using DalraTra.Classes.Contants;
 using DalraTra.Classes.Utils;
 using DalraTra.Classes.ValueObjects;
 
@@ -232,7 +233,7 @@ namespace DalraTra.Classes.Helpers
 
                     // The empty expert and identical dates only make the terminal start and log
                     // in.
-                    GeneralUtils.CreateMT4Launch(thread, threadTesterDataPath, "","EURUSD","M5", 1,DateTime.Now, DateTime.Now, new List<ObjParameter>(), _model.settings.mt4AccountBalance, 0, serv, acc, pass, "");
+                    GeneralUtils.CreateMT4Launch(thread, threadTesterDataPath, "","EURUSD","M5", MT4ModelTypes.CONTROL,DateTime.Now, DateTime.Now, new List<ObjParameter>(), _model.settings.mt4AccountBalance, 0, serv, acc, pass, "");
 
                     ProcessStartInfo startInfo = new();
                     startInfo.RedirectStandardOutput = false;
