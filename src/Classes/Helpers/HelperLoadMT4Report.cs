@@ -75,7 +75,7 @@ namespace DalraTra.Classes.Helpers
             _loadTimeSeriesHelper = new HelperLoadTimeSeriesData();
             _loadTimeSeriesHelper.OnComplete += TimeSeriesLoadComplete;
             _loadTimeSeriesHelper.OnProgress += TimeSeriesLoadProgress;
-            _loadTimeSeriesHelper.Execute(_result.symbol, new List<int>() { 5 }, _start, _end, _model.settings.gmtOffset, true);
+            _loadTimeSeriesHelper.Execute(_result.symbol, new List<int>() { TimeFrameTypes.M5 }, _start, _end, _model.settings.gmtOffset, true);
         }
 
         private void TimeSeriesLoadProgress(double progress, string text) {
@@ -86,7 +86,7 @@ namespace DalraTra.Classes.Helpers
             _loadTimeSeriesHelper.OnComplete -= TimeSeriesLoadComplete;
             _loadTimeSeriesHelper.OnProgress -= TimeSeriesLoadProgress;
 
-            _priceData = _loadTimeSeriesHelper.GetData(5);
+            _priceData = _loadTimeSeriesHelper.GetData(TimeFrameTypes.M5);
             _loadTimeSeriesHelper = null;
 
             // Recalculation runs on a new thread, not on the thread that raised the loader's

@@ -75,8 +75,8 @@ namespace DalraTra.Classes.Helpers
 
             Progress(0, "LOADING PRICE DATA");
             HelperLoadTimeSeriesData load = new HelperLoadTimeSeriesData();
-            load.Execute(symbol, new List<int> { 5 }, startDate, endDate, _model.settings.gmtOffset, false);
-            List<ObjTimeSeriesBar> priceData = load.GetData(5) ?? new List<ObjTimeSeriesBar>();
+            load.Execute(symbol, new List<int> { TimeFrameTypes.M5 }, startDate, endDate, _model.settings.gmtOffset, false);
+            List<ObjTimeSeriesBar> priceData = load.GetData(TimeFrameTypes.M5) ?? new List<ObjTimeSeriesBar>();
 
             List<ObjParameter> parameters = _model.mt4EASettings.LoadSettings(ea)?.ToList() ?? new List<ObjParameter>();
             List<ObjMT4OptimisationTask> tasks = GetTasks(parameters, ea);
