@@ -780,11 +780,11 @@ namespace DalraTra.Classes.ValueObjects
             double nConsecuitiveWinValue = 0;
             double nConsecuitiveLossValue = 0;
 
-            double oTotalSpent = 0;
+            double totalProfitPips = 0;
 
             // The balance peak so far. Closed-trade drawdown is measured from this peak, not from
             // the starting balance.
-            double equity = balance;
+            double balancePeak = balance;
             double equityBalance = 0;
             double currentEquityDrawDown = 0;
             double currentDrawDown = 0;
@@ -807,7 +807,7 @@ namespace DalraTra.Classes.ValueObjects
             // profits are applied to the balance in opening order.
             orders.Sort((u1, u2) => u1.openTime.CompareTo(u2.openTime));
 
-            List<ObjMT4Order> tmpOrders = new List<ObjMT4Order>();
+            List<ObjMT4Order> unappliedOrders = new List<ObjMT4Order>();
             foreach (ObjMT4Order order in orders)
             {
                 // Marking orders closed, incomplete and unapplied lets them be replayed. Orders
@@ -816,9 +816,9 @@ namespace DalraTra.Classes.ValueObjects
                 order.open = false;
                 order.applied = false;
                 order.equityDrawDown = 0;
-                tmpOrders.Add(order);
+                unappliedOrders.Add(order);
             }
-            List<ObjMT4Order> applyedOrders = new List<ObjMT4Order>();
+            List<ObjMT4Order> appliedOrders = new List<ObjMT4Order>();
 
             foreach (ObjTimeSeriesBar bar in priceData)
             {
@@ -832,7 +832,7 @@ namespace DalraTra.Classes.ValueObjects
                 double equityBalanceBefore = equityBalance;
                 equityBalance = 0;
 
-                foreach (ObjMT4Order order in tmpOrders)
+                foreach (ObjMT4Order order in unappliedOrders)
                 {
                     // An order opens on the first bar whose time falls within the five minutes
                     // before its open time, as long as the bar is not past its close time. For
@@ -901,7 +901,7 @@ namespace DalraTra.Classes.ValueObjects
                                 // commission counts as a loss.
                                 order.profit = order.profitPips * tickValue * order.lots - order.commission;
 
-                                oTotalSpent += order.profitPips;
+                                totalProfitPips += order.profitPips;
                                 // A profit of exactly zero falls into the loss branch. A streak's
                                 // length and value are saved when it is broken, provided it beats
                                 // the longest streak so far.
@@ -971,23 +971,23 @@ namespace DalraTra.Classes.ValueObjects
                         balance = balance + order.profit;
 
                         // баланс, чтобы определить просадку
-                        if (equity < balance)
+                        if (balancePeak < balance)
                         {
-                            equity = balance;
+                            balancePeak = balance;
                         }
                         // This is the drop from the balance peak after this close. If no order is
                         // applied on a bar, the value stays at zero for that bar.
-                        currentDrawDown = equity - balance;
+                        currentDrawDown = balancePeak - balance;
 
-                        applyedOrders.Add(order);
+                        appliedOrders.Add(order);
                     }
                 }
 
-                foreach (ObjMT4Order ord in applyedOrders)
+                foreach (ObjMT4Order ord in appliedOrders)
                 {
-                    tmpOrders.Remove(ord);
+                    unappliedOrders.Remove(ord);
                 }
-                applyedOrders.Clear();
+                appliedOrders.Clear();
 
                 // A point is added to the curve only when the balance or the sum of closed orders'
                 // equity drawdowns changed on this bar. Before the new point is appended, the
@@ -1006,30 +1006,30 @@ namespace DalraTra.Classes.ValueObjects
                 currentDrawDownBalance = balance;
                 // The percentage is relative to the balance peak. For example, a peak of 11000 and
                 // a drop of 550 give 5%. Only a larger percentage replaces the stored drawdown.
-                if (drawDownPercent < (100.0 / equity * currentDrawDown))
+                if (drawDownPercent < (100.0 / balancePeak * currentDrawDown))
                 {
                     drawDown = currentDrawDown;
-                    drawDownPercent = (100.0 / equity * currentDrawDown);
+                    drawDownPercent = (100.0 / balancePeak * currentDrawDown);
                 }
-                if (equity > 0)
+                if (balancePeak > 0)
                 {
                     // Equity drawdown adds the open floating losses to the closed-trade drop. It
                     // is kept when its share of the peak is the largest seen.
-                    if (equityDrawDownPercent < (100.0 / equity * (currentEquityDrawDown + currentDrawDown)))
+                    if (equityDrawDownPercent < (100.0 / balancePeak * (currentEquityDrawDown + currentDrawDown)))
                     {
                         equityDrawDown = currentEquityDrawDown + currentDrawDown;
-                        equityDrawDownPercent = (100.0 / equity * equityDrawDown);
+                        equityDrawDownPercent = (100.0 / balancePeak * equityDrawDown);
                     }
                 }
 
             }
 
-            tmpOrders.Clear();
-            tmpOrders = null;
+            unappliedOrders.Clear();
+            unappliedOrders = null;
 
             profit = balance - accountBalance;
             // This is the average points per closed trade. It is zero when nothing closed.
-            pointsPerTrade = totalTrades > 0 ? oTotalSpent / totalTrades : 0;
+            pointsPerTrade = totalTrades > 0 ? totalProfitPips / totalTrades : 0;
 
             // A streak still running at the end is counted in the maximum with its money value.
             if (nConsecuitiveWin > consecutiveWins)
