@@ -1073,21 +1073,21 @@ namespace DalraTra.Classes.ValueObjects
             Dictionary<string, double> balanceMonth = new Dictionary<string, double>();
 
 
-            foreach (var ord in this.accountResults)
+            foreach (var point in this.accountResults)
             {
                 
-                string yearMonth = ord.time.ToString("yyyy-MM");
+                string yearMonth = point.time.ToString("yyyy-MM");
 
                 // The first point of a month only sets the reference balance. A month with a
                 // single point gets no entry from this loop.
                 if (!balanceMonth.ContainsKey(yearMonth))
                 {
-                    balanceMonth[yearMonth] = ord.balance;
+                    balanceMonth[yearMonth] = point.balance;
                 }
                 else
                 {
                     double lastBalance = balanceMonth[yearMonth];
-                    double currBalance = ord.balance;
+                    double currBalance = point.balance;
                     double monthlyReturn = ((currBalance - lastBalance) / lastBalance) * 100;
 
                     if (!monthlyProfits.ContainsKey(yearMonth))
@@ -1107,10 +1107,10 @@ namespace DalraTra.Classes.ValueObjects
             // This adds 0 and creates an entry for its month when it had none.
             if(this.accountResults.Count > 0)
             {
-                var ord = this.accountResults[this.accountResults.Count - 1];
-                string yearMonth = ord.time.ToString("yyyy-MM");
+                var point = this.accountResults[this.accountResults.Count - 1];
+                string yearMonth = point.time.ToString("yyyy-MM");
                 double lastBalance = balanceMonth[yearMonth];
-                double currBalance = ord.balance;
+                double currBalance = point.balance;
                 double monthlyReturn = ((currBalance - lastBalance) / lastBalance) * 100;
 
                 if (!monthlyProfits.ContainsKey(yearMonth))
@@ -1153,7 +1153,7 @@ namespace DalraTra.Classes.ValueObjects
 
                 // The day cursor is set to midday of the first close date, so adding whole days
                 // never crosses a date boundary.
-                DateTime tmpDate = new DateTime(this.orders[0].closeTime.Year, this.orders[0].closeTime.Month, this.orders[0].closeTime.Day, 12,1,1);
+                DateTime day = new DateTime(this.orders[0].closeTime.Year, this.orders[0].closeTime.Month, this.orders[0].closeTime.Day, 12,1,1);
 
 
                 double currentBalance = this.initialBalance;
@@ -1165,9 +1165,9 @@ namespace DalraTra.Classes.ValueObjects
                 {
                     
                     // The cursor steps forward a day at a time until it reaches the close date.
-                    while(tmpDate.Date != order.closeTime.Date)
+                    while(day.Date != order.closeTime.Date)
                     {
-                        tmpDate = tmpDate.AddDays(1);
+                        day = day.AddDays(1);
                         dailyReturns.Add(0);
                     }
                     // The return is relative to the balance before this trade, compounded through
