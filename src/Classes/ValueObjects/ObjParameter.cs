@@ -289,14 +289,14 @@ namespace DalraTra.Classes.ValueObjects
                     {
                         if (settings[a].type == ParameterTypes.DECIMAL || settings[a].type == ParameterTypes.INT)
                         {
-                            // The range direction is ignored. Start 10, stop 50, step 10 gives d =
-                            // 40, s = 10, l = ceil(40 / 10) + 1 = 5.
-                            var d = Math.Abs(ConvertUtils.StringToDouble(settings[a].stop) - ConvertUtils.StringToDouble(settings[a].start));
-                            var s = Math.Abs(ConvertUtils.StringToDouble(settings[a].step));
+                            // The range direction is ignored. Start 10, stop 50, step 10 gives
+                            // range = 40, stepSize = 10, runs = ceil(40 / 10) + 1 = 5.
+                            var range = Math.Abs(ConvertUtils.StringToDouble(settings[a].stop) - ConvertUtils.StringToDouble(settings[a].start));
+                            var stepSize = Math.Abs(ConvertUtils.StringToDouble(settings[a].step));
 
-                            // When s is 0 this division is not a usable count, but the s > 0 check
-                            // below then leaves l out of the product.
-                            var l = (long)Math.Ceiling(d / s) + 1;
+                            // When stepSize is 0 this division is not a usable count, but the
+                            // stepSize > 0 check below then leaves runs out of the product.
+                            var runs = (long)Math.Ceiling(range / stepSize) + 1;
                             var dd = EADropDownData.GetDropDown(dropDowns, settings[a].key);
                             // Only used when the strategy's dropdown list has no entry for this
                             // key. The match on "timeframe" ignores case.
@@ -316,24 +316,24 @@ namespace DalraTra.Classes.ValueObjects
                             }
 
                             // Dropdown settings count the entries from the start value's position
-                            // to the end of the list, ignoring stop and step. Setting s to 1 keeps
+                            // to the end of the list, ignoring stop and step. Setting stepSize to 1 keeps
                             // them in the product even when step is 0.
                             if (dd != null)
                             {
-                                l = 0;
+                                runs = 0;
                                 for (var i = dd.GetValueIdx(settings[a].start); i < dd.values.Count; i++)
-                                    l++;
-                                s = 1;
+                                    runs++;
+                                stepSize = 1;
                             }
 
-                            if (s > 0)
+                            if (stepSize > 0)
                             {
                                 // The first contributing setting seeds the product. For example,
                                 // counts of 5 and 3 give 15 runs.
                                 if (expectedCount == 0)
-                                    expectedCount = l;
+                                    expectedCount = runs;
                                 else
-                                    expectedCount *= l;
+                                    expectedCount *= runs;
                             }
                         }
                     }
