@@ -21,7 +21,7 @@ namespace DalraTra.PopupWindows
             this.btnLoad = new System.Windows.Forms.Button();
             this.lblOptCount = new System.Windows.Forms.Label();
             this.btnExportSet = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnLoadSet = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.eaSettingsGrid)).BeginInit();
             this.SuspendLayout();
             // 
@@ -106,22 +106,22 @@ namespace DalraTra.PopupWindows
             this.btnExportSet.UseVisualStyleBackColor = true;
             this.btnExportSet.Click += new System.EventHandler(this.btnExportSet_Click);
             // 
-            // button1
+            // btnLoadSet
             // 
-            this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.button1.Location = new System.Drawing.Point(123, 525);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(105, 24);
-            this.button1.TabIndex = 13;
-            this.button1.Text = "Load .set file";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnLoadSet.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.btnLoadSet.Location = new System.Drawing.Point(123, 525);
+            this.btnLoadSet.Name = "btnLoadSet";
+            this.btnLoadSet.Size = new System.Drawing.Size(105, 24);
+            this.btnLoadSet.TabIndex = 13;
+            this.btnLoadSet.Text = "Load .set file";
+            this.btnLoadSet.UseVisualStyleBackColor = true;
+            this.btnLoadSet.Click += new System.EventHandler(this.btnLoadSet_Click);
             // 
             // PopupWindowMT4Settings
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(964, 561);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnLoadSet);
             this.Controls.Add(this.btnExportSet);
             this.Controls.Add(this.lblOptCount);
             this.Controls.Add(this.btnLoad);
@@ -143,6 +143,6 @@ namespace DalraTra.PopupWindows
         private System.Windows.Forms.Button btnLoad;
         private System.Windows.Forms.Label lblOptCount;
         private System.Windows.Forms.Button btnExportSet;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnLoadSet;
     }
 }

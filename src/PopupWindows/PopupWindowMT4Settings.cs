@@ -291,7 +291,7 @@ namespace DalraTra.PopupWindows
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnLoadSet_Click(object sender, EventArgs e)
         {
             if (_settings != null)
             {
