@@ -295,23 +295,23 @@ namespace DalraTra.PopupWindows
         {
             if (_settings != null)
             {
-                OpenFileDialog sfd = new OpenFileDialog();
-                sfd.Title = "Open .set File";
-                sfd.InitialDirectory = @"c:\";
-                sfd.Filter = "MT4 settings (*.set)|*.set";
-                sfd.FilterIndex = 1;
-                sfd.RestoreDirectory = true;
+                OpenFileDialog ofd = new OpenFileDialog();
+                ofd.Title = "Open .set File";
+                ofd.InitialDirectory = @"c:\";
+                ofd.Filter = "MT4 settings (*.set)|*.set";
+                ofd.FilterIndex = 1;
+                ofd.RestoreDirectory = true;
 
-                string saveFile = "";
-                if (sfd.ShowDialog() == DialogResult.OK)
+                string setFile = "";
+                if (ofd.ShowDialog() == DialogResult.OK)
                 {   
-                    saveFile = sfd.FileName;
-                    if (saveFile.Substring(saveFile.Length-4, 4).ToLower() != ".set")
+                    setFile = ofd.FileName;
+                    if (setFile.Substring(setFile.Length-4, 4).ToLower() != ".set")
                     {
-                        saveFile = saveFile + ".set";
+                        setFile = setFile + ".set";
                     }
                     
-                    BindingList<ObjParameter> sets =  GeneralUtils.GetMT4Parameters(saveFile);
+                    BindingList<ObjParameter> sets =  GeneralUtils.GetMT4Parameters(setFile);
                     
                     // overlay settings from file
                     List<ObjParameter> fileSettings = new List<ObjParameter>();
