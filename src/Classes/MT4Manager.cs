@@ -52,8 +52,7 @@ namespace DalraTra.Classes
 
             if (_model.settings.mt4TesterRequiresInitialisation == true)
             {
-                string failureExt = _helperInitialise.GetError();
-                MessageBox.Show(failureExt, "Error");
+                MessageBox.Show(_helperInitialise.GetError(), "Error");
             }
             else
             {
