@@ -22,8 +22,8 @@ namespace DalraTra.Views
         private List<ObjMT4Result> _results = new List<ObjMT4Result>();
         private bool _initialised = false;
 
-        private Panel panel1;
-        private SplitContainer splitContainer1;
+        private Panel settingsPanel;
+        private SplitContainer resultsSplit;
         private ComboBox cmbExpertAdvisor;
         private ComboBox cmbSymbol;
         private ComboBox cmbTimeFrame;
@@ -43,7 +43,7 @@ namespace DalraTra.Views
         private Button btnStart;
         private Button btnStop;
         private Button btnExportSet;
-        private ProgressBar progressBar1;
+        private ProgressBar progressBar;
         private Label lblProgress;
         private DataGridView grdResults;
         private DataGridView grdOrders;
@@ -181,7 +181,7 @@ namespace DalraTra.Views
 
         private void HelperProgress(double progress, string text)
         {
-            progressBar1.Value = (int)Math.Max(0, Math.Min(100, progress));
+            progressBar.Value = (int)Math.Max(0, Math.Min(100, progress));
             lblProgress.Text = text;
             if (_helper!.results.Count != _results.Count)
             {
@@ -200,7 +200,7 @@ namespace DalraTra.Views
             _results = _helper.results.ToList();
             _helper = null;
             ShowResults();
-            lblProgress.Text += progressBar1.Value == 100 ? " COMPLETE" : " STOPPED";
+            lblProgress.Text += progressBar.Value == 100 ? " COMPLETE" : " STOPPED";
             btnStart.Enabled = true;
         }
 
@@ -263,11 +263,11 @@ namespace DalraTra.Views
 
         private void InitializeComponent()
         {
-            panel1 = new Panel();
-            splitContainer1 = new SplitContainer();
+            settingsPanel = new Panel();
+            resultsSplit = new SplitContainer();
             grdResults = new DataGridView();
             grdOrders = new DataGridView();
-            progressBar1 = new ProgressBar();
+            progressBar = new ProgressBar();
             lblProgress = new Label();
             SuspendLayout();
 
@@ -299,7 +299,7 @@ namespace DalraTra.Views
             chkDiscardBadResults = AddCheckBox("Discard bad results", 64);
             AddLabel("Sort results", 640, 91);
             cmbResultsSort = AddComboBox(740, 91);
-            panel1.Controls.AddRange(new Control[] { dtStart, dtEnd });
+            settingsPanel.Controls.AddRange(new Control[] { dtStart, dtEnd });
 
             btnInitialise = AddButton("Initialise", 10, btnInitialise_Click);
             btnEASettings = AddButton("EA Settings", 120, btnEASettings_Click);
@@ -307,13 +307,13 @@ namespace DalraTra.Views
             btnStop = AddButton("Stop", 340, btnStop_Click);
             btnExportSet = AddButton("Export .set", 450, btnExportSet_Click);
 
-            progressBar1.Location = new Point(10, 180);
-            progressBar1.Size = new Size(530, 23);
+            progressBar.Location = new Point(10, 180);
+            progressBar.Size = new Size(530, 23);
             lblProgress.Location = new Point(550, 183);
             lblProgress.Size = new Size(500, 20);
-            panel1.Controls.AddRange(new Control[] { progressBar1, lblProgress });
-            panel1.Dock = DockStyle.Top;
-            panel1.Height = 212;
+            settingsPanel.Controls.AddRange(new Control[] { progressBar, lblProgress });
+            settingsPanel.Dock = DockStyle.Top;
+            settingsPanel.Height = 212;
 
             grdResults.Dock = DockStyle.Fill;
             grdResults.ReadOnly = true;
@@ -326,29 +326,29 @@ namespace DalraTra.Views
             grdOrders.ReadOnly = true;
             grdOrders.AllowUserToAddRows = false;
             grdOrders.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            splitContainer1.Dock = DockStyle.Fill;
-            splitContainer1.Orientation = Orientation.Horizontal;
-            splitContainer1.Panel1.Controls.Add(grdResults);
-            splitContainer1.Panel2.Controls.Add(grdOrders);
+            resultsSplit.Dock = DockStyle.Fill;
+            resultsSplit.Orientation = Orientation.Horizontal;
+            resultsSplit.Panel1.Controls.Add(grdResults);
+            resultsSplit.Panel2.Controls.Add(grdOrders);
 
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(1200, 800);
-            Controls.Add(splitContainer1);
-            Controls.Add(panel1);
+            Controls.Add(resultsSplit);
+            Controls.Add(settingsPanel);
             Text = "Optimiser";
             ResumeLayout(false);
         }
 
         private void AddLabel(string text, int x, int y)
         {
-            panel1.Controls.Add(new Label { Text = text, Location = new Point(x, y + 3), Size = new Size(90, 20) });
+            settingsPanel.Controls.Add(new Label { Text = text, Location = new Point(x, y + 3), Size = new Size(90, 20) });
         }
 
         private ComboBox AddComboBox(int x, int y)
         {
             ComboBox comboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(x, y), Size = new Size(200, 23) };
             comboBox.SelectedIndexChanged += Setting_Changed;
-            panel1.Controls.Add(comboBox);
+            settingsPanel.Controls.Add(comboBox);
             return comboBox;
         }
 
@@ -356,7 +356,7 @@ namespace DalraTra.Views
         {
             CheckBox checkBox = new CheckBox { Text = text, Location = new Point(640, y), Size = new Size(200, 23) };
             checkBox.CheckedChanged += Setting_Changed;
-            panel1.Controls.Add(checkBox);
+            settingsPanel.Controls.Add(checkBox);
             return checkBox;
         }
 
@@ -364,7 +364,7 @@ namespace DalraTra.Views
         {
             Button button = new Button { Text = text, Location = new Point(x, 148), Size = new Size(100, 25) };
             button.Click += click;
-            panel1.Controls.Add(button);
+            settingsPanel.Controls.Add(button);
             return button;
         }
     }
