@@ -528,26 +528,26 @@ namespace DalraTra.PopupWindows
                     // entry instead of the label text shown by CellFormatting.
                     ObjParameter parameter = _settings[e.RowIndex];
                     
-                    string v = parameter.value;
+                    string fieldValue = parameter.value;
                     if (eaSettingsGrid.Columns[e.ColumnIndex].Name == "start")
                     {
-                        v = parameter.start;
+                        fieldValue = parameter.start;
                     }
                     if (eaSettingsGrid.Columns[e.ColumnIndex].Name == "stop")
                     {
-                        v = parameter.stop;
+                        fieldValue = parameter.stop;
                     }
                     
                     switch (parameter.type)
                     {
                         case "INT":
-                            comboBox.Value = ConvertUtils.StringToInt(v);
+                            comboBox.Value = ConvertUtils.StringToInt(fieldValue);
                             break;
                         case "DECIMAL":
-                            comboBox.Value = ConvertUtils.StringToDouble(v);
+                            comboBox.Value = ConvertUtils.StringToDouble(fieldValue);
                             break;
                         default:
-                            comboBox.Value = v;
+                            comboBox.Value = fieldValue;
                             break;
                     }
                 }
@@ -599,14 +599,14 @@ namespace DalraTra.PopupWindows
                             {
                                 if (e.Value != null)
                                 {
-                                    string v = e.Value.ToString();
-                                    string val = dropDown.GetLabel(v);
-                                    if (val != "")
+                                    string cellValue = e.Value.ToString();
+                                    string label = dropDown.GetLabel(cellValue);
+                                    if (label != "")
                                     {
                                         // Display only: the bound value keeps the raw string, e.g.
                                         // "240" is shown as "H4". GetLabel returns "" when nothing
                                         // matches, and then the raw value is shown unchanged.
-                                        e.Value = val;
+                                        e.Value = label;
                                     }
                                 }
                             }
