@@ -90,12 +90,12 @@ namespace DalraTra.Classes.Helpers
             List<int> stages = (OptimisationTypes.GetType(_model.settings.mt4TesterOptimisationType)?.id ?? OptimisationTypes.ONE_STAGE_100).Split('_').Skip(2).Select(int.Parse).ToList();
             _queue = new ResultProcessingQueue(threads.Count, this);
             TimeSpan span = endDate.AddDays(1) - startDate;
-            int done = 0;
+            int percentDone = 0;
             for (int s = 0; s < stages.Count && threads.Count > 0 && !_stop && !_model.exit; s++)
             {
-                DateTime from = (startDate + TimeSpan.FromTicks(span.Ticks * done / 100)).Date;
-                done += stages[s];
-                DateTime to = (startDate + TimeSpan.FromTicks(span.Ticks * done / 100)).Date.AddDays(-1);
+                DateTime from = (startDate + TimeSpan.FromTicks(span.Ticks * percentDone / 100)).Date;
+                percentDone += stages[s];
+                DateTime to = (startDate + TimeSpan.FromTicks(span.Ticks * percentDone / 100)).Date.AddDays(-1);
                 to = to < from ? from : to;
 
                 ObjMT4OptimisationJob job = new ObjMT4OptimisationJob();
