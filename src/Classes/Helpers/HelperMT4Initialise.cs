@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using System.IO.Compression;
+using DalraTra.Classes.Contants;
 using DalraTra.Classes.Utils;
 using DalraTra.Classes.ValueObjects;
 
@@ -62,11 +63,11 @@ namespace DalraTra.Classes.Helpers
                 Directory.CreateDirectory(_dataPath);
             }
 
-            string mt4Path = GeneralUtils.GetDataPathForMT4(_mt4Base);
+            string mt4DataPath = GeneralUtils.GetDataPathForMT4(_mt4Base);
             string mt4Terminal = GeneralUtils.GetMT4TerminalPath();
             int goodThreads = 0;
 
-            if (mt4Path != "" && mt4Terminal != "")
+            if (mt4DataPath != "" && mt4Terminal != "")
             {
                 string threadsPath = _dataPath + @"\threads";
                 if (!Directory.Exists(threadsPath))
@@ -91,7 +92,7 @@ namespace DalraTra.Classes.Helpers
                 string threadSharedPath = _dataPath + @"\shared";
                 // The live MQL4 is copied once. Every copy then links to it, so experts match
                 // across threads.
-                GeneralUtils.CopyFolder(mt4Path + @"\MQL4", threadSharedPath + @"\MQL4");
+                GeneralUtils.CopyFolder(mt4DataPath + @"\MQL4", threadSharedPath + @"\MQL4");
                 if (!Directory.Exists(threadSharedPath + @"\history"))
                 {
                     Directory.CreateDirectory(threadSharedPath + @"\history");
@@ -179,8 +180,6 @@ namespace DalraTra.Classes.Helpers
                     }
 
                     GeneralUtils.CopyFolder(_mt4Base, thread);
-                    var xx = GeneralUtils.GetDataPathForMT4(thread);
-                    int goodThreadCount = i;
 
                     var goodaccs = new List<int>();
 
@@ -208,18 +207,18 @@ namespace DalraTra.Classes.Helpers
                         // Spreads copies across the filled-in accounts. For example, with accounts
                         // 1 and 3 filled, copy 1 gets index 1, which is account 3, and copy 2 gets
                         // account 1.
-                        int x = goodThreadCount % goodaccs.Count();
-                        if (goodaccs[x] == 1)
+                        int accountIdx = i % goodaccs.Count();
+                        if (goodaccs[accountIdx] == 1)
                         {
                             acc = GeneralUtils.Trim(_model.settings.mt4Login1Account);
                             pass = GeneralUtils.Trim(_model.settings.mt4Login1Password);
                             serv = GeneralUtils.Trim(_model.settings.mt4Login1Server);
-                        } else if (goodaccs[x] == 2)
+                        } else if (goodaccs[accountIdx] == 2)
                         {
                             acc = GeneralUtils.Trim(_model.settings.mt4Login2Account);
                             pass = GeneralUtils.Trim(_model.settings.mt4Login2Password);
                             serv = GeneralUtils.Trim(_model.settings.mt4Login2Server);
-                        } else if (goodaccs[x] == 3)
+                        } else if (goodaccs[accountIdx] == 3)
                         {
                             acc = GeneralUtils.Trim(_model.settings.mt4Login3Account);
                             pass = GeneralUtils.Trim(_model.settings.mt4Login3Password);
@@ -234,7 +233,7 @@ namespace DalraTra.Classes.Helpers
 
                     // The empty expert and identical dates only make the terminal start and log
                     // in.
-                    GeneralUtils.CreateMT4Launch(thread, threadTesterDataPath, "","EURUSD","M5", 1,DateTime.Now, DateTime.Now, new List<ObjParameter>(), _model.settings.mt4AccountBalance, 0, serv, acc, pass, "");
+                    GeneralUtils.CreateMT4Launch(thread, threadTesterDataPath, "","EURUSD","M5", MT4ModelTypes.CONTROL,DateTime.Now, DateTime.Now, new List<ObjParameter>(), _model.settings.mt4AccountBalance, 0, serv, acc, pass, "");
 
                     ProcessStartInfo startInfo = new();
                     startInfo.RedirectStandardOutput = false;
@@ -362,7 +361,7 @@ namespace DalraTra.Classes.Helpers
 
                     Progress(100.0 / _cpuThreads * i, "");
                 }
-            } //end if mt4Path
+            } //end if mt4DataPath
             else
             {
                 _error = "MT4 data folder not found, please make sure MT4 is selected and has been run.";

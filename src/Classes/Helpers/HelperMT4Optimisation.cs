@@ -75,8 +75,8 @@ namespace DalraTra.Classes.Helpers
 
             Progress(0, "LOADING PRICE DATA");
             HelperLoadTimeSeriesData load = new HelperLoadTimeSeriesData();
-            load.Execute(symbol, new List<int> { 5 }, startDate, endDate, _model.settings.gmtOffset, false);
-            List<ObjTimeSeriesBar> priceData = load.GetData(5) ?? new List<ObjTimeSeriesBar>();
+            load.Execute(symbol, new List<int> { TimeFrameTypes.M5 }, startDate, endDate, _model.settings.gmtOffset, false);
+            List<ObjTimeSeriesBar> priceData = load.GetData(TimeFrameTypes.M5) ?? new List<ObjTimeSeriesBar>();
 
             List<ObjParameter> parameters = _model.mt4EASettings.LoadSettings(ea)?.ToList() ?? new List<ObjParameter>();
             List<ObjMT4OptimisationTask> tasks = GetTasks(parameters, ea);
@@ -90,12 +90,12 @@ namespace DalraTra.Classes.Helpers
             List<int> stages = (OptimisationTypes.GetType(_model.settings.mt4TesterOptimisationType)?.id ?? OptimisationTypes.ONE_STAGE_100).Split('_').Skip(2).Select(int.Parse).ToList();
             _queue = new ResultProcessingQueue(threads.Count, this);
             TimeSpan span = endDate.AddDays(1) - startDate;
-            int done = 0;
+            int percentDone = 0;
             for (int s = 0; s < stages.Count && threads.Count > 0 && !_stop && !_model.exit; s++)
             {
-                DateTime from = (startDate + TimeSpan.FromTicks(span.Ticks * done / 100)).Date;
-                done += stages[s];
-                DateTime to = (startDate + TimeSpan.FromTicks(span.Ticks * done / 100)).Date.AddDays(-1);
+                DateTime from = (startDate + TimeSpan.FromTicks(span.Ticks * percentDone / 100)).Date;
+                percentDone += stages[s];
+                DateTime to = (startDate + TimeSpan.FromTicks(span.Ticks * percentDone / 100)).Date.AddDays(-1);
                 to = to < from ? from : to;
 
                 ObjMT4OptimisationJob job = new ObjMT4OptimisationJob();
