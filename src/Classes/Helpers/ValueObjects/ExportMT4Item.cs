@@ -551,65 +551,65 @@ namespace DalraTra.Classes.Helpers.ValueObjects
         //--
         private void WriteHeader()
         {
-            int digitsMergin = (int)Math.Round(1.0);
-            int baseCurrencyDigits = 0;
-            int totalDigits = 3;
-            int volumeMinBars = 500;
+            int lotMin = (int)Math.Round(1.0);
+            int gtcPendings = 0;
+            int swapRollover3Days = 3;
+            int leverage = 500;
             // Currency is the first three letters of the name; metals take the next three, and
             // names longer than six take the last three.
             string currency = _symbol.name.Substring(0, 3);
-            double normalizeVolume = 1.0;
+            double marginDivider = 1.0;
 
             if (currency == "XAU" || currency == "XAG")
             {
                 currency = _symbol.name.Substring(3, 3);
             }
-            // Names longer than six characters also change digits, total digits and volume
-            // scaling; this check runs after the metals one and overrides it.
+            // Names longer than six characters also change the GTC pendings, swap rollover day and
+            // margin divider; this check runs after the metals one and overrides it.
             if (_symbol.name.Length > 6)
             {
                 currency = _symbol.name.Substring((_symbol.name.Length - 3), 3);
-                baseCurrencyDigits = 1;
-                totalDigits = 5;
-                normalizeVolume = 200.0;
+                gtcPendings = 1;
+                swapRollover3Days = 5;
+                marginDivider = 200.0;
             }
 
             int version = 405;
             string copyright = "Copyright 2000-2021, MetaQuotes Ltd.";
             int mode = _mode;
-            int contractSize = 0;
-            uint startBar = 0;
-            uint endBar = 0;
-            double tcSpread = 99.9;
-            int digitShift = 0;
+            int barCount = 0;
+            uint fromDate = 0;
+            uint toDate = 0;
+            double modelQuality = 99.9;
+            int totalTicks = 0;
 
-            // Modes 1 and 2 use a lower spread field and set baseCurrencyDigits to 1 for every
+            // Modes 1 and 2 use a lower model quality and set gtcPendings to 1 for every
             // symbol.
             if (mode > 0)
             {
-                tcSpread = 50.0;
-                baseCurrencyDigits = 1;
+                modelQuality = 50.0;
+                gtcPendings = 1;
             }
 
-            int unused = 1;
-            int IsSynchronized = (int)Math.Round(20000.0);
-            int barsCount = (int)Math.Round(1.0);
-            int ValidFrom = 0;
-            double TickTVP = _tickValue;
-            int SignBase = 1;
-            double TickTimeOfLastModification = 0.0;
-            double TickTimeOfLastUpdate = 0.0;
-            int LicType = (int)0x0001;
-            int DataSource = 50;
-            int SwapLong = 0;
-            double MaintenanceMargin = _symbol.lotSize;
-            double HstPrecisionError = 0.0;
-            double procent_randow_value = 0.0;
-            double StopLevel = 0.0;
-            int FreezeLevel = 1;
-            int long_place = 0;
-            int long_int4_x64 = 0;
-            int long_int4_x65 = 0;
+            int spread = 1;
+            int lotMax = (int)Math.Round(20000.0);
+            int lotStep = (int)Math.Round(1.0);
+            int stopsLevel = 0;
+            double tickValue = _tickValue;
+            int swapEnable = 1;
+            double swapLong = 0.0;
+            double swapShort = 0.0;
+            int freeMarginMode = (int)0x0001;
+            int marginStopout = 50;
+            int marginStopoutMode = 0;
+            double marginInitial = _symbol.lotSize;
+            double marginMaintenance = 0.0;
+            double marginHedged = 0.0;
+            double commissionBase = 0.0;
+            int commissionType = 1;
+            int commissionLots = 0;
+            int fromBar = 0;
+            int toBar = 0;
 
             //FXT v405 structure.
             _bw.Write(version);
@@ -620,48 +620,48 @@ namespace DalraTra.Classes.Helpers.ValueObjects
             _bw.Write(BinaryUtils.StringToBytes((_symbol.nameMapping != "" ? _symbol.nameMapping : _symbol.name), 12));
             _bw.Write(timeFrame);
             _bw.Write(mode);
-            _bw.Write(contractSize);
-            _bw.Write(startBar);
-            _bw.Write(endBar);
-            _bw.Write(digitShift);
-            _bw.Write(tcSpread);
+            _bw.Write(barCount);
+            _bw.Write(fromDate);
+            _bw.Write(toDate);
+            _bw.Write(totalTicks);
+            _bw.Write(modelQuality);
             _bw.Write(BinaryUtils.StringToBytes(currency, 12));
-            _bw.Write(unused);
+            _bw.Write(spread);
             _bw.Write(_symbol.digits);//Hst Base Digits
             _bw.Write((int)0);//Hst Format
             _bw.Write(_symbol.point);//Base Currency Point
-            _bw.Write(digitsMergin);
-            _bw.Write(IsSynchronized);
-            _bw.Write(barsCount);
-            _bw.Write(ValidFrom);
-            _bw.Write(baseCurrencyDigits);
+            _bw.Write(lotMin);
+            _bw.Write(lotMax);
+            _bw.Write(lotStep);
+            _bw.Write(stopsLevel);
+            _bw.Write(gtcPendings);
             _bw.Write((int)0);
             _bw.Write(_symbol.lotSize);
-            _bw.Write(TickTVP);
+            _bw.Write(tickValue);
             _bw.Write(_symbol.point);
             _bw.Write(_symbol.profitMode);
-            _bw.Write(SignBase);
+            _bw.Write(swapEnable);
             _bw.Write(_symbol.swapType);
-            _bw.Write((int)0);//SwapEnable
-            _bw.Write(TickTimeOfLastModification);
-            _bw.Write(TickTimeOfLastUpdate);
-            _bw.Write(totalDigits);
-            _bw.Write(volumeMinBars);
-            _bw.Write(LicType);
+            _bw.Write((int)0);
+            _bw.Write(swapLong);
+            _bw.Write(swapShort);
+            _bw.Write(swapRollover3Days);
+            _bw.Write(leverage);
+            _bw.Write(freeMarginMode);
             _bw.Write(_symbol.marginCalcMode);
-            _bw.Write(DataSource);
-            _bw.Write(SwapLong);
-            _bw.Write(MaintenanceMargin);
-            _bw.Write(HstPrecisionError);
-            _bw.Write(procent_randow_value);
-            _bw.Write(normalizeVolume);
+            _bw.Write(marginStopout);
+            _bw.Write(marginStopoutMode);
+            _bw.Write(marginInitial);
+            _bw.Write(marginMaintenance);
+            _bw.Write(marginHedged);
+            _bw.Write(marginDivider);
             _bw.Write(BinaryUtils.StringToBytes(currency, 12));
             _bw.Write((int)0);//Tick Value Base Digits
-            _bw.Write(StopLevel);
-            _bw.Write(FreezeLevel);
-            _bw.Write(long_place);
-            _bw.Write(long_int4_x64);
-            _bw.Write(long_int4_x65);
+            _bw.Write(commissionBase);
+            _bw.Write(commissionType);
+            _bw.Write(commissionLots);
+            _bw.Write(fromBar);
+            _bw.Write(toBar);
             _bw.Write((int)0x0001);//end_of_hist_header
             _bw.Write((int)0);
             _bw.Write((int)0);
