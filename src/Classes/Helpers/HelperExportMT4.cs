@@ -81,7 +81,7 @@ namespace DalraTra.Classes.Helpers
         private void ProcessData(int threadIdx, DateTime currentDate) {
             int hour, idx;
             DateTime dateTime = new();
-            double open = 0, lastClose = 0;
+            double ask = 0, bid = 0;
             double localTickVal;
             FixedSizeList<double> recentClose = new FixedSizeList<double>(10);
             int cntr = 0;
@@ -135,32 +135,32 @@ namespace DalraTra.Classes.Helpers
                                         // Each field is guarded so that a truncated final record
                                         // stops reading instead of throwing at end of stream.
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        open = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
+                                        ask = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        lastClose = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
+                                        bid = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        var vol1 = (long)BinaryUtils.ReadSingle32(br);
+                                        var askVolume = (long)BinaryUtils.ReadSingle32(br);
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        var vol2 = (long)BinaryUtils.ReadSingle32(br);
+                                        var bidVolume = (long)BinaryUtils.ReadSingle32(br);
 
-                                        localTickVal = lastClose;
+                                        localTickVal = bid;
                                         // Prices are rounded to the symbol's digits so floating
                                         // error from point * multiplier does not leak into the bar
                                         // file. Example: 12345 * 0.00001 = 0.12345.
                                         if(_symbol.point == 0.01) {
-                                            open = Math.Round(open, 2, MidpointRounding.AwayFromZero);
-                                            lastClose = Math.Round(lastClose, 2, MidpointRounding.AwayFromZero);
+                                            ask = Math.Round(ask, 2, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 2, MidpointRounding.AwayFromZero);
                                         }
                                         else if(_symbol.point == 0.001) {
-                                            open = Math.Round(open, 3, MidpointRounding.AwayFromZero);
-                                            lastClose = Math.Round(lastClose, 3, MidpointRounding.AwayFromZero);
+                                            ask = Math.Round(ask, 3, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 3, MidpointRounding.AwayFromZero);
                                         }
                                         else {
-                                            open = Math.Round(open, 5, MidpointRounding.AwayFromZero);
-                                            lastClose = Math.Round(lastClose, 5, MidpointRounding.AwayFromZero);
+                                            ask = Math.Round(ask, 5, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 5, MidpointRounding.AwayFromZero);
                                         }
 
-                                        recentClose.Add(lastClose);
+                                        recentClose.Add(bid);
 
                                         var time = TimeUtils.ToUnixTime(dateTime);
                                         var i = threadIdx;
@@ -268,27 +268,26 @@ namespace DalraTra.Classes.Helpers
 
                                             //New bar
                                             _items[i].lastBarTime = barTime;
-                                            // A new bar opens on the tick's second price
-                                            // (lastClose), not on the first one read from the
-                                            // record.
-                                            _items[i].lastOpen = lastClose;
-                                            _items[i].lastLow = lastClose;
-                                            _items[i].lastHigh = lastClose;
-                                            _items[i].lastClose = lastClose;
+                                            // A new bar opens on the tick's bid, not on the
+                                            // ask read before it from the record.
+                                            _items[i].lastOpen = bid;
+                                            _items[i].lastLow = bid;
+                                            _items[i].lastHigh = bid;
+                                            _items[i].lastClose = bid;
                                             // A bar always gets at least volume 1, even when the
                                             // tick reports none.
-                                            if(vol1 + vol2 > 0)
-                                                _items[i].lastVolume = vol1 + vol2;
+                                            if(askVolume + bidVolume > 0)
+                                                _items[i].lastVolume = askVolume + bidVolume;
                                             else
                                                 _items[i].lastVolume = 1;
                                             _items[i].bars++;
                                         }
                                         else {
-                                            if(_items[i].lastLow > lastClose) _items[i].lastLow = lastClose;
-                                            if(_items[i].lastHigh < lastClose) _items[i].lastHigh = lastClose;
-                                            _items[i].lastClose = lastClose;
+                                            if(_items[i].lastLow > bid) _items[i].lastLow = bid;
+                                            if(_items[i].lastHigh < bid) _items[i].lastHigh = bid;
+                                            _items[i].lastClose = bid;
 
-                                            _items[i].curVolume = vol1 + vol2;
+                                            _items[i].curVolume = askVolume + bidVolume;
                                             _items[i].lastVolume += _items[i].curVolume;
                                         }
 

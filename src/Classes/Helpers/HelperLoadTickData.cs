@@ -84,31 +84,31 @@ namespace DalraTra.Classes.Helpers
                                         // A truncated final record is dropped rather than read
                                         // past the end of the file.
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        var bid = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
-                                        if(br.BaseStream.Position >= br.BaseStream.Length) break;
                                         var ask = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        var vol1 = (int)BinaryUtils.ReadSingle32(br);
+                                        var bid = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        var vol2 = (int)BinaryUtils.ReadSingle32(br);
+                                        var askVolume = (int)BinaryUtils.ReadSingle32(br);
+                                        if(br.BaseStream.Position >= br.BaseStream.Length) break;
+                                        var bidVolume = (int)BinaryUtils.ReadSingle32(br);
 
                                         // Rounding to the symbol's digits removes floating error.
                                         // Example: 0.01 rounds to 2 decimals and 0.001 to 3; any
                                         // other point rounds to 5.
                                         if(_symbol.point == 0.01) {
-                                            bid = Math.Round(bid, 2, MidpointRounding.AwayFromZero);
                                             ask = Math.Round(ask, 2, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 2, MidpointRounding.AwayFromZero);
                                         }
                                         else if(_symbol.point == 0.001) {
-                                            bid = Math.Round(bid, 3, MidpointRounding.AwayFromZero);
                                             ask = Math.Round(ask, 3, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 3, MidpointRounding.AwayFromZero);
                                         }
                                         else {
-                                            bid = Math.Round(bid, 5, MidpointRounding.AwayFromZero);
                                             ask = Math.Round(ask, 5, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 5, MidpointRounding.AwayFromZero);
                                         }
 
-                                        _ticks.Add(new ObjTick(checkDate, bid, ask));
+                                        _ticks.Add(new ObjTick(checkDate, ask, bid));
                                     }
                                 }
                             }
