@@ -8,7 +8,7 @@ namespace DalraTra.Classes.ValueObjects
         protected double _ask;
         protected double _bid;
 
-        public DateTime type
+        public DateTime time
         {
             get
             {
