@@ -63,8 +63,8 @@ namespace DalraTra.Classes
             symbols.Clear();
             for (int i = 0; i < SymbolTypes.symbols.Count; i++)
             {
-                ObjHistorySymbol os = new ObjHistorySymbol(SymbolTypes.symbols[i]);
-                symbols.Add(os);
+                ObjHistorySymbol symbol = new ObjHistorySymbol(SymbolTypes.symbols[i]);
+                symbols.Add(symbol);
             }
 
             LoadNextSymbol();
@@ -106,15 +106,15 @@ namespace DalraTra.Classes
         {
             string mapping = "";
 
-            string[] json = _model.settings.symbolMappings.Split('|');
-            for (int i = 0; i < json.Length; i++)
+            string[] mappings = _model.settings.symbolMappings.Split('|');
+            for (int i = 0; i < mappings.Length; i++)
             {
-                string[] split = json[i].Split('>');
-                if (split.Length >= 2)
+                string[] pair = mappings[i].Split('>');
+                if (pair.Length >= 2)
                 {
-                    if (split[0] == symbol)
+                    if (pair[0] == symbol)
                     {
-                        mapping = split[1];
+                        mapping = pair[1];
                     }
                 }
             }
@@ -124,33 +124,33 @@ namespace DalraTra.Classes
 
         private void SetSymbolMapping(string symbol, string value)
         {
-            string[] json = _model.settings.symbolMappings.Split('|');
-            bool fnd = false;
-            for (int i = 0; i < json.Length; i++)
+            string[] mappings = _model.settings.symbolMappings.Split('|');
+            bool found = false;
+            for (int i = 0; i < mappings.Length; i++)
             {
-                string[] split = json[i].Split('>');
-                if (split.Length >= 2)
+                string[] pair = mappings[i].Split('>');
+                if (pair.Length >= 2)
                 {
-                    if (split[0] == symbol)
+                    if (pair[0] == symbol)
                     {
-                        json[i] = GeneralUtils.Trim(symbol + ">" + value.Replace(">", "").Replace("|", ""));
-                        fnd = true;
+                        mappings[i] = GeneralUtils.Trim(symbol + ">" + value.Replace(">", "").Replace("|", ""));
+                        found = true;
                         break;
                     }
                 }
             }
 
             string data = "";
-            for (int i = 0; i < json.Length; i++)
+            for (int i = 0; i < mappings.Length; i++)
             {
                 if (data.Length != 0)
                 {
                     data += "|";
                 }
-                data += json[i];
+                data += mappings[i];
             }
 
-            if (fnd == false)
+            if (found == false)
             {
                 if (data.Length != 0)
                 {
@@ -370,10 +370,10 @@ namespace DalraTra.Classes
             symbol.OnInitialised -= SymbolInitialised;
 
             _initialisedCnt++;
-            int pc = (int)((100.0 / symbols.Count) * _initialisedCnt);
-            if (_model.loadedPercent < pc)
+            int percent = (int)((100.0 / symbols.Count) * _initialisedCnt);
+            if (_model.loadedPercent < percent)
             {
-                _model.loadedPercent = pc;
+                _model.loadedPercent = percent;
             }
 
             if (_initialisedCnt >= symbols.Count)
