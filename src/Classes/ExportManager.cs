@@ -23,7 +23,7 @@ namespace DalraTra.Classes
                 return;
             }
 
-            string failurePath = path + "\\tester\\history";
+            string testerHistoryPath = path + "\\tester\\history";
 
             string serverPath = "";
             string server = GeneralUtils.GetAccountServerMT4(_model.settings.mt4Path);
@@ -86,7 +86,7 @@ namespace DalraTra.Classes
             HelperExportMT4 mt4Helper = new HelperExportMT4();
             mt4Helper.OnComplete += MT4HelperComplete;
             _mt4Helpers.Add(mt4Helper);
-            mt4Helper.Execute(symbol, startDate, endDate, failurePath, periods, true, new List<string> { serverPath }, server, _model.settings.mt4ModelType);
+            mt4Helper.Execute(symbol, startDate, endDate, testerHistoryPath, periods, true, new List<string> { serverPath }, server, _model.settings.mt4ModelType);
         }
 
         private void MT4HelperComplete()
