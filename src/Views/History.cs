@@ -426,7 +426,7 @@ namespace DalraTra.Views
             // minute (600,000,000). For example, a value of 60 gives 36,000,000,000 ticks. X
             // values are DateTime ticks, which is why the labeler and tooltip rebuild DateTime
             // from them.
-            double days = TimeFrameTypes.FromName(cmbTimeFrame.SelectedItem.ToString()) * TimeSpan.FromMinutes(1).Ticks;
+            double candleWidth = TimeFrameTypes.FromName(cmbTimeFrame.SelectedItem.ToString()) * TimeSpan.FromMinutes(1).Ticks;
 
             lChart.ZoomMode = ZoomAndPanMode.X;
 
@@ -434,7 +434,7 @@ namespace DalraTra.Views
             {
                 if (_chartData.Count > 0)
                 {
-                    ObservableCollection<FinancialPoint> arrayHA = new ObservableCollection<FinancialPoint>();
+                    ObservableCollection<FinancialPoint> candles = new ObservableCollection<FinancialPoint>();
 
                     string[] encogCandles = new string[_chartData.Count];
 
@@ -446,7 +446,7 @@ namespace DalraTra.Views
                         // The FinancialPoint argument order is date, high, open, close, low. The
                         // tooltip reads them back as Secondary=time, Primary=high, Tertiary=open,
                         // Quaternary=close and Quinary=low.
-                        arrayHA.Add(new FinancialPoint(_chartData[i].Time, _chartData[i].High, _chartData[i].Open, _chartData[i].Close, _chartData[i].Low));
+                        candles.Add(new FinancialPoint(_chartData[i].Time, _chartData[i].High, _chartData[i].Open, _chartData[i].Close, _chartData[i].Low));
                         progress++;
                     }
 
@@ -476,7 +476,7 @@ namespace DalraTra.Views
                             UpStroke =  new SolidColorPaint(SKColors.CornflowerBlue){ StrokeThickness = 1 },
                             DownFill = new SolidColorPaint(SKColors.Red),
                             DownStroke = new SolidColorPaint(SKColors.Orange){ StrokeThickness = 1 },
-                            Values = arrayHA,
+                            Values = candles,
                             YToolTipLabelFormatter =
                                 (chartPoint) => $"{new DateTime((long)chartPoint.Coordinate.SecondaryValue):dd/MM/yyyy HH:mm} O:{chartPoint.Coordinate.TertiaryValue.ToString(yFormat)} C:{chartPoint.Coordinate.QuaternaryValue.ToString(yFormat)} H:{chartPoint.Coordinate.PrimaryValue.ToString(yFormat)} L:{chartPoint.Coordinate.QuinaryValue.ToString(yFormat)}"
                         },
@@ -493,7 +493,7 @@ namespace DalraTra.Views
                             // Use the labeler property to transform the numeric value to the text to be shown
                             // in the X labels.
                             Labeler = (value) => new DateTime((long)value).ToString("dd/MM/yyyy HH:mm"),
-                            UnitWidth = days,
+                            UnitWidth = candleWidth,
                         },
                     };
 
