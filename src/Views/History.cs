@@ -682,13 +682,13 @@ namespace DalraTra.Views
 
                     if (index > -1)
                     {
-                        string symbol = grdSymbols.Rows[index].Cells["name"].Value.ToString();
+                        string symbolName = grdSymbols.Rows[index].Cells["name"].Value.ToString();
 
-                        ObjHistorySymbol s = _model.history.GetSymbolByName(symbol);
+                        ObjHistorySymbol symbol = _model.history.GetSymbolByName(symbolName);
 
-                        if (s != null)
+                        if (symbol != null)
                         {
-                            _exportManager.MT4Export(s, datePickerExportStart.Value, datePickerExportEnd.Value, true);
+                            _exportManager.MT4Export(symbol, datePickerExportStart.Value, datePickerExportEnd.Value, true);
                         }
                     }
                 }
@@ -711,13 +711,13 @@ namespace DalraTra.Views
 
                     if (index > -1)
                     {
-                        string symbol = grdSymbols.Rows[index].Cells["name"].Value.ToString();
+                        string symbolName = grdSymbols.Rows[index].Cells["name"].Value.ToString();
 
-                        ObjHistorySymbol s = _model.history.GetSymbolByName(symbol);
+                        ObjHistorySymbol symbol = _model.history.GetSymbolByName(symbolName);
 
-                        if (s != null)
+                        if (symbol != null)
                         {
-                            _model.history.DownloadSymbol(datePickerStart.Value.Date, false, s);
+                            _model.history.DownloadSymbol(datePickerStart.Value.Date, false, symbol);
                         }
                     }
                 }
@@ -753,9 +753,9 @@ namespace DalraTra.Views
 
                 if (index > -1)
                 {
-                    string symbol = grdSymbols.Rows[index].Cells["name"].Value.ToString();
+                    string symbolName = grdSymbols.Rows[index].Cells["name"].Value.ToString();
 
-                    _symbol = _model.history.GetSymbolByName(symbol);
+                    _symbol = _model.history.GetSymbolByName(symbolName);
 
                     int year = _symbol.end.Year;
                     int month = _symbol.end.Month;
@@ -805,18 +805,18 @@ namespace DalraTra.Views
 
                 if (index > -1)
                 {
-                    string symbol = grdSymbols.Rows[index].Cells["name"].Value.ToString();
+                    string symbolName = grdSymbols.Rows[index].Cells["name"].Value.ToString();
 
-                    ObjHistorySymbol s = _model.history.GetSymbolByName(symbol);
+                    ObjHistorySymbol symbol = _model.history.GetSymbolByName(symbolName);
 
-                    if (s != null)
+                    if (symbol != null)
                     {
                         // selectedSymbol is set in the object initializer, so it is already
                         // assigned when init() runs. The dialog is modal, so this handler waits
                         // until it closes.
                         var form = new DalraTra.PopupWindows.PopupWindowSymbolMapping
                         {
-                            selectedSymbol = s
+                            selectedSymbol = symbol
                         };
 
                         form.init();
