@@ -273,14 +273,14 @@ namespace DalraTra.Classes.ValueObjects
                         _downloadItems.RemoveAt(ii);
                     }
                 }
-                double ttl = 0;
+                double totalSize = 0;
                 for (int ii = 0; ii < _downloadItems.Count; ii++) {
-                    ttl += _downloadItems[ii].size;
+                    totalSize += _downloadItems[ii].size;
                 }
                 // Speed averages over the full 15 seconds with sizes counted as bytes. For
                 // example, 31457280 bytes in the window give 2.0 MB/s.
-                double sped = ttl/ 15d/1024d/1024d;
-                status = "DOWNLOADING " + percent.ToString("0.0") + "% - " + sped.ToString("0.0") +" MB/s";
+                double speed = totalSize/ 15d/1024d/1024d;
+                status = "DOWNLOADING " + percent.ToString("0.0") + "% - " + speed.ToString("0.0") +" MB/s";
 
             }
         }
@@ -337,12 +337,12 @@ namespace DalraTra.Classes.ValueObjects
             }
 
             // Requires a name of at least six characters; only the first six are read here.
-            string currs = this.name.Substring(0, 3);
+            string currS = this.name.Substring(0, 3);
             string currE = this.name.Substring(3, 3);
             // A nonzero exchange rate replaces the last bar's close, and zero keeps the close.
-            double d = _model.currencyExchange.GetConversion(currs, currE, 1);
-            if (d != 0) {
-                this.current = d;
+            double rate = _model.currencyExchange.GetConversion(currS, currE, 1);
+            if (rate != 0) {
+                this.current = rate;
             }
             this.tickValue = this.GetTickValue();
             this._initialised = true;
@@ -371,9 +371,9 @@ namespace DalraTra.Classes.ValueObjects
         /// </summary>
         public double GetTickValue()
         {
-            double r = 0;
+            double value = 0;
             if (name == "DEUIDXEUR") {
-                r = 0;
+                value = 0;
             }
             double pl = this.lotSize; 
             string accCurr = _model.settings.accountCurrency;
@@ -385,34 +385,34 @@ namespace DalraTra.Classes.ValueObjects
             {
                 currE = this.name.Substring(this.name.Length - 3);
             }
-            double v2 = this.current;
-            double d = _model.currencyExchange.GetConversion(currS, currE, 1);
-            if (d != 0)
+            double price = this.current;
+            double rate = _model.currencyExchange.GetConversion(currS, currE, 1);
+            if (rate != 0)
             {
-                v2 = d;
+                price = rate;
             }
             // Value of a one-point move for one lot, in the quote currency. For example, lotSize
             // 100000 and point 0.00001 give about 1.0; floating-point subtraction can leave tiny
             // rounding noise.
-            r = pl * (v2 + this.point) - pl * v2;
+            value = pl * (price + this.point) - pl * price;
             if (currE != accCurr)
             {
                 // A zero from GetConversion means no rate, so a direct conversion to the account
                 // currency is tried first.
-                double d2 = _model.currencyExchange.GetConversion(currE, accCurr, r);
+                double converted = _model.currencyExchange.GetConversion(currE, accCurr, value);
                 // When the account currency is the base currency, dividing by the price converts
-                // instead. For example, EURUSD with an EUR account, r 1.0 and v2 1.1 gives about
+                // instead. For example, EURUSD with an EUR account, value 1.0 and price 1.1 gives about
                 // 0.909.
-                if (d2 == 0 && accCurr == currS)
+                if (converted == 0 && accCurr == currS)
                 {
-                    d2 = r / v2;
+                    converted = value / price;
                 }
-                if (d2 != 0)
+                if (converted != 0)
                 {
-                    r = d2;
+                    value = converted;
                 }
             }
-            return r;
+            return value;
         }
     }
 }
