@@ -48,39 +48,39 @@ namespace DalraTra.Classes
             List<int> periods = new List<int>();
             if (_model.settings.exportM1)
             {
-                periods.Add(1);
+                periods.Add(TimeFrameTypes.M1);
             }
             if (_model.settings.exportM5)
             {
-                periods.Add(5);
+                periods.Add(TimeFrameTypes.M5);
             }
             if (_model.settings.exportM15)
             {
-                periods.Add(15);
+                periods.Add(TimeFrameTypes.M15);
             }
             if (_model.settings.exportM30)
             {
-                periods.Add(30);
+                periods.Add(TimeFrameTypes.M30);
             }
             if (_model.settings.exportH1)
             {
-                periods.Add(60);
+                periods.Add(TimeFrameTypes.H1);
             }
             if (_model.settings.exportH4)
             {
-                periods.Add(240);
+                periods.Add(TimeFrameTypes.H4);
             }
             if (_model.settings.exportD1)
             {
-                periods.Add(1440);
+                periods.Add(TimeFrameTypes.D1);
             }
             if (_model.settings.exportW1)
             {
-                periods.Add(10080);
+                periods.Add(TimeFrameTypes.W1);
             }
             if (_model.settings.exportMN)
             {
-                periods.Add(43200);
+                periods.Add(TimeFrameTypes.MN);
             }
 
             HelperExportMT4 mt4Helper = new HelperExportMT4();

@@ -184,13 +184,13 @@ namespace DalraTra.Views
             // The items are whatever FromIdx returns for each index, in this order. SelectedIndex
             // 0 then picks the FromIdx(1) entry. cmbTimeFrame_SelectedIndexChanged casts
             // SelectedItem to string, so these items must be strings.
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(1));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(5));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(15));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(30));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(60));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(240));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(1440));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M1));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M5));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M15));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M30));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.H1));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.H4));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.D1));
 
             cmbTimeFrame.DataSource = _bindingSourceTimeFrames;
             cmbTimeFrame.SelectedIndex = 0;

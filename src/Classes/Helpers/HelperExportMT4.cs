@@ -173,11 +173,11 @@ namespace DalraTra.Classes.Helpers
                                         // Intraday and daily bars align to epoch multiples; weekly
                                         // and monthly bars cannot, because epoch day 0 was a
                                         // Thursday and months vary in length.
-                                        if(_items[i].timeFrame <= 1440) {
+                                        if(_items[i].timeFrame <= TimeFrameTypes.D1) {
                                             if(_items[i].lastBarTime != barTime)
                                                 newBar = true;
                                         }
-                                        else if(_items[i].timeFrame == 10080) {
+                                        else if(_items[i].timeFrame == TimeFrameTypes.W1) {
                                             // A new weekly bar starts once a full period has
                                             // passed since the last one, and is anchored to the
                                             // Monday midnight on or before the tick.
@@ -190,7 +190,7 @@ namespace DalraTra.Classes.Helpers
                                                 }
                                             }
                                         }
-                                        else if(_items[i].timeFrame == 43200) {
+                                        else if(_items[i].timeFrame == TimeFrameTypes.MN) {
                                             if(_items[i].lastBarTime == 0) newBar = true;
                                             // A new monthly bar requires a date within the first
                                             // four days and more than 10 days (864000 s) since the
@@ -208,11 +208,11 @@ namespace DalraTra.Classes.Helpers
                                         // The secondary timeframe repeats the same bar rules using
                                         // the Sym fields, and only when mode is above zero.
                                         if(_mode > 0) {
-                                            if(_items[i].timeFrameSym <= 1440) {
+                                            if(_items[i].timeFrameSym <= TimeFrameTypes.D1) {
                                                 if(_items[i].lastBarTimeSym != symBarTime)
                                                     symNewBar = true;
                                             }
-                                            else if(_items[i].timeFrameSym == 10080) {
+                                            else if(_items[i].timeFrameSym == TimeFrameTypes.W1) {
                                                 if((time - _items[i].lastBarTimeSym) >= _items[i].symPeriodSeconds) {
                                                     symNewBar = true;
                                                     symBarTime = time;
@@ -222,7 +222,7 @@ namespace DalraTra.Classes.Helpers
                                                     }
                                                 }
                                             }
-                                            else if(_items[i].timeFrameSym == 43200) {
+                                            else if(_items[i].timeFrameSym == TimeFrameTypes.MN) {
                                                 if(_items[i].lastBarTimeSym == 0) symNewBar = true;
                                                 if(TimeUtils.UnixDayOfMonth(time) < 5 && (time - _items[i].lastBarTimeSym) > 864000) symNewBar = true;
                                                 if(symNewBar) {
@@ -249,7 +249,7 @@ namespace DalraTra.Classes.Helpers
                                                 // with flat bars at the previous close and zero
                                                 // volume. Longer gaps, such as weekends, are left
                                                 // open.
-                                                if(_items[i].timeFrame == 1) {
+                                                if(_items[i].timeFrame == TimeFrameTypes.M1) {
                                                     var diff = (barTime - _items[i].lastBarTime) / _items[i].periodSeconds;
                                                     if(diff > 1 && diff < 5) {
                                                         var tb = _items[i].lastBarTime;

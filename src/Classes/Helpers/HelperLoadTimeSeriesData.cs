@@ -94,7 +94,7 @@ namespace DalraTra.Classes.Helpers
             // DateTime.MaxValue or AddDays throws.
             _endDate = endDate.AddDays(1);
             _currentDate = new DateTime(_startDate.Ticks);
-            if (_maxTf > 60)
+            if (_maxTf > TimeFrameTypes.H1)
             {
                 _threadCount = 1;
             }
@@ -165,17 +165,17 @@ namespace DalraTra.Classes.Helpers
             {
                 switch (temp[i].tf)
                 {
-                    case 240: //Needs to be set to start of day
+                    case TimeFrameTypes.H4: //Needs to be set to start of day
                         {
                             temp[i].barTime = new DateTime(currentDate.Ticks);
                             break;
                         }
-                    case 1440: //Needs to be set to start of day
+                    case TimeFrameTypes.D1: //Needs to be set to start of day
                         {
                             temp[i].barTime = new DateTime(currentDate.Ticks);
                             break;
                         }
-                    case 10080: //Needs to be set to Monday
+                    case TimeFrameTypes.W1: //Needs to be set to Monday
                         {
                             var testDate = new DateTime(currentDate.Ticks);
                             // Moves back to the Monday on or before the date; Sunday, which is 0,
@@ -184,7 +184,7 @@ namespace DalraTra.Classes.Helpers
                             temp[i].barTime = new DateTime(testDate.Ticks);
                             break;
                         }
-                    case 43200: //Needs to be set to first day of the month
+                    case TimeFrameTypes.MN: //Needs to be set to first day of the month
                         {
                             var testDate = new DateTime(currentDate.Ticks);
                             // For example, the 17th gives AddDays(-16), which is the 1st of the
@@ -254,7 +254,7 @@ namespace DalraTra.Classes.Helpers
                                 {
                                     // Sub-hour bars restart at each hour file and are flushed when
                                     // the file ends. Bars of 4 hours and up carry on across files.
-                                    if (temp[j].tf <= 60)
+                                    if (temp[j].tf <= TimeFrameTypes.H1)
                                     {
                                         temp[j].lastBar = null;
                                         temp[j].fileStart = true;
@@ -319,7 +319,7 @@ namespace DalraTra.Classes.Helpers
                                                     // Records that the H1 bar was already emitted, so
                                                     // the end-of-file flush does not add it a second
                                                     // time.
-                                                    if (temp[j].tf == 60)
+                                                    if (temp[j].tf == TimeFrameTypes.H1)
                                                     {
                                                         temp[j].H1AddedBar = true;
                                                     }
@@ -334,7 +334,7 @@ namespace DalraTra.Classes.Helpers
                                             else
                                             {
                                                 // No tick yet since the bar start (a late first tick): the bar moves to the tick
-                                                temp[j].barTime = temp[j].tf == 43200 ? new DateTime(currentTime.Year, currentTime.Month, 1) : temp[j].barTime.AddMinutes(Math.Floor((currentTime - temp[j].barTime).TotalMinutes / temp[j].tf) * temp[j].tf);
+                                                temp[j].barTime = temp[j].tf == TimeFrameTypes.MN ? new DateTime(currentTime.Year, currentTime.Month, 1) : temp[j].barTime.AddMinutes(Math.Floor((currentTime - temp[j].barTime).TotalMinutes / temp[j].tf) * temp[j].tf);
                                             }
 
                                             //do some extrapolation
@@ -450,13 +450,13 @@ namespace DalraTra.Classes.Helpers
                                 {
                                     if (temp[j].open != 0)
                                     {
-                                        if (temp[j].tf <= 60)
+                                        if (temp[j].tf <= TimeFrameTypes.H1)
                                         {
                                             var tmpSeries = GetItem(_dataItems, temp[j].tf);
                                             if (tmpSeries != null)
                                             {
                                                 bool addBar = true;
-                                                if (temp[j].tf == 60)
+                                                if (temp[j].tf == TimeFrameTypes.H1)
                                                 {
                                                     addBar = !temp[j].H1AddedBar;
                                                 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Windows.Forms;
+using DalraTra.Classes.Contants;
 
 namespace DalraTra.Classes.ValueObjects
 {
@@ -310,7 +311,7 @@ namespace DalraTra.Classes.ValueObjects
             // unchanged.
             if (this.end.Ticks == 0)
             {
-                this._loadHelper.Execute(this, new List<int> { 60 }, this.end, this.end, _model.settings.gmtOffset, true);
+                this._loadHelper.Execute(this, new List<int> { TimeFrameTypes.H1 }, this.end, this.end, _model.settings.gmtOffset, true);
             }
             else
             {
@@ -321,7 +322,7 @@ namespace DalraTra.Classes.ValueObjects
                 {
                     time = time.AddDays(-1);
                 }
-                this._loadHelper.Execute(this, new List<int> { 60 }, time, time, _model.settings.gmtOffset, true);
+                this._loadHelper.Execute(this, new List<int> { TimeFrameTypes.H1 }, time, time, _model.settings.gmtOffset, true);
             }
         }
         private void initComplete()
@@ -330,7 +331,7 @@ namespace DalraTra.Classes.ValueObjects
             // the symbol. Removal with a new delegate works because delegates compare by target
             // and method.
             this._loadHelper.OnComplete -= new Helpers.HelperBase.CompleteHandler(this.initComplete);
-            List<ObjTimeSeriesBar> bars = this._loadHelper.GetData(60);
+            List<ObjTimeSeriesBar> bars = this._loadHelper.GetData(TimeFrameTypes.H1);
             if (bars.Count > 0)
             {
                 this.current = bars[bars.Count - 1].Close;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using DalraTra.Classes.Contants;
 using DalraTra.Classes.Utils;
 using DalraTra.Classes.ValueObjects;
 
@@ -99,15 +100,15 @@ namespace DalraTra.Classes.Helpers.ValueObjects
                 int symTF = this.timeFrame;
                 switch (this.timeFrame)
                 {
-                    case 1: symTF = 1; break;
-                    case 5: symTF = 1; break;
-                    case 15: symTF = 5; break;
-                    case 30: symTF = 15; break;
-                    case 60: symTF = 30; break;
-                    case 240: symTF = 60; break;
-                    case 1440: symTF = 240; break;
-                    case 10080: symTF = 1440; break;
-                    case 43200: symTF = 10080; break;
+                    case TimeFrameTypes.M1: symTF = TimeFrameTypes.M1; break;
+                    case TimeFrameTypes.M5: symTF = TimeFrameTypes.M1; break;
+                    case TimeFrameTypes.M15: symTF = TimeFrameTypes.M5; break;
+                    case TimeFrameTypes.M30: symTF = TimeFrameTypes.M15; break;
+                    case TimeFrameTypes.H1: symTF = TimeFrameTypes.M30; break;
+                    case TimeFrameTypes.H4: symTF = TimeFrameTypes.H1; break;
+                    case TimeFrameTypes.D1: symTF = TimeFrameTypes.H4; break;
+                    case TimeFrameTypes.W1: symTF = TimeFrameTypes.D1; break;
+                    case TimeFrameTypes.MN: symTF = TimeFrameTypes.W1; break;
                 }
 
                 timeFrameSym = symTF;

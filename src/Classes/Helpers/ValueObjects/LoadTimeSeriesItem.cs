@@ -1,3 +1,4 @@
+using DalraTra.Classes.Contants;
 using DalraTra.Classes.ValueObjects;
 
 namespace DalraTra.Classes.Helpers.ValueObjects
@@ -36,7 +37,7 @@ namespace DalraTra.Classes.Helpers.ValueObjects
         // A monthly bar (43200 minutes) ends on the same day of the next month, not 30 days on.
         public DateTime NextBarTime()
         {
-            return tf == 43200 ? barTime.AddMonths(1) : barTime.AddMinutes(tf);
+            return tf == TimeFrameTypes.MN ? barTime.AddMonths(1) : barTime.AddMinutes(tf);
         }
     }
 }
