@@ -398,13 +398,13 @@ namespace DalraTra.Classes.Helpers
                                     {
                                         break;
                                     }
-                                    double askVol = (double)BinaryUtils.ReadSingle32(reader);
+                                    double askVol = BinaryUtils.ReadSingle32(reader);
 
                                     if (reader.BaseStream.Position >= reader.BaseStream.Length)
                                     {
                                         break;
                                     }
-                                    double bidVol = (double)BinaryUtils.ReadSingle32(reader);
+                                    double bidVol = BinaryUtils.ReadSingle32(reader);
 
                                     // Rounds away float noise from the multiplication to the
                                     // decimals the point size implies.

@@ -394,7 +394,7 @@ namespace DalraTra.Classes.Helpers
                     {
                         // _bytesDownloaded is never raised, so vol is always 0 and is not used
                         // after.
-                        vol = (_bytesDownloaded / (double)1024 / (double)1024) / (double)duration;
+                        vol = (_bytesDownloaded / (double)1024 / 1024) / duration;
                     }
 
                     //DOWNLOADED +=

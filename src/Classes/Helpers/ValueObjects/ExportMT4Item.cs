@@ -534,7 +534,7 @@ namespace DalraTra.Classes.Helpers.ValueObjects
                     _bwHst[i].Write(version);
                     _bwHst[i].Write(BinaryUtils.StringToBytes(copy, 64));
                     _bwHst[i].Write(BinaryUtils.StringToBytes((_symbol.nameMapping != "" ? _symbol.nameMapping : _symbol.name), 12));
-                    _bwHst[i].Write((int)timeFrame);
+                    _bwHst[i].Write(timeFrame);
                     _bwHst[i].Write(_symbol.digits);
                     _bwHst[i].Write((int)0);
                     _bwHst[i].Write((int)0);
@@ -552,7 +552,7 @@ namespace DalraTra.Classes.Helpers.ValueObjects
         //--
         private void WriteHeader()
         {
-            int lotMin = (int)Math.Round(1.0);
+            int lotMin = 1;
             int gtcPendings = 0;
             int swapRollover3Days = 3;
             int leverage = 500;
@@ -593,14 +593,14 @@ namespace DalraTra.Classes.Helpers.ValueObjects
             }
 
             int spread = 1;
-            int lotMax = (int)Math.Round(20000.0);
-            int lotStep = (int)Math.Round(1.0);
+            int lotMax = 20000;
+            int lotStep = 1;
             int stopsLevel = 0;
             double tickValue = _tickValue;
             int swapEnable = 1;
             double swapLong = 0.0;
             double swapShort = 0.0;
-            int freeMarginMode = (int)0x0001;
+            int freeMarginMode = 0x0001;
             int marginStopout = 50;
             int marginStopoutMode = 0;
             double marginInitial = _symbol.lotSize;
