@@ -112,8 +112,7 @@ namespace DalraTra.Classes.Data
         {
             if (!_initialised)
             {
-                // _loadAll is never set in the shown code, so the single-pass branch below is the
-                // one that runs.
+                // _loadAll is never set, so the single-pass branch below is the one that runs.
                 if (_loadAll)
                 {
                     // Two-pass load: the requested range arrives first, then the earlier part from

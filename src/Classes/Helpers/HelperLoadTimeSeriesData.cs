@@ -293,8 +293,8 @@ namespace DalraTra.Classes.Helpers
                                             temp[j].H1AddedBar = false;
                                             temp[j].fileStart = false;
                                             // Resets the bar start to the file's hour, shifted
-                                            // like the ticks. This applies even to timeframes of 4
-                                            // hours and up, because fileStart is false for those.
+                                            // like the ticks. This applies only to timeframes of an
+                                            // hour or less, as fileStart stays false for the others.
                                             temp[j].barTime = new DateTime(hoursDate.Ticks).AddHours(adjust);
                                             temp[j].hasTicks = false;
                                         }

@@ -69,7 +69,7 @@ namespace DalraTra.Classes.ValueObjects
                 
                 if(bars == null && !tf.StartsWith("TICK"))
                 {
-                    // Agora đevemos carregar os ticks referentes aos demais time frames
+                    // Agora devemos carregar os ticks referentes aos demais time frames
                     HelperLoadTimeSeriesData importer = new HelperLoadTimeSeriesData();
                                       
                     List<int> tfs = new List<int>();
