@@ -103,7 +103,7 @@ namespace DalraTra.Classes.Helpers
            int cnt = 0;
            string dates = "";
            string crcs = "";
-           string d;
+           string date;
 
             //LOOP: Date Range, Threaded So Cannot Access Dates Directly Inside Loop
             while (_currentDate <= _endDate)
@@ -119,7 +119,7 @@ namespace DalraTra.Classes.Helpers
                 dirs.Clear();
                 dates = "";
                 crcs = "";
-                d = "";
+                date = "";
                 cnt = 0;
 
                 //LOCK: Prevent Other Thread From Accessing
@@ -187,7 +187,7 @@ namespace DalraTra.Classes.Helpers
                             cnt++;
 
                             //Add Current Date To Post
-                            d = year + @"-" + month + @"-" + day;
+                            date = year + @"-" + month + @"-" + day;
                             if (crcs.Length != 0)
                             {
                                 crcs += @",";
@@ -200,7 +200,7 @@ namespace DalraTra.Classes.Helpers
                             {
                                 dates += @",";
                             }
-                            dates += d;
+                            dates += date;
                         }
 
                         //Incremeent date by one day
@@ -234,7 +234,7 @@ namespace DalraTra.Classes.Helpers
                 NameValueCollection data = new NameValueCollection();
                 data.Add("key", key);
                 // Only the last date of the batch goes in this field; the full list is in dates.
-                data.Add("date", d);
+                data.Add("date", date);
                 data.Add("dates", dates);
                 data.Add("crcs", crcs);
                 data.Add("symbol", symbol);
@@ -285,25 +285,25 @@ namespace DalraTra.Classes.Helpers
                 if (output.Length > 0)
                 {
                     //Convert Byte Array To String
-                    string s = BinaryUtils.BytesToString(output);
-                    string size = "";
+                    string reply = BinaryUtils.BytesToString(output);
+                    string header = "";
 
                     //Get Header Length
-                    for (pos = 0; pos < s.Length; pos++)
+                    for (pos = 0; pos < reply.Length; pos++)
                     {
                         // The reply starts with comma-separated sizes ended by '|', one per
                         // requested day; the zips follow back to back in the same order.
-                        if (s.Substring(pos, 1) == "|")
+                        if (reply.Substring(pos, 1) == "|")
                         {
                             break;
                         }
-                        size += s.Substring(pos, 1);
+                        header += reply.Substring(pos, 1);
                     }
 
-                    string[] sizes = size.Split(',');
+                    string[] sizes = header.Split(',');
                     // Example: header "1200,0,900|" is 10 chars, so the first zip starts at byte
                     // 11.
-                    int dataPos = size.Length + 1;
+                    int dataPos = header.Length + 1;
 
                     //UNZIP FILES
                     //**********************
@@ -325,10 +325,10 @@ namespace DalraTra.Classes.Helpers
                         if (fileLen > 1)
                         {
                             //Isolate Data For File
-                            byte[] bz = new byte[fileLen];
+                            byte[] zipData = new byte[fileLen];
                             for (i = 0; i < fileLen; i++)
                             {
-                                bz[i] = output[(i + dataPos)];
+                                zipData[i] = output[(i + dataPos)];
                             }
 
                             //Increment Position
@@ -338,7 +338,7 @@ namespace DalraTra.Classes.Helpers
                             Directory.CreateDirectory(dirs[pos]);
 
                             //Download File To Tmp In Dir
-                            File.WriteAllBytes(dirs[pos] + @"\tmp.zip", bz);
+                            File.WriteAllBytes(dirs[pos] + @"\tmp.zip", zipData);
 
                             //File Downloaded
                             if (File.Exists(dirs[pos] + @"\tmp.zip") == true)
