@@ -3,7 +3,6 @@ using DalraTra.Classes.Helpers;
 using System.ComponentModel;
 using DalraTra.Classes.Contants;
 using DalraTra.Classes.ValueObjects;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement.Tab;
 using DalraTra.Classes.Model;
 
 namespace DalraTra.Classes
