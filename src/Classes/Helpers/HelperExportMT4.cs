@@ -84,19 +84,19 @@ namespace DalraTra.Classes.Helpers
             double ask = 0, bid = 0;
             double localTickVal;
             FixedSizeList<double> recentClose = new FixedSizeList<double>(10);
-            int cntr = 0;
+            int dayCount = 0;
 
             while(currentDate <= _endDate) {
                 if(_model.exit) return;
 
-                cntr++; 
+                dayCount++; 
                 var year = currentDate.Year.ToString();
                 var month = currentDate.Month.ToString().PadLeft(2, '0');
                 var day = currentDate.Day.ToString().PadLeft(2, '0');
                 var folder = _model.settings.dataFolder + "\\history\\" + _symbol.name + "\\" + year + "\\" + month + "\\" + day;
                
                 //Get progress
-                if(cntr % 15 == 0) {
+                if(dayCount % 15 == 0) {
                     lock(_lock) {
                         double progress = (int)Math.Round(100.0 / (_endDate.Ticks - _startDate.Ticks) * (currentDate.Ticks - _startDate.Ticks));
                         if(_progress < progress) {
@@ -311,15 +311,13 @@ namespace DalraTra.Classes.Helpers
                 }
             }
 
-            var x = threadIdx;
-
             // Flushes the bar still open and the pending secondary bar, because otherwise only a
             // following new bar would write them.
             if(_mode > 0)
-                _items[x].WriteSymBarTicks();
+                _items[threadIdx].WriteSymBarTicks();
 
-            _items[x].WriteBar();
-            _items[x].Complete();
+            _items[threadIdx].WriteBar();
+            _items[threadIdx].Complete();
 
             lock(_lock) {
                 _completeCnt++;
