@@ -269,8 +269,8 @@ namespace DalraTra.Classes.Helpers
                                     // Each record is a millisecond offset from the file's hour,
                                     // then ask, bid, ask volume and bid volume. A record cut short
                                     // ends the file.
-                                    int barIntTime = BinaryUtils.ReadInt32(reader);
-                                    var currentTime = hoursDate.AddMilliseconds(barIntTime);
+                                    int milliseconds = BinaryUtils.ReadInt32(reader);
+                                    var currentTime = hoursDate.AddMilliseconds(milliseconds);
                                     //adjust bar times for gmt
                                     int adjust = 0;
                                     if (_model.settings.gmtOffset != 0)
@@ -313,8 +313,8 @@ namespace DalraTra.Classes.Helpers
                                             {
                                                 temp[j].lastBar = new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].open, temp[j].close, temp[j].high, temp[j].low, temp[j].bidVolTot, temp[j].askVolTot);
 
-                                                var tmpSeries = GetItem(_dataItems, temp[j].tf);
-                                                if (tmpSeries != null)
+                                                var series = GetItem(_dataItems, temp[j].tf);
+                                                if (series != null)
                                                 {
                                                     // Records that the H1 bar was already emitted, so
                                                     // the end-of-file flush does not add it a second
@@ -324,7 +324,7 @@ namespace DalraTra.Classes.Helpers
                                                         temp[j].H1AddedBar = true;
                                                     }
                                                     lock(_dataLock) { 
-                                                        tmpSeries.data.Add(temp[j].lastBar);
+                                                        series.data.Add(temp[j].lastBar);
                                                     }
                                                 }
 
@@ -352,12 +352,12 @@ namespace DalraTra.Classes.Helpers
                                                 {
                                                     break;
                                                 }
-                                                var tmpSeries = GetItem(_dataItems, temp[j].tf);
-                                                if (tmpSeries != null)
+                                                var series = GetItem(_dataItems, temp[j].tf);
+                                                if (series != null)
                                                 {
                                                     lock (_dataLock)
                                                     {
-                                                        tmpSeries.data.Add(new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].lastBar.Close, temp[j].lastBar.Close, temp[j].lastBar.Close, temp[j].lastBar.Close, 0, 0));
+                                                        series.data.Add(new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].lastBar.Close, temp[j].lastBar.Close, temp[j].lastBar.Close, temp[j].lastBar.Close, 0, 0));
                                                     }
                                                 }
                                                 temp[j].barTime = temp[j].NextBarTime();
@@ -452,8 +452,8 @@ namespace DalraTra.Classes.Helpers
                                     {
                                         if (temp[j].tf <= TimeFrameTypes.H1)
                                         {
-                                            var tmpSeries = GetItem(_dataItems, temp[j].tf);
-                                            if (tmpSeries != null)
+                                            var series = GetItem(_dataItems, temp[j].tf);
+                                            if (series != null)
                                             {
                                                 bool addBar = true;
                                                 if (temp[j].tf == TimeFrameTypes.H1)
@@ -464,7 +464,7 @@ namespace DalraTra.Classes.Helpers
                                                 {
                                                     lock (_dataLock)
                                                     {
-                                                        tmpSeries.data.Add(new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].open, temp[j].close, temp[j].high, temp[j].low, temp[j].bidVolTot, temp[j].askVolTot));
+                                                        series.data.Add(new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].open, temp[j].close, temp[j].high, temp[j].low, temp[j].bidVolTot, temp[j].askVolTot));
                                                     }
                                                 }
                                             }
@@ -501,12 +501,12 @@ namespace DalraTra.Classes.Helpers
                         //Needs ordering to remove duplicates
                         for (int i = 0; i < temp.Count; i++)
                         {
-                            var tmpSeries = GetItem(_dataItems, temp[i].tf);
-                            if (tmpSeries != null)
+                            var series = GetItem(_dataItems, temp[i].tf);
+                            if (series != null)
                             {
                                 // With several workers the bars arrive out of order, so they are
                                 // sorted by time. Equal times are kept, not removed.
-                                tmpSeries.data = tmpSeries.data.OrderBy(o => o.Time).ToList();
+                                series.data = series.data.OrderBy(o => o.Time).ToList();
                             }
                         }
                     }
