@@ -46,7 +46,7 @@ namespace DalraTra.Classes.Helpers
             DateTime endDate = new DateTime(_endDate.Ticks);
             int offset = 0;
             Console.WriteLine("DATA LOAD START - " + _symbol.name);
-            DateTime checkDate;
+            DateTime tickTime;
             // Saturdays are skipped by the step at the bottom of the loop. An exit request returns
             // without calling Complete.
             while(currentDate < endDate) {
@@ -68,18 +68,18 @@ namespace DalraTra.Classes.Helpers
                                 using(BinaryReader br = new BinaryReader(ms)) {
                                     while(br.BaseStream.Position < br.BaseStream.Length) {
                                         var millis = BinaryUtils.ReadInt32(br);
-                                        checkDate = dateTime.AddMilliseconds(millis);
+                                        tickTime = dateTime.AddMilliseconds(millis);
                                         offset = 0;
                                         if(_model.settings.gmtOffset != 0) {
                                             offset = _model.settings.gmtOffset;
                                         }
 
                                         //Daylight saving
-                                        if(_model.settings.dayLightSavings != DayLightSavingTypes.NONE && GeneralUtils.IsDST(checkDate, _model.settings.dayLightSavings)) {
+                                        if(_model.settings.dayLightSavings != DayLightSavingTypes.NONE && GeneralUtils.IsDST(tickTime, _model.settings.dayLightSavings)) {
                                             offset += 1;
                                         }
 
-                                        checkDate = checkDate.AddHours(offset);
+                                        tickTime = tickTime.AddHours(offset);
 
                                         // A truncated final record is dropped rather than read
                                         // past the end of the file.
@@ -108,7 +108,7 @@ namespace DalraTra.Classes.Helpers
                                             bid = Math.Round(bid, 5, MidpointRounding.AwayFromZero);
                                         }
 
-                                        _ticks.Add(new ObjTick(checkDate, ask, bid));
+                                        _ticks.Add(new ObjTick(tickTime, ask, bid));
                                     }
                                 }
                             }
