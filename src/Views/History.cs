@@ -184,13 +184,13 @@ namespace DalraTra.Views
             // The items are whatever FromIdx returns for each index, in this order. SelectedIndex
             // 0 then picks the FromIdx(1) entry. cmbTimeFrame_SelectedIndexChanged casts
             // SelectedItem to string, so these items must be strings.
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(1));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(5));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(15));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(30));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(60));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(240));
-            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(1440));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M1));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M5));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M15));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.M30));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.H1));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.H4));
+            _bindingSourceTimeFrames.Add(TimeFrameTypes.FromIdx(TimeFrameTypes.D1));
 
             cmbTimeFrame.DataSource = _bindingSourceTimeFrames;
             cmbTimeFrame.SelectedIndex = 0;
@@ -426,7 +426,7 @@ namespace DalraTra.Views
             // minute (600,000,000). For example, a value of 60 gives 36,000,000,000 ticks. X
             // values are DateTime ticks, which is why the labeler and tooltip rebuild DateTime
             // from them.
-            double days = TimeFrameTypes.FromName(cmbTimeFrame.SelectedItem.ToString()) * TimeSpan.FromMinutes(1).Ticks;
+            double candleWidth = TimeFrameTypes.FromName(cmbTimeFrame.SelectedItem.ToString()) * TimeSpan.FromMinutes(1).Ticks;
 
             lChart.ZoomMode = ZoomAndPanMode.X;
 
@@ -434,7 +434,7 @@ namespace DalraTra.Views
             {
                 if (_chartData.Count > 0)
                 {
-                    ObservableCollection<FinancialPoint> arrayHA = new ObservableCollection<FinancialPoint>();
+                    ObservableCollection<FinancialPoint> candles = new ObservableCollection<FinancialPoint>();
 
                     string[] encogCandles = new string[_chartData.Count];
 
@@ -446,7 +446,7 @@ namespace DalraTra.Views
                         // The FinancialPoint argument order is date, high, open, close, low. The
                         // tooltip reads them back as Secondary=time, Primary=high, Tertiary=open,
                         // Quaternary=close and Quinary=low.
-                        arrayHA.Add(new FinancialPoint(_chartData[i].Time, _chartData[i].High, _chartData[i].Open, _chartData[i].Close, _chartData[i].Low));
+                        candles.Add(new FinancialPoint(_chartData[i].Time, _chartData[i].High, _chartData[i].Open, _chartData[i].Close, _chartData[i].Low));
                         progress++;
                     }
 
@@ -476,7 +476,7 @@ namespace DalraTra.Views
                             UpStroke =  new SolidColorPaint(SKColors.CornflowerBlue){ StrokeThickness = 1 },
                             DownFill = new SolidColorPaint(SKColors.Red),
                             DownStroke = new SolidColorPaint(SKColors.Orange){ StrokeThickness = 1 },
-                            Values = arrayHA,
+                            Values = candles,
                             YToolTipLabelFormatter =
                                 (chartPoint) => $"{new DateTime((long)chartPoint.Coordinate.SecondaryValue):dd/MM/yyyy HH:mm} O:{chartPoint.Coordinate.TertiaryValue.ToString(yFormat)} C:{chartPoint.Coordinate.QuaternaryValue.ToString(yFormat)} H:{chartPoint.Coordinate.PrimaryValue.ToString(yFormat)} L:{chartPoint.Coordinate.QuinaryValue.ToString(yFormat)}"
                         },
@@ -493,7 +493,7 @@ namespace DalraTra.Views
                             // Use the labeler property to transform the numeric value to the text to be shown
                             // in the X labels.
                             Labeler = (value) => new DateTime((long)value).ToString("dd/MM/yyyy HH:mm"),
-                            UnitWidth = days,
+                            UnitWidth = candleWidth,
                         },
                     };
 
@@ -682,13 +682,13 @@ namespace DalraTra.Views
 
                     if (index > -1)
                     {
-                        string symbol = grdSymbols.Rows[index].Cells["name"].Value.ToString();
+                        string symbolName = grdSymbols.Rows[index].Cells["name"].Value.ToString();
 
-                        ObjHistorySymbol s = _model.history.GetSymbolByName(symbol);
+                        ObjHistorySymbol symbol = _model.history.GetSymbolByName(symbolName);
 
-                        if (s != null)
+                        if (symbol != null)
                         {
-                            _exportManager.MT4Export(s, datePickerExportStart.Value, datePickerExportEnd.Value, true);
+                            _exportManager.MT4Export(symbol, datePickerExportStart.Value, datePickerExportEnd.Value, true);
                         }
                     }
                 }
@@ -711,13 +711,13 @@ namespace DalraTra.Views
 
                     if (index > -1)
                     {
-                        string symbol = grdSymbols.Rows[index].Cells["name"].Value.ToString();
+                        string symbolName = grdSymbols.Rows[index].Cells["name"].Value.ToString();
 
-                        ObjHistorySymbol s = _model.history.GetSymbolByName(symbol);
+                        ObjHistorySymbol symbol = _model.history.GetSymbolByName(symbolName);
 
-                        if (s != null)
+                        if (symbol != null)
                         {
-                            _model.history.DownloadSymbol(datePickerStart.Value.Date, false, s);
+                            _model.history.DownloadSymbol(datePickerStart.Value.Date, false, symbol);
                         }
                     }
                 }
@@ -753,9 +753,9 @@ namespace DalraTra.Views
 
                 if (index > -1)
                 {
-                    string symbol = grdSymbols.Rows[index].Cells["name"].Value.ToString();
+                    string symbolName = grdSymbols.Rows[index].Cells["name"].Value.ToString();
 
-                    _symbol = _model.history.GetSymbolByName(symbol);
+                    _symbol = _model.history.GetSymbolByName(symbolName);
 
                     int year = _symbol.end.Year;
                     int month = _symbol.end.Month;
@@ -805,18 +805,18 @@ namespace DalraTra.Views
 
                 if (index > -1)
                 {
-                    string symbol = grdSymbols.Rows[index].Cells["name"].Value.ToString();
+                    string symbolName = grdSymbols.Rows[index].Cells["name"].Value.ToString();
 
-                    ObjHistorySymbol s = _model.history.GetSymbolByName(symbol);
+                    ObjHistorySymbol symbol = _model.history.GetSymbolByName(symbolName);
 
-                    if (s != null)
+                    if (symbol != null)
                     {
                         // selectedSymbol is set in the object initializer, so it is already
                         // assigned when init() runs. The dialog is modal, so this handler waits
                         // until it closes.
                         var form = new DalraTra.PopupWindows.PopupWindowSymbolMapping
                         {
-                            selectedSymbol = s
+                            selectedSymbol = symbol
                         };
 
                         form.init();

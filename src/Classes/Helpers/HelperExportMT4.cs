@@ -81,22 +81,22 @@ namespace DalraTra.Classes.Helpers
         private void ProcessData(int threadIdx, DateTime currentDate) {
             int hour, idx;
             DateTime dateTime = new();
-            double open = 0, lastClose = 0;
+            double ask = 0, bid = 0;
             double localTickVal;
             FixedSizeList<double> recentClose = new FixedSizeList<double>(10);
-            int cntr = 0;
+            int dayCount = 0;
 
             while(currentDate <= _endDate) {
                 if(_model.exit) return;
 
-                cntr++; 
+                dayCount++; 
                 var year = currentDate.Year.ToString();
                 var month = currentDate.Month.ToString().PadLeft(2, '0');
                 var day = currentDate.Day.ToString().PadLeft(2, '0');
                 var folder = _model.settings.dataFolder + "\\history\\" + _symbol.name + "\\" + year + "\\" + month + "\\" + day;
                
                 //Get progress
-                if(cntr % 15 == 0) {
+                if(dayCount % 15 == 0) {
                     lock(_lock) {
                         double progress = (int)Math.Round(100.0 / (_endDate.Ticks - _startDate.Ticks) * (currentDate.Ticks - _startDate.Ticks));
                         if(_progress < progress) {
@@ -135,32 +135,32 @@ namespace DalraTra.Classes.Helpers
                                         // Each field is guarded so that a truncated final record
                                         // stops reading instead of throwing at end of stream.
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        open = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
+                                        ask = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        lastClose = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
+                                        bid = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        var vol1 = (long)BinaryUtils.ReadSingle32(br);
+                                        var askVolume = (long)BinaryUtils.ReadSingle32(br);
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        var vol2 = (long)BinaryUtils.ReadSingle32(br);
+                                        var bidVolume = (long)BinaryUtils.ReadSingle32(br);
 
-                                        localTickVal = lastClose;
+                                        localTickVal = bid;
                                         // Prices are rounded to the symbol's digits so floating
                                         // error from point * multiplier does not leak into the bar
                                         // file. Example: 12345 * 0.00001 = 0.12345.
                                         if(_symbol.point == 0.01) {
-                                            open = Math.Round(open, 2, MidpointRounding.AwayFromZero);
-                                            lastClose = Math.Round(lastClose, 2, MidpointRounding.AwayFromZero);
+                                            ask = Math.Round(ask, 2, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 2, MidpointRounding.AwayFromZero);
                                         }
                                         else if(_symbol.point == 0.001) {
-                                            open = Math.Round(open, 3, MidpointRounding.AwayFromZero);
-                                            lastClose = Math.Round(lastClose, 3, MidpointRounding.AwayFromZero);
+                                            ask = Math.Round(ask, 3, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 3, MidpointRounding.AwayFromZero);
                                         }
                                         else {
-                                            open = Math.Round(open, 5, MidpointRounding.AwayFromZero);
-                                            lastClose = Math.Round(lastClose, 5, MidpointRounding.AwayFromZero);
+                                            ask = Math.Round(ask, 5, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 5, MidpointRounding.AwayFromZero);
                                         }
 
-                                        recentClose.Add(lastClose);
+                                        recentClose.Add(bid);
 
                                         var time = TimeUtils.ToUnixTime(dateTime);
                                         var i = threadIdx;
@@ -173,11 +173,11 @@ namespace DalraTra.Classes.Helpers
                                         // Intraday and daily bars align to epoch multiples; weekly
                                         // and monthly bars cannot, because epoch day 0 was a
                                         // Thursday and months vary in length.
-                                        if(_items[i].timeFrame <= 1440) {
+                                        if(_items[i].timeFrame <= TimeFrameTypes.D1) {
                                             if(_items[i].lastBarTime != barTime)
                                                 newBar = true;
                                         }
-                                        else if(_items[i].timeFrame == 10080) {
+                                        else if(_items[i].timeFrame == TimeFrameTypes.W1) {
                                             // A new weekly bar starts once a full period has
                                             // passed since the last one, and is anchored to the
                                             // Monday midnight on or before the tick.
@@ -190,7 +190,7 @@ namespace DalraTra.Classes.Helpers
                                                 }
                                             }
                                         }
-                                        else if(_items[i].timeFrame == 43200) {
+                                        else if(_items[i].timeFrame == TimeFrameTypes.MN) {
                                             if(_items[i].lastBarTime == 0) newBar = true;
                                             // A new monthly bar requires a date within the first
                                             // four days and more than 10 days (864000 s) since the
@@ -208,11 +208,11 @@ namespace DalraTra.Classes.Helpers
                                         // The secondary timeframe repeats the same bar rules using
                                         // the Sym fields, and only when mode is above zero.
                                         if(_mode > 0) {
-                                            if(_items[i].timeFrameSym <= 1440) {
+                                            if(_items[i].timeFrameSym <= TimeFrameTypes.D1) {
                                                 if(_items[i].lastBarTimeSym != symBarTime)
                                                     symNewBar = true;
                                             }
-                                            else if(_items[i].timeFrameSym == 10080) {
+                                            else if(_items[i].timeFrameSym == TimeFrameTypes.W1) {
                                                 if((time - _items[i].lastBarTimeSym) >= _items[i].symPeriodSeconds) {
                                                     symNewBar = true;
                                                     symBarTime = time;
@@ -222,7 +222,7 @@ namespace DalraTra.Classes.Helpers
                                                     }
                                                 }
                                             }
-                                            else if(_items[i].timeFrameSym == 43200) {
+                                            else if(_items[i].timeFrameSym == TimeFrameTypes.MN) {
                                                 if(_items[i].lastBarTimeSym == 0) symNewBar = true;
                                                 if(TimeUtils.UnixDayOfMonth(time) < 5 && (time - _items[i].lastBarTimeSym) > 864000) symNewBar = true;
                                                 if(symNewBar) {
@@ -249,7 +249,7 @@ namespace DalraTra.Classes.Helpers
                                                 // with flat bars at the previous close and zero
                                                 // volume. Longer gaps, such as weekends, are left
                                                 // open.
-                                                if(_items[i].timeFrame == 1) {
+                                                if(_items[i].timeFrame == TimeFrameTypes.M1) {
                                                     var diff = (barTime - _items[i].lastBarTime) / _items[i].periodSeconds;
                                                     if(diff > 1 && diff < 5) {
                                                         var tb = _items[i].lastBarTime;
@@ -268,27 +268,26 @@ namespace DalraTra.Classes.Helpers
 
                                             //New bar
                                             _items[i].lastBarTime = barTime;
-                                            // A new bar opens on the tick's second price
-                                            // (lastClose), not on the first one read from the
-                                            // record.
-                                            _items[i].lastOpen = lastClose;
-                                            _items[i].lastLow = lastClose;
-                                            _items[i].lastHigh = lastClose;
-                                            _items[i].lastClose = lastClose;
+                                            // A new bar opens on the tick's bid, not on the
+                                            // ask read before it from the record.
+                                            _items[i].lastOpen = bid;
+                                            _items[i].lastLow = bid;
+                                            _items[i].lastHigh = bid;
+                                            _items[i].lastClose = bid;
                                             // A bar always gets at least volume 1, even when the
                                             // tick reports none.
-                                            if(vol1 + vol2 > 0)
-                                                _items[i].lastVolume = vol1 + vol2;
+                                            if(askVolume + bidVolume > 0)
+                                                _items[i].lastVolume = askVolume + bidVolume;
                                             else
                                                 _items[i].lastVolume = 1;
                                             _items[i].bars++;
                                         }
                                         else {
-                                            if(_items[i].lastLow > lastClose) _items[i].lastLow = lastClose;
-                                            if(_items[i].lastHigh < lastClose) _items[i].lastHigh = lastClose;
-                                            _items[i].lastClose = lastClose;
+                                            if(_items[i].lastLow > bid) _items[i].lastLow = bid;
+                                            if(_items[i].lastHigh < bid) _items[i].lastHigh = bid;
+                                            _items[i].lastClose = bid;
 
-                                            _items[i].curVolume = vol1 + vol2;
+                                            _items[i].curVolume = askVolume + bidVolume;
                                             _items[i].lastVolume += _items[i].curVolume;
                                         }
 
@@ -312,15 +311,13 @@ namespace DalraTra.Classes.Helpers
                 }
             }
 
-            var x = threadIdx;
-
             // Flushes the bar still open and the pending secondary bar, because otherwise only a
             // following new bar would write them.
             if(_mode > 0)
-                _items[x].WriteSymBarTicks();
+                _items[threadIdx].WriteSymBarTicks();
 
-            _items[x].WriteBar();
-            _items[x].Complete();
+            _items[threadIdx].WriteBar();
+            _items[threadIdx].Complete();
 
             lock(_lock) {
                 _completeCnt++;

@@ -46,7 +46,7 @@ namespace DalraTra.Classes.Helpers
             DateTime endDate = new DateTime(_endDate.Ticks);
             int offset = 0;
             Console.WriteLine("DATA LOAD START - " + _symbol.name);
-            DateTime checkDate;
+            DateTime tickTime;
             // Saturdays are skipped by the step at the bottom of the loop. An exit request returns
             // without calling Complete.
             while(currentDate < endDate) {
@@ -68,47 +68,47 @@ namespace DalraTra.Classes.Helpers
                                 using(BinaryReader br = new BinaryReader(ms)) {
                                     while(br.BaseStream.Position < br.BaseStream.Length) {
                                         var millis = BinaryUtils.ReadInt32(br);
-                                        checkDate = dateTime.AddMilliseconds(millis);
+                                        tickTime = dateTime.AddMilliseconds(millis);
                                         offset = 0;
                                         if(_model.settings.gmtOffset != 0) {
                                             offset = _model.settings.gmtOffset;
                                         }
 
                                         //Daylight saving
-                                        if(_model.settings.dayLightSavings != DayLightSavingTypes.NONE && GeneralUtils.IsDST(checkDate, _model.settings.dayLightSavings)) {
+                                        if(_model.settings.dayLightSavings != DayLightSavingTypes.NONE && GeneralUtils.IsDST(tickTime, _model.settings.dayLightSavings)) {
                                             offset += 1;
                                         }
 
-                                        checkDate = checkDate.AddHours(offset);
+                                        tickTime = tickTime.AddHours(offset);
 
                                         // A truncated final record is dropped rather than read
                                         // past the end of the file.
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        var bid = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
-                                        if(br.BaseStream.Position >= br.BaseStream.Length) break;
                                         var ask = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        var vol1 = (int)BinaryUtils.ReadSingle32(br);
+                                        var bid = BinaryUtils.ReadUInt32(br) * _symbol.point * _symbol.multiplier;
                                         if(br.BaseStream.Position >= br.BaseStream.Length) break;
-                                        var vol2 = (int)BinaryUtils.ReadSingle32(br);
+                                        var askVolume = (int)BinaryUtils.ReadSingle32(br);
+                                        if(br.BaseStream.Position >= br.BaseStream.Length) break;
+                                        var bidVolume = (int)BinaryUtils.ReadSingle32(br);
 
                                         // Rounding to the symbol's digits removes floating error.
                                         // Example: 0.01 rounds to 2 decimals and 0.001 to 3; any
                                         // other point rounds to 5.
                                         if(_symbol.point == 0.01) {
-                                            bid = Math.Round(bid, 2, MidpointRounding.AwayFromZero);
                                             ask = Math.Round(ask, 2, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 2, MidpointRounding.AwayFromZero);
                                         }
                                         else if(_symbol.point == 0.001) {
-                                            bid = Math.Round(bid, 3, MidpointRounding.AwayFromZero);
                                             ask = Math.Round(ask, 3, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 3, MidpointRounding.AwayFromZero);
                                         }
                                         else {
-                                            bid = Math.Round(bid, 5, MidpointRounding.AwayFromZero);
                                             ask = Math.Round(ask, 5, MidpointRounding.AwayFromZero);
+                                            bid = Math.Round(bid, 5, MidpointRounding.AwayFromZero);
                                         }
 
-                                        _ticks.Add(new ObjTick(checkDate, bid, ask));
+                                        _ticks.Add(new ObjTick(tickTime, ask, bid));
                                     }
                                 }
                             }

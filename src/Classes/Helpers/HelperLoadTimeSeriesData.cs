@@ -94,7 +94,7 @@ namespace DalraTra.Classes.Helpers
             // DateTime.MaxValue or AddDays throws.
             _endDate = endDate.AddDays(1);
             _currentDate = new DateTime(_startDate.Ticks);
-            if (_maxTf > 60)
+            if (_maxTf > TimeFrameTypes.H1)
             {
                 _threadCount = 1;
             }
@@ -165,17 +165,17 @@ namespace DalraTra.Classes.Helpers
             {
                 switch (temp[i].tf)
                 {
-                    case 240: //Needs to be set to start of day
+                    case TimeFrameTypes.H4: //Needs to be set to start of day
                         {
                             temp[i].barTime = new DateTime(currentDate.Ticks);
                             break;
                         }
-                    case 1440: //Needs to be set to start of day
+                    case TimeFrameTypes.D1: //Needs to be set to start of day
                         {
                             temp[i].barTime = new DateTime(currentDate.Ticks);
                             break;
                         }
-                    case 10080: //Needs to be set to Monday
+                    case TimeFrameTypes.W1: //Needs to be set to Monday
                         {
                             var testDate = new DateTime(currentDate.Ticks);
                             // Moves back to the Monday on or before the date; Sunday, which is 0,
@@ -184,7 +184,7 @@ namespace DalraTra.Classes.Helpers
                             temp[i].barTime = new DateTime(testDate.Ticks);
                             break;
                         }
-                    case 43200: //Needs to be set to first day of the month
+                    case TimeFrameTypes.MN: //Needs to be set to first day of the month
                         {
                             var testDate = new DateTime(currentDate.Ticks);
                             // For example, the 17th gives AddDays(-16), which is the 1st of the
@@ -254,7 +254,7 @@ namespace DalraTra.Classes.Helpers
                                 {
                                     // Sub-hour bars restart at each hour file and are flushed when
                                     // the file ends. Bars of 4 hours and up carry on across files.
-                                    if (temp[j].tf <= 60)
+                                    if (temp[j].tf <= TimeFrameTypes.H1)
                                     {
                                         temp[j].lastBar = null;
                                         temp[j].fileStart = true;
@@ -269,8 +269,8 @@ namespace DalraTra.Classes.Helpers
                                     // Each record is a millisecond offset from the file's hour,
                                     // then ask, bid, ask volume and bid volume. A record cut short
                                     // ends the file.
-                                    int barIntTime = BinaryUtils.ReadInt32(reader);
-                                    var currentTime = hoursDate.AddMilliseconds(barIntTime);
+                                    int milliseconds = BinaryUtils.ReadInt32(reader);
+                                    var currentTime = hoursDate.AddMilliseconds(milliseconds);
                                     //adjust bar times for gmt
                                     int adjust = 0;
                                     if (_model.settings.gmtOffset != 0)
@@ -293,8 +293,8 @@ namespace DalraTra.Classes.Helpers
                                             temp[j].H1AddedBar = false;
                                             temp[j].fileStart = false;
                                             // Resets the bar start to the file's hour, shifted
-                                            // like the ticks. This applies even to timeframes of 4
-                                            // hours and up, because fileStart is false for those.
+                                            // like the ticks. This applies only to timeframes of an
+                                            // hour or less, as fileStart stays false for the others.
                                             temp[j].barTime = new DateTime(hoursDate.Ticks).AddHours(adjust);
                                             temp[j].hasTicks = false;
                                         }
@@ -313,18 +313,18 @@ namespace DalraTra.Classes.Helpers
                                             {
                                                 temp[j].lastBar = new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].open, temp[j].close, temp[j].high, temp[j].low, temp[j].bidVolTot, temp[j].askVolTot);
 
-                                                var tmpSeries = GetItem(_dataItems, temp[j].tf);
-                                                if (tmpSeries != null)
+                                                var series = GetItem(_dataItems, temp[j].tf);
+                                                if (series != null)
                                                 {
                                                     // Records that the H1 bar was already emitted, so
                                                     // the end-of-file flush does not add it a second
                                                     // time.
-                                                    if (temp[j].tf == 60)
+                                                    if (temp[j].tf == TimeFrameTypes.H1)
                                                     {
                                                         temp[j].H1AddedBar = true;
                                                     }
                                                     lock(_dataLock) { 
-                                                        tmpSeries.data.Add(temp[j].lastBar);
+                                                        series.data.Add(temp[j].lastBar);
                                                     }
                                                 }
 
@@ -334,7 +334,7 @@ namespace DalraTra.Classes.Helpers
                                             else
                                             {
                                                 // No tick yet since the bar start (a late first tick): the bar moves to the tick
-                                                temp[j].barTime = temp[j].tf == 43200 ? new DateTime(currentTime.Year, currentTime.Month, 1) : temp[j].barTime.AddMinutes(Math.Floor((currentTime - temp[j].barTime).TotalMinutes / temp[j].tf) * temp[j].tf);
+                                                temp[j].barTime = temp[j].tf == TimeFrameTypes.MN ? new DateTime(currentTime.Year, currentTime.Month, 1) : temp[j].barTime.AddMinutes(Math.Floor((currentTime - temp[j].barTime).TotalMinutes / temp[j].tf) * temp[j].tf);
                                             }
 
                                             //do some extrapolation
@@ -352,12 +352,12 @@ namespace DalraTra.Classes.Helpers
                                                 {
                                                     break;
                                                 }
-                                                var tmpSeries = GetItem(_dataItems, temp[j].tf);
-                                                if (tmpSeries != null)
+                                                var series = GetItem(_dataItems, temp[j].tf);
+                                                if (series != null)
                                                 {
                                                     lock (_dataLock)
                                                     {
-                                                        tmpSeries.data.Add(new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].lastBar.Close, temp[j].lastBar.Close, temp[j].lastBar.Close, temp[j].lastBar.Close, 0, 0));
+                                                        series.data.Add(new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].lastBar.Close, temp[j].lastBar.Close, temp[j].lastBar.Close, temp[j].lastBar.Close, 0, 0));
                                                     }
                                                 }
                                                 temp[j].barTime = temp[j].NextBarTime();
@@ -398,13 +398,13 @@ namespace DalraTra.Classes.Helpers
                                     {
                                         break;
                                     }
-                                    double askVol = (double)BinaryUtils.ReadSingle32(reader);
+                                    double askVol = BinaryUtils.ReadSingle32(reader);
 
                                     if (reader.BaseStream.Position >= reader.BaseStream.Length)
                                     {
                                         break;
                                     }
-                                    double bidVol = (double)BinaryUtils.ReadSingle32(reader);
+                                    double bidVol = BinaryUtils.ReadSingle32(reader);
 
                                     // Rounds away float noise from the multiplication to the
                                     // decimals the point size implies.
@@ -450,13 +450,13 @@ namespace DalraTra.Classes.Helpers
                                 {
                                     if (temp[j].open != 0)
                                     {
-                                        if (temp[j].tf <= 60)
+                                        if (temp[j].tf <= TimeFrameTypes.H1)
                                         {
-                                            var tmpSeries = GetItem(_dataItems, temp[j].tf);
-                                            if (tmpSeries != null)
+                                            var series = GetItem(_dataItems, temp[j].tf);
+                                            if (series != null)
                                             {
                                                 bool addBar = true;
-                                                if (temp[j].tf == 60)
+                                                if (temp[j].tf == TimeFrameTypes.H1)
                                                 {
                                                     addBar = !temp[j].H1AddedBar;
                                                 }
@@ -464,7 +464,7 @@ namespace DalraTra.Classes.Helpers
                                                 {
                                                     lock (_dataLock)
                                                     {
-                                                        tmpSeries.data.Add(new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].open, temp[j].close, temp[j].high, temp[j].low, temp[j].bidVolTot, temp[j].askVolTot));
+                                                        series.data.Add(new ObjTimeSeriesBar(new DateTime(temp[j].barTime.Ticks), temp[j].open, temp[j].close, temp[j].high, temp[j].low, temp[j].bidVolTot, temp[j].askVolTot));
                                                     }
                                                 }
                                             }
@@ -501,12 +501,12 @@ namespace DalraTra.Classes.Helpers
                         //Needs ordering to remove duplicates
                         for (int i = 0; i < temp.Count; i++)
                         {
-                            var tmpSeries = GetItem(_dataItems, temp[i].tf);
-                            if (tmpSeries != null)
+                            var series = GetItem(_dataItems, temp[i].tf);
+                            if (series != null)
                             {
                                 // With several workers the bars arrive out of order, so they are
                                 // sorted by time. Equal times are kept, not removed.
-                                tmpSeries.data = tmpSeries.data.OrderBy(o => o.Time).ToList();
+                                series.data = series.data.OrderBy(o => o.Time).ToList();
                             }
                         }
                     }
