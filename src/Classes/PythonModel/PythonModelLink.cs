@@ -63,7 +63,7 @@ namespace DalraTra.Classes.PythonModel
 
         private bool _pythonInit;
 
-        private int _pipeID;
+        private int _pythonPort;
 
         private int _predictionCnt;
 
@@ -138,7 +138,7 @@ namespace DalraTra.Classes.PythonModel
 
             Random rnd = new Random();
             // Random local port in [60000, 65000) that the Python process is told to listen on.
-            _pipeID = rnd.Next(60000, 65000);
+            _pythonPort = rnd.Next(60000, 65000);
 
             _thread = new System.Threading.Thread(() => { LaunchThread(); });
             _thread.Start();
@@ -218,7 +218,7 @@ namespace DalraTra.Classes.PythonModel
             if (!_pythonProcess.HasExited)
             {
                 // The port goes over standard input, which is why only input is redirected.
-                _pythonProcess.StandardInput.WriteLine(_pipeID.ToString());
+                _pythonProcess.StandardInput.WriteLine(_pythonPort.ToString());
 
                 _label = "Connecting to Python";
                 Boolean connected = false;
@@ -228,7 +228,7 @@ namespace DalraTra.Classes.PythonModel
                 {
                     try
                     {
-                        _tcpClientPython.Connect("127.0.0.1", _pipeID);
+                        _tcpClientPython.Connect("127.0.0.1", _pythonPort);
                         _tcpClientPython.NoDelay = true;
                         connected = true;
                     }
