@@ -67,7 +67,7 @@ namespace DalraTra.Classes.PythonModel
 
         private int _predictionCnt;
 
-        private Stopwatch _sw1;
+        private Stopwatch _predictionStopwatch;
 
         private Stopwatch _windowDataStopwatch;
 
@@ -506,7 +506,7 @@ namespace DalraTra.Classes.PythonModel
         private void commandWindowData(PythonModelLinkDataCommand dataCommand)
         {
             // start our timing 
-            _sw1 = Stopwatch.StartNew();
+            _predictionStopwatch = Stopwatch.StartNew();
 
             // send our data off to our python model for processing 
             SendCommandToPythonProcess(dataCommand);
@@ -545,8 +545,8 @@ namespace DalraTra.Classes.PythonModel
             bool error = dataCommand.error;
 
             // stop our timing 
-            _sw1.Stop();
-            long secs = _sw1.ElapsedMilliseconds / 1000;
+            _predictionStopwatch.Stop();
+            long secs = _predictionStopwatch.ElapsedMilliseconds / 1000;
 
             // pass through our result to the client 
             SendCommandToClient(dataCommand);
