@@ -213,7 +213,7 @@ namespace DalraTra.Classes.PythonModel
                 }
             }
 
-            string str = "";
+            string received = "";
 
             if (!_pythonProcess.HasExited)
             {
@@ -266,19 +266,19 @@ namespace DalraTra.Classes.PythonModel
 
                         if (dataRead.Length > 0)
                         {
-                            str += dataRead;
+                            received += dataRead;
                         }
                     }
 
                     // process our message
-                    if (str != "")
+                    if (received != "")
                     {
-                        // A message ends with '|'; partial reads build up in str until it arrives,
+                        // A message ends with '|'; partial reads build up in received until it arrives,
                         // and one message is handled per pass.
-                        int end = str.IndexOf('|');
+                        int end = received.IndexOf('|');
                         if (end >= 0)
                         {
-                            PythonModelLinkDataCommand data = JsonConvert.DeserializeObject<PythonModelLinkDataCommand>(Encoding.UTF8.GetString(Convert.FromBase64String(str.Substring(0, end))));
+                            PythonModelLinkDataCommand data = JsonConvert.DeserializeObject<PythonModelLinkDataCommand>(Encoding.UTF8.GetString(Convert.FromBase64String(received.Substring(0, end))));
 
                             if (data != null)
                             {
@@ -290,7 +290,7 @@ namespace DalraTra.Classes.PythonModel
                                 DoPythonCommand(data);
                             }
 
-                            str = str.Substring(end + 1);
+                            received = received.Substring(end + 1);
                         }
                     }
 
@@ -343,57 +343,57 @@ namespace DalraTra.Classes.PythonModel
             _clientStream = _tcpClient.GetStream();
 
             byte[] bytes = new byte[4096];
-            int i;
+            int bytesRead;
 
-            string str = "";
+            string received = "";
 
             // Polls with DataAvailable and a 1 ms sleep instead of a blocking Read, so the exit
             // flags are noticed; a socket that polls readable with nothing to read was closed by the
             // client.
             while (!_model.exit && !_exit)
             {
-                i = 0;
+                bytesRead = 0;
                 if (_clientStream.DataAvailable)
                 {
-                    i = _clientStream.Read(bytes, 0, bytes.Length);
+                    bytesRead = _clientStream.Read(bytes, 0, bytes.Length);
                 }
                 else if (_tcpClient.Client.Poll(0, SelectMode.SelectRead) && _tcpClient.Client.Available == 0)
                 {
                     _exit = true;
                 }
 
-                if (i == 0)
+                if (bytesRead == 0)
                 {
                     Thread.Sleep(1);
                     continue;
                 }
 
                 // Read as ASCII; the base64 framing keeps each payload ASCII.
-                string line = System.Text.Encoding.ASCII.GetString(bytes, 0, i);
+                string line = System.Text.Encoding.ASCII.GetString(bytes, 0, bytesRead);
 
-                str += line.Trim();
+                received += line.Trim();
 
                 // One read can hold several '|'-ended commands, so the buffer is split and each
                 // part handled in turn.
-                if (str.EndsWith("|"))
+                if (received.EndsWith("|"))
                 {
                     // we may have multiple commands 
-                    str = str.TrimEnd('|');
+                    received = received.TrimEnd('|');
 
-                    var lines = str.Split('|').ToList();
+                    var lines = received.Split('|').ToList();
 
                     for (var l = 0; l < lines.Count; l++)
                     {
-                        string ss = lines[l];
-                        ss = ss.TrimEnd('|');
+                        string message = lines[l];
+                        message = message.TrimEnd('|');
 
-                        if(ss != "")
+                        if(message != "")
                         {
                             // A command that is not base64 JSON is skipped.
                             PythonModelLinkDataCommand data = null;
                             try
                             {
-                                data = JsonConvert.DeserializeObject<PythonModelLinkDataCommand>(Encoding.UTF8.GetString(Convert.FromBase64String(ss)));
+                                data = JsonConvert.DeserializeObject<PythonModelLinkDataCommand>(Encoding.UTF8.GetString(Convert.FromBase64String(message)));
 
                                 if (data != null && data.data != null)
                                 {
@@ -410,7 +410,7 @@ namespace DalraTra.Classes.PythonModel
                         }
                     }
 
-                    str = "";
+                    received = "";
                 }
 
                 Thread.Sleep(1);
@@ -683,12 +683,12 @@ namespace DalraTra.Classes.PythonModel
             PythonModelLinkDataCommand cmd = new PythonModelLinkDataCommand();
             cmd.command = "LOAD_MODEL";
 
-            var lst = new
+            var modelArgs = new
             {
                 m = _dataModel
             };
 
-            cmd.data = JsonConvert.SerializeObject(lst);
+            cmd.data = JsonConvert.SerializeObject(modelArgs);
 
             SendCommandToPythonProcess(cmd);
         }
