@@ -21,13 +21,13 @@ namespace DalraTra.Classes.PythonModel
         private string _path;
 
         private int _idCounter = 0;
-        private int _idCounter2 = 0;
+        private int _slaveIdCounter = 0;
 
         private TcpListenerWithTimeout? _tcpListener;
         private Thread? _listenThread;
 
-        private TcpListenerWithTimeout? _tcpListener2;
-        private Thread? _listenThread2;
+        private TcpListenerWithTimeout? _slaveTcpListener;
+        private Thread? _slaveListenThread;
 
         private Thread? _slavesThread;
         private Thread? _linksThread;
@@ -58,7 +58,7 @@ namespace DalraTra.Classes.PythonModel
         internal Model.Model _model = Model.Model.GetInstance();
 
         private int _port = 57812;
-        private int _port2 = 57813;
+        private int _slavePort = 57813;
 
         private string _creds = "";
 
@@ -354,9 +354,9 @@ namespace DalraTra.Classes.PythonModel
                 _listenThread = new Thread(new ThreadStart(ListenForClients));
                 _listenThread.Start();
 
-                _tcpListener2 = new TcpListenerWithTimeout(IPAddress.Loopback, _port2, TimeSpan.FromSeconds(120));
-                _listenThread2 = new Thread(new ThreadStart(ListenForClients2));
-                _listenThread2.Start();
+                _slaveTcpListener = new TcpListenerWithTimeout(IPAddress.Loopback, _slavePort, TimeSpan.FromSeconds(120));
+                _slaveListenThread = new Thread(new ThreadStart(ListenForSlaves));
+                _slaveListenThread.Start();
             }
             catch (SocketException e)
             {
@@ -472,11 +472,11 @@ namespace DalraTra.Classes.PythonModel
             _tcpListener.Stop();
         }
 
-        private async void ListenForClients2()
+        private async void ListenForSlaves()
         {
             try
             {
-                _tcpListener2.Start();
+                _slaveTcpListener.Start();
             }
             catch (SocketException e)
             {
@@ -490,17 +490,17 @@ namespace DalraTra.Classes.PythonModel
             {
                 try
                 {
-                    TcpClient tcpClient = await _tcpListener2.AcceptTcpClientWithTimeoutAsync();
+                    TcpClient tcpClient = await _slaveTcpListener.AcceptTcpClientWithTimeoutAsync();
                     tcpClient.NoDelay = true;
 
-                    _idCounter2++;
-                    PythonModelSlaveLink pslave = new PythonModelSlaveLink(_idCounter2, tcpClient);
+                    _slaveIdCounter++;
+                    PythonModelSlaveLink pslave = new PythonModelSlaveLink(_slaveIdCounter, tcpClient);
                     lock (_linkListsLock) { _slaves.Add(pslave); }
                 }
                 catch (TimeoutException) { }
             }
 
-            _tcpListener2.Stop();
+            _slaveTcpListener.Stop();
         }
 
         protected virtual void OnInitCompleted(EventArgs e)
