@@ -64,9 +64,9 @@ namespace DalraTra.Classes.PythonModel
 
         private string _initialiseErrorMsg = "";
 
-        private FileDownloader _fDownloader = new FileDownloader();
+        private FileDownloader _requirementsDownloader = new FileDownloader();
 
-        private FileDownloader _fDownloader2 = new FileDownloader();
+        private FileDownloader _scriptDownloader = new FileDownloader();
 
         public PythonModelManager()
         {
@@ -203,13 +203,13 @@ namespace DalraTra.Classes.PythonModel
 
                         url = _url + "?act=rdownload";
 
-                        _fDownloader.DownloadCompleted -= OnDownloadCompleted;
-                        _fDownloader.DownloadFailed -= OnDownloadFailed;
-                        _fDownloader.DownloadProgressChanged -= OnDownloadProgressChanged;
-                        _fDownloader.DownloadCompleted += OnDownloadCompleted;
-                        _fDownloader.DownloadFailed += OnDownloadFailed;
-                        _fDownloader.DownloadProgressChanged += OnDownloadProgressChanged;
-                        _fDownloader.DownloadFileAsync(url, _path + "requirements.txt", headers);
+                        _requirementsDownloader.DownloadCompleted -= OnDownloadCompleted;
+                        _requirementsDownloader.DownloadFailed -= OnDownloadFailed;
+                        _requirementsDownloader.DownloadProgressChanged -= OnDownloadProgressChanged;
+                        _requirementsDownloader.DownloadCompleted += OnDownloadCompleted;
+                        _requirementsDownloader.DownloadFailed += OnDownloadFailed;
+                        _requirementsDownloader.DownloadProgressChanged += OnDownloadProgressChanged;
+                        _requirementsDownloader.DownloadFileAsync(url, _path + "requirements.txt", headers);
                     }
                     else { DownloadScript(); }
                 }
@@ -312,11 +312,11 @@ namespace DalraTra.Classes.PythonModel
 
             string url = _url + "?act=download";
 
-            _fDownloader2.DownloadCompleted -= OnDownloadScriptCompleted;
-            _fDownloader2.DownloadFailed -= OnDownloadScriptFailed;
-            _fDownloader2.DownloadCompleted += OnDownloadScriptCompleted;
-            _fDownloader2.DownloadFailed += OnDownloadScriptFailed;
-            _fDownloader2.DownloadFileAsync(url, _path + "model_loader.min.py", headers);
+            _scriptDownloader.DownloadCompleted -= OnDownloadScriptCompleted;
+            _scriptDownloader.DownloadFailed -= OnDownloadScriptFailed;
+            _scriptDownloader.DownloadCompleted += OnDownloadScriptCompleted;
+            _scriptDownloader.DownloadFailed += OnDownloadScriptFailed;
+            _scriptDownloader.DownloadFileAsync(url, _path + "model_loader.min.py", headers);
         }
 
         private void OnDownloadScriptFailed(object? sender, FileDownloaderDownloadFailedEventArgs e)
