@@ -171,19 +171,19 @@ namespace DalraTra.Classes.PythonModel
                     if (jsonDict == null || !jsonDict.TryGetValue("version", out versionJson) || versionJson.ValueKind != JsonValueKind.Number || !versionJson.TryGetInt32(out _installingPVersion)) { _installingPVersion = 0; }
                     Boolean download = false;
 
-                    string lfile = _path + "pversion.txt";
+                    string versionFile = _path + "pversion.txt";
 
                     if (_installingPVersion == 0)
                     {
                         _initialiseError = true;
                         _initialiseErrorMsg = "Python update service not available at the moment, please try again.";
                     }
-                    else if (File.Exists(lfile))
+                    else if (File.Exists(versionFile))
                     {
-                        int lfileVersion = 0;
-                        if (int.TryParse(File.ReadAllText(lfile), out lfileVersion))
+                        int installedVersion = 0;
+                        if (int.TryParse(File.ReadAllText(versionFile), out installedVersion))
                         {
-                            if (lfileVersion != _installingPVersion) { download = true; }
+                            if (installedVersion != _installingPVersion) { download = true; }
                         }
                         else
                         {
@@ -233,9 +233,9 @@ namespace DalraTra.Classes.PythonModel
         {
             _progress = 50;
 
-            string fpath = _path + "requirements.txt";
+            string requirementsFile = _path + "requirements.txt";
 
-            if (File.Exists(fpath))
+            if (File.Exists(requirementsFile))
             {
                 // Install
 
@@ -250,39 +250,39 @@ namespace DalraTra.Classes.PythonModel
                     catch (IOException) { }
                 }
 
-                ProcessStartInfo proc1 = new ProcessStartInfo();
-                proc1.FileName = "python";
-                proc1.Arguments = "-m venv \"" + env + "\"";
-                proc1.UseShellExecute = false;
-                proc1.RedirectStandardOutput = false;
-                proc1.RedirectStandardError = false;
-                proc1.CreateNoWindow = false;
+                ProcessStartInfo venvStartInfo = new ProcessStartInfo();
+                venvStartInfo.FileName = "python";
+                venvStartInfo.Arguments = "-m venv \"" + env + "\"";
+                venvStartInfo.UseShellExecute = false;
+                venvStartInfo.RedirectStandardOutput = false;
+                venvStartInfo.RedirectStandardError = false;
+                venvStartInfo.CreateNoWindow = false;
                 bool installed = false;
-                Process p = null;
-                try { p = Process.Start(proc1); } catch (System.ComponentModel.Win32Exception) { }
-                if (p != null)
+                Process venvProcess = null;
+                try { venvProcess = Process.Start(venvStartInfo); } catch (System.ComponentModel.Win32Exception) { }
+                if (venvProcess != null)
                 {
-                    p.WaitForExit();
+                    venvProcess.WaitForExit();
 
                     if (Directory.Exists(env))
                     {
                         _progress = 75;
 
                         string pythonExe = _path + (Path.DirectorySeparatorChar == '\\' ? "python_embeded\\Scripts\\python.exe" : "python_embeded/bin/python");
-                        ProcessStartInfo proc2 = new ProcessStartInfo();
-                        proc2.FileName = pythonExe;
-                        proc2.Arguments = "-m pip install -r \"" + fpath + "\" -v";
-                        proc2.UseShellExecute = false;
-                        proc2.RedirectStandardOutput = false;
-                        proc2.RedirectStandardError = false;
-                        proc2.CreateNoWindow = false;
-                        proc2.WorkingDirectory = _path;
+                        ProcessStartInfo pipStartInfo = new ProcessStartInfo();
+                        pipStartInfo.FileName = pythonExe;
+                        pipStartInfo.Arguments = "-m pip install -r \"" + requirementsFile + "\" -v";
+                        pipStartInfo.UseShellExecute = false;
+                        pipStartInfo.RedirectStandardOutput = false;
+                        pipStartInfo.RedirectStandardError = false;
+                        pipStartInfo.CreateNoWindow = false;
+                        pipStartInfo.WorkingDirectory = _path;
 
-                        Process p2 = Process.Start(proc2);
-                        if (p2 != null)
+                        Process pipProcess = Process.Start(pipStartInfo);
+                        if (pipProcess != null)
                         {
-                            p2.WaitForExit();
-                            installed = p2.ExitCode == 0;
+                            pipProcess.WaitForExit();
+                            installed = pipProcess.ExitCode == 0;
 
                             _progress = 90;
                         }
