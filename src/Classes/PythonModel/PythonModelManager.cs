@@ -382,22 +382,22 @@ namespace DalraTra.Classes.PythonModel
                     bool remove = false;
                     for(int i = 0; i < _links.Count; i++)
                     {
-                        PythonModelLink pmodel1 = _links[i];
+                        PythonModelLink link = _links[i];
 
                         for (int j = _links.Count-1; j > i; j--)
                         {
-                            PythonModelLink pmodel2 = _links[j];
-                            if(pmodel2.Model==pmodel1.Model && 
-                                pmodel2.Account==pmodel1.Account && 
-                                pmodel2.Magic==pmodel1.Magic && 
-                                pmodel2.InitialiseCommand != null)
+                            PythonModelLink laterLink = _links[j];
+                            if(laterLink.Model==link.Model && 
+                                laterLink.Account==link.Account && 
+                                laterLink.Magic==link.Magic && 
+                                laterLink.InitialiseCommand != null)
                             {
-                                List<PythonModelSlaveLink> slvs = pmodel1.GetSlaves();
-                                for(int s = 0; s < slvs.Count; s++)
+                                List<PythonModelSlaveLink> slaves = link.GetSlaves();
+                                for(int s = 0; s < slaves.Count; s++)
                                 {
-                                    pmodel2.AddSlave(slvs[s]);
+                                    laterLink.AddSlave(slaves[s]);
                                 }
-                                pmodel1.Shutdown();
+                                link.Shutdown();
                                 _links.RemoveAt(i);
                                 remove = true;
                                 break;
