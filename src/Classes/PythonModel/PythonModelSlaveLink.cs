@@ -198,10 +198,10 @@ namespace DalraTra.Classes.PythonModel
                     // _clientStream is set in the constructor, before the reader thread starts.
                     if (_clientStream!.CanWrite)
                     {
-                        string JSON = CompileCommand(dataCommand);
+                        string packet = CompileCommand(dataCommand);
                         // ASCII is enough because CompileCommand returns base64 text plus '|'.
-                        byte[] stream = Encoding.ASCII.GetBytes(JSON);
-                        _clientStream.Write(stream, 0, stream.Length);
+                        byte[] bytes = Encoding.ASCII.GetBytes(packet);
+                        _clientStream.Write(bytes, 0, bytes.Length);
                         _clientStream.Flush();
                     }
                 }
