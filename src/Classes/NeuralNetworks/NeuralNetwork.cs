@@ -23,12 +23,12 @@ namespace DalraTra.Classes.NeuralNetworks
         {
             var device = settings.GPU ? torch.CUDA : torch.CPU;
             _xt?.Dispose(); _yt?.Dispose(); _wt?.Dispose(); _module?.Dispose();
-            var xTmp = x.SelectMany(@in => @in).ToArray();
-            Int64 d1 = x.Length;
-            Int64 d2 = x[0].Length;
+            var flatX = x.SelectMany(row => row).ToArray();
+            Int64 rowCnt = x.Length;
+            Int64 columnCnt = x[0].Length;
             // Row-major flatten, e.g. 3 rows of 4 features become 12 floats reshaped to a 3x4
             // tensor.
-            _xt = torch.tensor(xTmp, d1, d2, device: device);
+            _xt = torch.tensor(flatX, rowCnt, columnCnt, device: device);
             // One target column per row, the shape of the module's output that mse_loss compares.
             _yt = torch.tensor(y, y.Length, 1, device: device);
             // Every row weight is 1, so the weighted mean currently equals the plain loss.
@@ -40,7 +40,7 @@ namespace DalraTra.Classes.NeuralNetworks
             // replaces the parameter objects.
             _module.to(device);
             using var adam = torch.optim.Adam(_module.parameters(), settings.learningRate);
-            using var functinalMseLoss = torch.nn.functional.mse_loss(_xt, _yt);
+            using var functionalMseLoss = torch.nn.functional.mse_loss(_xt, _yt);
             
 
             for (int epoch = 0; epoch < settings.epochs; epoch++)
