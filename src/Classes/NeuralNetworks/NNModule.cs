@@ -28,7 +28,7 @@ namespace DalraTra.Classes.NeuralNetworks
         private Linear? _linear2;
         private Linear? _linear3;
         /// <summary>
-        /// Never set true in the shown code, so states are re-zeroed on every forward call.
+        /// Never set true, so states are re-zeroed on every forward call.
         /// </summary>
         private bool _cellStatesZero = false;
 

@@ -273,7 +273,7 @@ namespace DalraTra.Classes.PythonModel
                     // process our message
                     if (received != "")
                     {
-                        // A message ends with '|'; partial reads build up in received until it arrives,
+                        // A message ends with '|'; partial reads build up in 'received' until it arrives,
                         // and one message is handled per pass.
                         int end = received.IndexOf('|');
                         if (end >= 0)
