@@ -21,13 +21,13 @@ namespace DalraTra.Classes.PythonModel
         private string _path;
 
         private int _idCounter = 0;
-        private int _idCounter2 = 0;
+        private int _slaveIdCounter = 0;
 
         private TcpListenerWithTimeout? _tcpListener;
         private Thread? _listenThread;
 
-        private TcpListenerWithTimeout? _tcpListener2;
-        private Thread? _listenThread2;
+        private TcpListenerWithTimeout? _slaveTcpListener;
+        private Thread? _slaveListenThread;
 
         private Thread? _slavesThread;
         private Thread? _linksThread;
@@ -58,15 +58,15 @@ namespace DalraTra.Classes.PythonModel
         internal Model.Model _model = Model.Model.GetInstance();
 
         private int _port = 57812;
-        private int _port2 = 57813;
+        private int _slavePort = 57813;
 
         private string _creds = "";
 
         private string _initialiseErrorMsg = "";
 
-        private FileDownloader _fDownloader = new FileDownloader();
+        private FileDownloader _requirementsDownloader = new FileDownloader();
 
-        private FileDownloader _fDownloader2 = new FileDownloader();
+        private FileDownloader _scriptDownloader = new FileDownloader();
 
         public PythonModelManager()
         {
@@ -171,19 +171,19 @@ namespace DalraTra.Classes.PythonModel
                     if (jsonDict == null || !jsonDict.TryGetValue("version", out versionJson) || versionJson.ValueKind != JsonValueKind.Number || !versionJson.TryGetInt32(out _installingPVersion)) { _installingPVersion = 0; }
                     Boolean download = false;
 
-                    string lfile = _path + "pversion.txt";
+                    string versionFile = _path + "pversion.txt";
 
                     if (_installingPVersion == 0)
                     {
                         _initialiseError = true;
                         _initialiseErrorMsg = "Python update service not available at the moment, please try again.";
                     }
-                    else if (File.Exists(lfile))
+                    else if (File.Exists(versionFile))
                     {
-                        int lfileVersion = 0;
-                        if (int.TryParse(File.ReadAllText(lfile), out lfileVersion))
+                        int installedVersion = 0;
+                        if (int.TryParse(File.ReadAllText(versionFile), out installedVersion))
                         {
-                            if (lfileVersion != _installingPVersion) { download = true; }
+                            if (installedVersion != _installingPVersion) { download = true; }
                         }
                         else
                         {
@@ -203,13 +203,13 @@ namespace DalraTra.Classes.PythonModel
 
                         url = _url + "?act=rdownload";
 
-                        _fDownloader.DownloadCompleted -= OnDownloadCompleted;
-                        _fDownloader.DownloadFailed -= OnDownloadFailed;
-                        _fDownloader.DownloadProgressChanged -= OnDownloadProgressChanged;
-                        _fDownloader.DownloadCompleted += OnDownloadCompleted;
-                        _fDownloader.DownloadFailed += OnDownloadFailed;
-                        _fDownloader.DownloadProgressChanged += OnDownloadProgressChanged;
-                        _fDownloader.DownloadFileAsync(url, _path + "requirements.txt", headers);
+                        _requirementsDownloader.DownloadCompleted -= OnDownloadCompleted;
+                        _requirementsDownloader.DownloadFailed -= OnDownloadFailed;
+                        _requirementsDownloader.DownloadProgressChanged -= OnDownloadProgressChanged;
+                        _requirementsDownloader.DownloadCompleted += OnDownloadCompleted;
+                        _requirementsDownloader.DownloadFailed += OnDownloadFailed;
+                        _requirementsDownloader.DownloadProgressChanged += OnDownloadProgressChanged;
+                        _requirementsDownloader.DownloadFileAsync(url, _path + "requirements.txt", headers);
                     }
                     else { DownloadScript(); }
                 }
@@ -233,9 +233,9 @@ namespace DalraTra.Classes.PythonModel
         {
             _progress = 50;
 
-            string fpath = _path + "requirements.txt";
+            string requirementsFile = _path + "requirements.txt";
 
-            if (File.Exists(fpath))
+            if (File.Exists(requirementsFile))
             {
                 // Install
 
@@ -250,39 +250,39 @@ namespace DalraTra.Classes.PythonModel
                     catch (IOException) { }
                 }
 
-                ProcessStartInfo proc1 = new ProcessStartInfo();
-                proc1.FileName = "python";
-                proc1.Arguments = "-m venv \"" + env + "\"";
-                proc1.UseShellExecute = false;
-                proc1.RedirectStandardOutput = false;
-                proc1.RedirectStandardError = false;
-                proc1.CreateNoWindow = false;
+                ProcessStartInfo venvStartInfo = new ProcessStartInfo();
+                venvStartInfo.FileName = "python";
+                venvStartInfo.Arguments = "-m venv \"" + env + "\"";
+                venvStartInfo.UseShellExecute = false;
+                venvStartInfo.RedirectStandardOutput = false;
+                venvStartInfo.RedirectStandardError = false;
+                venvStartInfo.CreateNoWindow = false;
                 bool installed = false;
-                Process p = null;
-                try { p = Process.Start(proc1); } catch (System.ComponentModel.Win32Exception) { }
-                if (p != null)
+                Process venvProcess = null;
+                try { venvProcess = Process.Start(venvStartInfo); } catch (System.ComponentModel.Win32Exception) { }
+                if (venvProcess != null)
                 {
-                    p.WaitForExit();
+                    venvProcess.WaitForExit();
 
                     if (Directory.Exists(env))
                     {
                         _progress = 75;
 
                         string pythonExe = _path + (Path.DirectorySeparatorChar == '\\' ? "python_embeded\\Scripts\\python.exe" : "python_embeded/bin/python");
-                        ProcessStartInfo proc2 = new ProcessStartInfo();
-                        proc2.FileName = pythonExe;
-                        proc2.Arguments = "-m pip install -r \"" + fpath + "\" -v";
-                        proc2.UseShellExecute = false;
-                        proc2.RedirectStandardOutput = false;
-                        proc2.RedirectStandardError = false;
-                        proc2.CreateNoWindow = false;
-                        proc2.WorkingDirectory = _path;
+                        ProcessStartInfo pipStartInfo = new ProcessStartInfo();
+                        pipStartInfo.FileName = pythonExe;
+                        pipStartInfo.Arguments = "-m pip install -r \"" + requirementsFile + "\" -v";
+                        pipStartInfo.UseShellExecute = false;
+                        pipStartInfo.RedirectStandardOutput = false;
+                        pipStartInfo.RedirectStandardError = false;
+                        pipStartInfo.CreateNoWindow = false;
+                        pipStartInfo.WorkingDirectory = _path;
 
-                        Process p2 = Process.Start(proc2);
-                        if (p2 != null)
+                        Process pipProcess = Process.Start(pipStartInfo);
+                        if (pipProcess != null)
                         {
-                            p2.WaitForExit();
-                            installed = p2.ExitCode == 0;
+                            pipProcess.WaitForExit();
+                            installed = pipProcess.ExitCode == 0;
 
                             _progress = 90;
                         }
@@ -312,11 +312,11 @@ namespace DalraTra.Classes.PythonModel
 
             string url = _url + "?act=download";
 
-            _fDownloader2.DownloadCompleted -= OnDownloadScriptCompleted;
-            _fDownloader2.DownloadFailed -= OnDownloadScriptFailed;
-            _fDownloader2.DownloadCompleted += OnDownloadScriptCompleted;
-            _fDownloader2.DownloadFailed += OnDownloadScriptFailed;
-            _fDownloader2.DownloadFileAsync(url, _path + "model_loader.min.py", headers);
+            _scriptDownloader.DownloadCompleted -= OnDownloadScriptCompleted;
+            _scriptDownloader.DownloadFailed -= OnDownloadScriptFailed;
+            _scriptDownloader.DownloadCompleted += OnDownloadScriptCompleted;
+            _scriptDownloader.DownloadFailed += OnDownloadScriptFailed;
+            _scriptDownloader.DownloadFileAsync(url, _path + "model_loader.min.py", headers);
         }
 
         private void OnDownloadScriptFailed(object? sender, FileDownloaderDownloadFailedEventArgs e)
@@ -354,9 +354,9 @@ namespace DalraTra.Classes.PythonModel
                 _listenThread = new Thread(new ThreadStart(ListenForClients));
                 _listenThread.Start();
 
-                _tcpListener2 = new TcpListenerWithTimeout(IPAddress.Loopback, _port2, TimeSpan.FromSeconds(120));
-                _listenThread2 = new Thread(new ThreadStart(ListenForClients2));
-                _listenThread2.Start();
+                _slaveTcpListener = new TcpListenerWithTimeout(IPAddress.Loopback, _slavePort, TimeSpan.FromSeconds(120));
+                _slaveListenThread = new Thread(new ThreadStart(ListenForSlaves));
+                _slaveListenThread.Start();
             }
             catch (SocketException e)
             {
@@ -382,22 +382,22 @@ namespace DalraTra.Classes.PythonModel
                     bool remove = false;
                     for(int i = 0; i < _links.Count; i++)
                     {
-                        PythonModelLink pmodel1 = _links[i];
+                        PythonModelLink link = _links[i];
 
                         for (int j = _links.Count-1; j > i; j--)
                         {
-                            PythonModelLink pmodel2 = _links[j];
-                            if(pmodel2.Model==pmodel1.Model && 
-                                pmodel2.Account==pmodel1.Account && 
-                                pmodel2.Magic==pmodel1.Magic && 
-                                pmodel2.InitialiseCommand != null)
+                            PythonModelLink laterLink = _links[j];
+                            if(laterLink.Model==link.Model && 
+                                laterLink.Account==link.Account && 
+                                laterLink.Magic==link.Magic && 
+                                laterLink.InitialiseCommand != null)
                             {
-                                List<PythonModelSlaveLink> slvs = pmodel1.GetSlaves();
-                                for(int s = 0; s < slvs.Count; s++)
+                                List<PythonModelSlaveLink> slaves = link.GetSlaves();
+                                for(int s = 0; s < slaves.Count; s++)
                                 {
-                                    pmodel2.AddSlave(slvs[s]);
+                                    laterLink.AddSlave(slaves[s]);
                                 }
-                                pmodel1.Shutdown();
+                                link.Shutdown();
                                 _links.RemoveAt(i);
                                 remove = true;
                                 break;
@@ -472,11 +472,11 @@ namespace DalraTra.Classes.PythonModel
             _tcpListener.Stop();
         }
 
-        private async void ListenForClients2()
+        private async void ListenForSlaves()
         {
             try
             {
-                _tcpListener2.Start();
+                _slaveTcpListener.Start();
             }
             catch (SocketException e)
             {
@@ -490,17 +490,17 @@ namespace DalraTra.Classes.PythonModel
             {
                 try
                 {
-                    TcpClient tcpClient = await _tcpListener2.AcceptTcpClientWithTimeoutAsync();
+                    TcpClient tcpClient = await _slaveTcpListener.AcceptTcpClientWithTimeoutAsync();
                     tcpClient.NoDelay = true;
 
-                    _idCounter2++;
-                    PythonModelSlaveLink pslave = new PythonModelSlaveLink(_idCounter2, tcpClient);
+                    _slaveIdCounter++;
+                    PythonModelSlaveLink pslave = new PythonModelSlaveLink(_slaveIdCounter, tcpClient);
                     lock (_linkListsLock) { _slaves.Add(pslave); }
                 }
                 catch (TimeoutException) { }
             }
 
-            _tcpListener2.Stop();
+            _slaveTcpListener.Stop();
         }
 
         protected virtual void OnInitCompleted(EventArgs e)
