@@ -189,14 +189,14 @@ namespace DalraTra
 
             if (!TabExists("Preferences"))
             {
-                TabPage development = new TabPage("Preferences");
+                TabPage preferencesTab = new TabPage("Preferences");
                 _model.viewSettings.Dock = DockStyle.Fill;
                 _model.viewSettings.TopLevel = false;
                 _model.viewSettings.FormBorderStyle = FormBorderStyle.None;
-                development.Controls.Add(_model.viewSettings);
+                preferencesTab.Controls.Add(_model.viewSettings);
                 _model.viewSettings.Show();
-                this.mainTabControl.TabPages.Add(development);
-                this.mainTabControl.SelectedTab = development;
+                this.mainTabControl.TabPages.Add(preferencesTab);
+                this.mainTabControl.SelectedTab = preferencesTab;
             }
 
         }
@@ -236,14 +236,14 @@ namespace DalraTra
 
             if (!TabExists("AI Trading"))
             {
-                TabPage historyTab = new TabPage("AI Trading");
+                TabPage aiTradingTab = new TabPage("AI Trading");
                 _model.viewNNTrading.Dock = DockStyle.Fill;
                 _model.viewNNTrading.TopLevel = false;
                 _model.viewNNTrading.FormBorderStyle = FormBorderStyle.None;
-                historyTab.Controls.Add(_model.viewNNTrading);
+                aiTradingTab.Controls.Add(_model.viewNNTrading);
                 _model.viewNNTrading.Show();
-                this.mainTabControl.TabPages.Add(historyTab);
-                this.mainTabControl.SelectedTab = historyTab;
+                this.mainTabControl.TabPages.Add(aiTradingTab);
+                this.mainTabControl.SelectedTab = aiTradingTab;
             }
         }
 
