@@ -355,13 +355,13 @@ namespace DalraTra
 
 
             // Explorer opens the URL in the default browser; Mono cannot shell-execute a URL itself.
-            System.Diagnostics.ProcessStartInfo isi = new System.Diagnostics.ProcessStartInfo
+            System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo
             {
                 FileName = "explorer.exe",
                 Arguments = url,
                 UseShellExecute = true
             };
-            System.Diagnostics.Process.Start(isi);
+            System.Diagnostics.Process.Start(startInfo);
         }
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
@@ -408,10 +408,10 @@ namespace DalraTra
 
             if (Directory.Exists(threadsDir))
             {
-                System.Diagnostics.Process openTFolder;
-                openTFolder = new System.Diagnostics.Process();
-                openTFolder.StartInfo = new System.Diagnostics.ProcessStartInfo("explorer.exe", "\"" + threadsDir + "\"");
-                openTFolder.Start();
+                System.Diagnostics.Process threadsFolder;
+                threadsFolder = new System.Diagnostics.Process();
+                threadsFolder.StartInfo = new System.Diagnostics.ProcessStartInfo("explorer.exe", "\"" + threadsDir + "\"");
+                threadsFolder.Start();
             }
         }
 
@@ -422,10 +422,10 @@ namespace DalraTra
 
             if (Directory.Exists(reportsDir))
             {
-                System.Diagnostics.Process openRFolder;
-                openRFolder = new System.Diagnostics.Process();
-                openRFolder.StartInfo = new System.Diagnostics.ProcessStartInfo("explorer.exe", "\"" + reportsDir + "\"");
-                openRFolder.Start();
+                System.Diagnostics.Process reportsFolder;
+                reportsFolder = new System.Diagnostics.Process();
+                reportsFolder.StartInfo = new System.Diagnostics.ProcessStartInfo("explorer.exe", "\"" + reportsDir + "\"");
+                reportsFolder.Start();
             }
         }
 
@@ -433,36 +433,36 @@ namespace DalraTra
         {
             string url = "https://www.vendor.example/products/custom-ea/";
 
-            System.Diagnostics.ProcessStartInfo isi = new System.Diagnostics.ProcessStartInfo
+            System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo
             {
                 FileName = url,
                 UseShellExecute = true
             };
-            System.Diagnostics.Process.Start(isi);
+            System.Diagnostics.Process.Start(startInfo);
         }
 
         private void minervaProToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string url = "https://www.vendor.example/products/minerva-pro-strategy-builder/";
 
-            System.Diagnostics.ProcessStartInfo isi = new System.Diagnostics.ProcessStartInfo
+            System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo
             {
                 FileName = url,
                 UseShellExecute = true
             };
-            System.Diagnostics.Process.Start(isi);
+            System.Diagnostics.Process.Start(startInfo);
         }
 
         private void getDalraTraToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string url = "https://www.vendor.example/products/minerva-pro-strategy-builder/";
 
-            System.Diagnostics.ProcessStartInfo isi = new System.Diagnostics.ProcessStartInfo
+            System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo
             {
                 FileName = url,
                 UseShellExecute = true
             };
-            System.Diagnostics.Process.Start(isi);
+            System.Diagnostics.Process.Start(startInfo);
         }
 
         private void mainTabControl_DrawItem(object sender, DrawItemEventArgs e)
@@ -508,14 +508,14 @@ namespace DalraTra
                 e.Graphics.DrawString("x", font, Brushes.White, tabBounds.Right - 15, tabBounds.Top + 2);
 
             var tabHeader = tabControl.TabPages[e.Index].Text;
-            var sF = new StringFormat();
-            sF.Alignment = StringAlignment.Center;
-            sF.LineAlignment = StringAlignment.Center;
+            var format = new StringFormat();
+            format.Alignment = StringAlignment.Center;
+            format.LineAlignment = StringAlignment.Center;
             // The caption is centred across the whole tab rectangle, close circle included. The
             // extra padding keeps the two from overlapping.
             using (var font = new Font("Arial", 10))
-                e.Graphics.DrawString(tabHeader, font, Brushes.Black, tabBounds, sF);
-            sF.Dispose();
+                e.Graphics.DrawString(tabHeader, font, Brushes.Black, tabBounds, format);
+            format.Dispose();
         }
 
         private void mainTabControl_MouseDown(object sender, MouseEventArgs e)
