@@ -433,7 +433,7 @@ namespace DalraTra.Views
             txtDataFolder.ReadOnly = true;
             txtDataFolder.Size = new Size(928, 23);
             txtDataFolder.TabIndex = 3;
-            txtDataFolder.Click += textBox1_Click;
+            txtDataFolder.Click += txtDataFolder_Click;
             // 
             // label1
             // 

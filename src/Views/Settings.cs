@@ -131,7 +131,7 @@ namespace DalraTra.Views
         /// <summary>
         /// The data-folder box is read-only, and clicking it opens the folder picker.
         /// </summary>
-        private void textBox1_Click(object sender, EventArgs e)
+        private void txtDataFolder_Click(object sender, EventArgs e)
         {
             FolderBrowserDialog fb = new FolderBrowserDialog();
 
