@@ -796,7 +796,7 @@ namespace DalraTra.Classes
 
                 if (_settings.language == null)
                 {
-                    _settings.language = "EN";
+                    _settings.language = Languages.EN;
                 }
 
                 if (!json.Contains("mt4HideMT4"))
@@ -879,10 +879,10 @@ namespace DalraTra.Classes
                 _settings.accountMargin = 500;
                 _settings.mt4AccountBalance = 10000;
                 _settings.accountCommission = 500;
-                _settings.mt4ModelType = 0;
-                _settings.mt4TesterOptimisationType = "TWO_STAGE_25_75";
+                _settings.mt4ModelType = MT4ModelTypes.TICK;
+                _settings.mt4TesterOptimisationType = OptimisationTypes.TWO_STAGE_25_75;
                 _settings.mt4Spread = 1;
-                _settings.language = "EN";
+                _settings.language = Languages.EN;
                 _settings.mt4HideMT4 = true;
                 _settings.mt4Paths = "";
                 _settings.symbolMappings = "";
