@@ -99,11 +99,11 @@ namespace DalraTra.Classes
                     string returnData = BinaryUtils.BytesToString(result);
 
                     Dictionary<string, JsonElement> items = null;
-                    bool success2 = false;
+                    bool parsed = false;
                     try
                     {
                         items = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(returnData);
-                        success2 = true;
+                        parsed = true;
                     }
                     catch (Exception ex)
                     {
@@ -117,30 +117,29 @@ namespace DalraTra.Classes
                         ErrorLog.LogError(returnData, "CurrencyExchange::DoUpdateRates:JSON Error", exception);
                     }
 
-                    if (success2 == true)
+                    if (parsed == true)
                     {
                         foreach (string key in items.Keys)
                         {
                             if (key == "rates")
                             {
-                                JsonElement obj = items[key];
+                                JsonElement rates = items[key];
                                 lock (threadLock)
                                 {
-                                    JsonElement.ObjectEnumerator enumer = obj.EnumerateObject();
-                                    foreach (JsonProperty o in enumer)
+                                    foreach (JsonProperty rate in rates.EnumerateObject())
                                     {
-                                        ObjCurrency currency = GetCurrency(o.Name);
+                                        ObjCurrency currency = GetCurrency(rate.Name);
                                         if (currency == null)
                                         {
                                             currency = new ObjCurrency();
-                                            currency.code = o.Name;
-                                            currency.rate = ConvertUtils.StringToDouble(o.Value.ToString());
+                                            currency.code = rate.Name;
+                                            currency.rate = ConvertUtils.StringToDouble(rate.Value.ToString());
 
                                             _currencies.Add(currency);
                                         }
                                         else
                                         {
-                                            currency.rate = ConvertUtils.StringToDouble(o.Value.ToString());
+                                            currency.rate = ConvertUtils.StringToDouble(rate.Value.ToString());
                                         }
                                     }
                                 }
