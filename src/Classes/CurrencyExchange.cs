@@ -3,7 +3,6 @@ using DalraTra.Classes.Model;
 using DalraTra.Classes.ValueObjects;
 using System.Net;
 using System.Text.Json;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
 namespace DalraTra.Classes
 {
