@@ -366,8 +366,8 @@ namespace DalraTra
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            PopupWindows.PopupWindowAbout _aboutDialog = new PopupWindows.PopupWindowAbout();
-            _aboutDialog.ShowDialog();
+            PopupWindows.PopupWindowAbout aboutDialog = new PopupWindows.PopupWindowAbout();
+            aboutDialog.ShowDialog();
         }
 
         private void newStrategyToolStripMenuItem_Click(object sender, EventArgs e)

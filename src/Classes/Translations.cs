@@ -59,16 +59,16 @@ namespace DalraTra.Classes
 
         public string GetTranslation(string id)
         {
-            string t = "";
+            string text = "";
             for (int i = 0; i < _translations.Count; i++)
             {
                 if (_translations[i].id == id && _translations[i].language == _model.settings.language)
                 {
-                    t = _translations[i].text;
+                    text = _translations[i].text;
                 }
             }
 
-            return t;
+            return text;
         }
     }
 }

@@ -16,9 +16,9 @@ namespace DalraTra.Classes.Utils
             if (File.Exists(filePath))
             {
                 // No file gives an empty list rather than an error.
-                using (MemoryStream arr = new MemoryStream(File.ReadAllBytes(filePath)))
+                using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(filePath)))
                 {
-                    using (BinaryReader br = new BinaryReader(arr))
+                    using (BinaryReader br = new BinaryReader(stream))
                     {
                         // read header
                         if (br.BaseStream.Position < br.BaseStream.Length)
