@@ -17,7 +17,7 @@ PKGS=(mono-devel libmono-system-windows-forms4.0-cil libgdiplus fonts-dejavu-cor
 
 [ "$(id -u)" = 0 ] || { echo "stubs/setup.sh: run as root" >&2; exit 1; }
 
-# 1. Packages the machine lacks
+# Packages the machine lacks
 missing=()
 for p in "${PKGS[@]}"; do
     dpkg-query -W -f='${Status}' "$p" 2>/dev/null | grep "ok installed" >/dev/null || missing+=("$p")
@@ -28,7 +28,7 @@ if [ ${#missing[@]} -gt 0 ]; then
     apt-get install -y -qq --no-install-recommends "${missing[@]}" >/dev/null
 fi
 
-# 1b. The MT4 terminal stand-in, built when missing or older than its source, and the copy of Mono's
+# The MT4 terminal stand-in, built when missing or older than its source, and the copy of Mono's
 # runtime that terminal.exe runs it on; its trade servers; the iphlpapi.dll stand-in, in the library
 # path, where Mono finds it also from the shadow copy of DalraTra.exe that tests load
 [ "$HERE/mt4/terminal.dll" -nt "$HERE/mt4/terminal.cs" ] || mcs -nologo -out:"$HERE/mt4/terminal.dll" "$HERE/mt4/terminal.cs"
@@ -36,14 +36,14 @@ fi
 nohup setsid python3 "$HERE/mt4/servers.py" > /dev/null 2>&1 < /dev/null &
 gcc -shared -fPIC -O2 -o /usr/local/lib/libiphlpapi.so "$HERE/iphlpapi/iphlpapi.c" && ldconfig
 
-# 2. Host names -> 127.0.0.1: one marked line, written in place (/etc/hosts may be a bind mount)
+# Host names -> 127.0.0.1: one marked line, written in place (/etc/hosts may be a bind mount)
 tmp=$(mktemp)
 grep -v '# dalratra-stub$' /etc/hosts > "$tmp" || true
 echo "127.0.0.1 ${HOSTS[*]} # dalratra-stub" >> "$tmp"
 cmp -s "$tmp" /etc/hosts || cat "$tmp" > /etc/hosts
 rm -f "$tmp"
 
-# 3. Local CA and server certificate (remade when missing, expiring or lacking a host name)
+# Local CA and server certificate (remade when missing, expiring or lacking a host name)
 mkdir -p "$STATE"
 chmod 700 "$STATE"
 cd "$STATE"
@@ -70,7 +70,7 @@ if ! cert_ok; then
     rm -f server.csr
 fi
 
-# 4. Trust the CA system-wide and in Mono's stores
+# Trust the CA system-wide and in Mono's stores
 if ! cmp -s ca.crt /usr/local/share/ca-certificates/dalratra-stub-ca.crt; then
     rm -f /usr/local/share/ca-certificates/dalratra-stub-ca*.crt
     install -m 644 ca.crt /usr/local/share/ca-certificates/dalratra-stub-ca.crt
@@ -90,7 +90,7 @@ fi
 mkdir -p /Windows/System32
 ln -sf "$HERE/bin/msiexec.exe" /Windows/System32/msiexec.exe
 
-# 5. (Re)start the server and wait until it answers
+# (Re)start the server and wait until it answers
 if [ -s server.pid ] && kill -0 "$(cat server.pid)" 2>/dev/null \
         && grep -q "server.py" "/proc/$(cat server.pid)/cmdline" 2>/dev/null; then
     kill "$(cat server.pid)"

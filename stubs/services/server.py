@@ -201,7 +201,7 @@ class Handler(BaseHTTPRequestHandler):
             self.reply("")  # requirements.txt: empty, no package index is reachable
         elif name == "python.php" and q.get("act") == "download":
             self.reply(read(os.path.join(REPO, "stubs", "python", "model.py"),
-                            "# stand-in model loader: stubs/python/model.py is not written yet\n"))
+                            "# stand-in model loader: stubs/python/model.py is missing\n"))
         elif name == "models.php" and q.get("act") == "download" and q.get("model"):
             self.reply(model_zip(q["model"]), ctype="application/zip")
         else:
