@@ -771,7 +771,7 @@ namespace DalraTra.Classes
 
                 if (_settings.mt4TesterTimeFrame == 0)
                 {
-                    _settings.mt4TesterTimeFrame = 5;
+                    _settings.mt4TesterTimeFrame = TimeFrameTypes.M5;
                 }
 
                 if(_settings.accountCurrency == null)
@@ -873,7 +873,7 @@ namespace DalraTra.Classes
                 _settings.mt4TesterStartDate = yesterday;
                 _settings.mt4TesterEndDate = yesterday;
                 _settings.mt4TesterSymbol = "EURUSD";
-                _settings.mt4TesterTimeFrame = 5;
+                _settings.mt4TesterTimeFrame = TimeFrameTypes.M5;
                 _settings.mt4TesterRequiresInitialisation = true;
                 _settings.accountCurrency = "USD";
                 _settings.accountMargin = 500;
