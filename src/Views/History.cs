@@ -75,7 +75,7 @@ namespace DalraTra.Views
         private System.Windows.Forms.DateTimePicker datePickerExportEnd;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.DateTimePicker datePickerExportStart;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnExport;
         private System.Windows.Forms.GroupBox groupBox3;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.DateTimePicker datePickerStart;
@@ -651,7 +651,7 @@ namespace DalraTra.Views
             _model.settings.exportMN = chkMN1.Checked;
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnExport_Click(object sender, EventArgs e)
         {
             if (_model.license.identifier.Length != 36)
             {
@@ -910,7 +910,7 @@ namespace DalraTra.Views
             this.datePickerExportEnd = new System.Windows.Forms.DateTimePicker();
             this.label4 = new System.Windows.Forms.Label();
             this.datePickerExportStart = new System.Windows.Forms.DateTimePicker();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnExport = new System.Windows.Forms.Button();
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.label1 = new System.Windows.Forms.Label();
             this.datePickerStart = new System.Windows.Forms.DateTimePicker();
@@ -1004,7 +1004,7 @@ namespace DalraTra.Views
             this.groupBox4.Controls.Add(this.datePickerExportEnd);
             this.groupBox4.Controls.Add(this.label4);
             this.groupBox4.Controls.Add(this.datePickerExportStart);
-            this.groupBox4.Controls.Add(this.button1);
+            this.groupBox4.Controls.Add(this.btnExport);
             this.groupBox4.Location = new System.Drawing.Point(1775, 115);
             this.groupBox4.Name = "groupBox4";
             this.groupBox4.Size = new System.Drawing.Size(115, 290);
@@ -1173,16 +1173,16 @@ namespace DalraTra.Views
             this.datePickerExportStart.TabIndex = 6;
             this.datePickerExportStart.ValueChanged += new System.EventHandler(this.datePickerExportStart_ValueChanged);
             // 
-            // button1
+            // btnExport
             // 
-            this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.button1.Location = new System.Drawing.Point(5, 259);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(105, 24);
-            this.button1.TabIndex = 5;
-            this.button1.Text = "Export";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnExport.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnExport.Location = new System.Drawing.Point(5, 259);
+            this.btnExport.Name = "btnExport";
+            this.btnExport.Size = new System.Drawing.Size(105, 24);
+            this.btnExport.TabIndex = 5;
+            this.btnExport.Text = "Export";
+            this.btnExport.UseVisualStyleBackColor = true;
+            this.btnExport.Click += new System.EventHandler(this.btnExport_Click);
             // 
             // groupBox3
             // 

@@ -319,7 +319,7 @@ namespace DalraTra.Tests
                 Find<DateTimePicker>("datePickerExportStart").Value = day;
                 Find<DateTimePicker>("datePickerExportEnd").Value = day;
             });
-            Click("button1");
+            Click("btnExport");
             ModelFixture.WaitFor(() => symbol.status == "EXPORT COMPLETE" && second.status == "EXPORT COMPLETE", 30);
 
             Assert.True(_model.settings.exportH1);
